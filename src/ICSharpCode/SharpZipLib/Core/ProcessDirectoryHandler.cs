@@ -1,0 +1,7 @@
+namespace ICSharpCode.SharpZipLib.Core
+{
+	/// <summary>
+	/// Receives DirectoryEventArgs rather than ScanEventArgs.
+	/// </summary>
+	public delegate void ProcessDirectoryHandler(object sender, DirectoryEventArgs e);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// READ_STREAMINGASSETS is 0, so an unset status reads as that source.
+/// </summary>
+public enum LocalResourceStatus
+{
+	READ_STREAMINGASSETS,
+	READ_PERSISTENTDATA,
+	RESOURCE_NOT_FOUND
+}

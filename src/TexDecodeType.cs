@@ -1,0 +1,9 @@
+/// <summary>
+/// DoNotToLua keeps this enum out of the generated Lua bindings.
+/// </summary>
+[DoNotToLua]
+public enum TexDecodeType
+{
+	JPG2PNG,
+	RGB565
+}

@@ -1,0 +1,5 @@
+public class Version
+{
+    //游戏引擎号
+    public const int ENGINE_VERSION = 46850;
+}
