@@ -10,5 +10,6 @@ public enum AssetPRI
 	DownloadPRI_Low,
 	DownloadPRI_VeryLow,
 	DownloadPRI_Bottom,
-	DownloadPRI_Max
+	DownloadPRI_Max,
+	DownloadPRI_UrgentPreload = DownloadPRI_Max
 }

@@ -1,5 +1,3 @@
-using Mono.Xml;
-using DataCenter;
 
 /// <summary>
 /// Declares no members, so instances carry no data or behaviour.

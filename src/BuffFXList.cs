@@ -1,4 +1,3 @@
-using Mono.Xml;
 
 
 /// <summary>

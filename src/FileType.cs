@@ -4,5 +4,7 @@
 public enum FileType
 {
 	NormalFile,
-	ZipFile
+	ZipFile,
+	kOther,
+	kResource = NormalFile
 }

@@ -5,5 +5,6 @@ public enum TexDecodePriority
 {
 	NORMAL,
 	PARTICLE,
-	MODEL
+	MODEL,
+	none = NORMAL
 }
