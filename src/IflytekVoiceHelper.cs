@@ -2,13 +2,8 @@ using System;
 using LuaInterface;
 using UnityEngine;
 using StateMachine;
-using HighPerfCounter;
-using Config;
 using UnityEngine.UI;
-using CFG.EntityProto;
-using ProtoMsgPermission;
 using ProtoBuf;
-using CFG.Battle;
 
 /// <summary>
 /// Voice helper that forwards recording calls to the Android activity; results come back as strings

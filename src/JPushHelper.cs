@@ -1,6 +1,5 @@
 using UnityEngine;
 using LuaInterface;
-using Config;
 
 /// <summary>
 /// Forwards push notification calls to matching methods on the Android activity.

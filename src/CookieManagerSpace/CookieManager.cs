@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System;
 using Object = UnityEngine.Object;
+using static CookieManagerSpace.GameUtils;
 
 namespace CookieManagerSpace
 {
@@ -12,6 +13,11 @@ namespace CookieManagerSpace
 	/// </summary>
 	public class CookieManager:Singleton<CookieManager>
 	{
+		/// <summary>
+		/// Read once, when the class is first used, so LuaScriptMgr.Instance must exist by then.
+		/// </summary>
+		public static IntPtr m_state = LuaScriptMgr.Instance.lua.L;
+
 		public CookieManager():base()
 		{
 

@@ -16,6 +16,7 @@ namespace UnityEngine
         public Object()
         {
             m_InstanceID = NewInstanceId();
+            ObjectRegistry.Add(this);
         }
 
         static int NewInstanceId() => Interlocked.Increment(ref s_NextInstanceId);
@@ -64,6 +65,7 @@ namespace UnityEngine
             Object copy = (Object)MemberwiseClone();
             copy.m_InstanceID = NewInstanceId();
             copy.m_Destroyed = false;
+            ObjectRegistry.Add(copy);
             return copy;
         }
 

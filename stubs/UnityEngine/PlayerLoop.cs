@@ -6,9 +6,9 @@ using System.Diagnostics;
 namespace UnityEngine
 {
     /// <summary>
-    /// The host calls RunFrame once a frame. Order in a frame: Start (for behaviours not started yet),
+    /// The host calls RunFrame once a frame. Order in a frame: async operations made in an earlier frame complete, Start (for behaviours not started yet),
     /// FixedUpdate steps (each followed by WaitForFixedUpdate coroutines), Update, coroutines (yield null,
-    /// WaitForSeconds, isDone objects), Invoke timers, LateUpdate, WaitForEndOfFrame coroutines, pending Destroy calls.
+    /// WaitForSeconds, isDone objects), Invoke timers, legacy animations, LateUpdate, WaitForEndOfFrame coroutines, pending Destroy calls.
     /// Awake and OnEnable are sent at AddComponent / Instantiate / activation time, not by the loop.
     /// </summary>
     public static class PlayerLoop
@@ -61,12 +61,14 @@ namespace UnityEngine
             try
             {
                 Time.BeginFrame(deltaTime, capAtMaximum);
+                AsyncOperation.CompleteDue();
                 FlushStarts();
                 RunFixedSteps();
                 FlushStarts();
                 CallAll(t => t.Update);
                 Coroutines.RunPhase(Coroutines.Phase.Update);
                 Invoker.Run();
+                Animation.AdvanceAll(Time.deltaTime);
                 CallAll(t => t.LateUpdate);
                 Coroutines.RunPhase(Coroutines.Phase.EndOfFrame);
                 ProcessDestroyQueue();
@@ -103,6 +105,8 @@ namespace UnityEngine
             s_DestroyQueue.Clear();
             Coroutines.Clear();
             Invoker.Clear();
+            Animation.ClearAll();
+            AsyncOperation.ClearAll();
             Time.ResetState();
             Input.ResetState();
             Application.ResetState();

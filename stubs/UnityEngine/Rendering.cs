@@ -12,6 +12,10 @@ namespace UnityEngine
         /// <summary>Property names the shader declares (filled by whoever builds the shader); HasProperty reads it.</summary>
         internal readonly HashSet<string> m_Properties = new HashSet<string>();
 
+        static readonly Dictionary<string, Shader> s_Registry = new Dictionary<string, Shader>();
+        static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
+        static readonly Dictionary<string, Matrix4x4> s_GlobalMatrices = new Dictionary<string, Matrix4x4>();
+
         internal Shader(string name) { this.name = name; }
 
         /// <summary>A shader from source text: the name in `Shader "name"`, else the whole text.</summary>
@@ -22,8 +26,44 @@ namespace UnityEngine
             return new Shader(m.Success ? m.Groups[1].Value : contents.Trim());
         }
 
+        /// <summary>Makes a loaded shader the one Find returns for its name (the latest loaded wins).</summary>
+        internal static void Register(Shader shader)
+        {
+            if (IsNull(shader) || string.IsNullOrEmpty(shader.name)) return;
+            lock (s_Registry) s_Registry[shader.name] = shader;
+        }
+
+        /// <summary>The loaded shader of that name; otherwise a new one of that name (kept, so Find answers the same object again).</summary>
+        public static Shader Find(string name)
+        {
+            if (name == null) return null;
+            lock (s_Registry)
+            {
+                if (s_Registry.TryGetValue(name, out Shader s) && !IsNull(s)) return s;
+                s = new Shader(name);
+                s_Registry[name] = s;
+                return s;
+            }
+        }
+
+        public bool isSupported => true;
+        public int maximumLOD { get; set; } = -1;
+        public int renderQueue { get; set; } = 2000;
+        public static int globalMaximumLOD { get; set; } = -1;
+
+        public static int PropertyToID(string name) => name == null ? 0 : name.GetHashCode();
+
         public static void SetGlobalFloat(string propertyName, float value) => s_GlobalFloats[propertyName] = value;
         public static void SetGlobalVector(string propertyName, Vector4 vec) => s_GlobalVectors[propertyName] = vec;
+        public static void SetGlobalColor(string propertyName, Color color) => s_GlobalVectors[propertyName] = color;
+        public static void SetGlobalTexture(string propertyName, Texture tex) => s_GlobalTextures[propertyName] = tex;
+        public static void SetGlobalMatrix(string propertyName, Matrix4x4 mat) => s_GlobalMatrices[propertyName] = mat;
+        public static void EnableKeyword(string keyword) { }
+        public static void DisableKeyword(string keyword) { }
+        public static void WarmupAllShaders() { }
+
+        /// <summary>Not in Unity: what SetGlobalFloat stored (0 if nothing).</summary>
+        internal static float GetGlobalFloat(string propertyName) => s_GlobalFloats.TryGetValue(propertyName, out float v) ? v : 0f;
     }
 
     public enum TextureWrapMode
