@@ -105,6 +105,16 @@ namespace UnityEngine
             return bundle;
         }
 
+        /// <summary>PlayerLoop.Reset: every bundle counts as unloaded (its assets are kept).</summary>
+        internal static void ForgetAll()
+        {
+            lock (s_Loaded)
+            {
+                foreach (AssetBundle b in s_Loaded) { b.m_Unloaded = true; b.m_Scenes.Clear(); }
+                s_Loaded.Clear();
+            }
+        }
+
         internal static List<AssetBundle> LoadedBundles()
         {
             lock (s_Loaded)
@@ -154,7 +164,7 @@ namespace UnityEngine
                 Object o = Match(kv.Value, type);
                 if (o != null) list.Add(o);
             }
-            return ObjectRegistry.ToTypedArray(list, typeof(Component).IsAssignableFrom(type) ? type : type);
+            return ObjectRegistry.ToTypedArray(list, type);
         }
 
         public string[] AllAssetNames()

@@ -28,6 +28,7 @@ namespace UnityEngine
     /// as "x,y,z", arrays and lists as `a;b;c`, objects by the path of a node of the same prefab or the name of an
     /// asset in the same bundle. Lines starting with # are comments;</item>
     /// <item>.asset → a ScriptableObject: one line `TypeName(field=value, ...)` (same value rules);</item>
+    /// <item>.mesh → Mesh from text lines `v x y z`, `n x y z`, `uv u v`, `sub`, `f a b c` (see Mesh.FromText);</item>
     /// <item>.unity → a scene for Application.LoadLevel (same text as a prefab; not an asset);</item>
     /// <item>anything else (.txt .bytes .lua .json ...) → TextAsset.</item>
     /// </list>
@@ -132,6 +133,8 @@ namespace UnityEngine
                 }
                 case ".asset":
                     return ReadScriptable(name, Text(data), lookup, deferred);
+                case ".mesh":
+                    return Mesh.FromText(name, Text(data));
                 default:
                     return new TextAsset(name, data);
             }

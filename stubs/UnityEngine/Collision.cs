@@ -6,6 +6,34 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public bool isTrigger { get; set; }
 
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    var rb = t.GetComponent<Rigidbody>();
+                    if (rb != null) return rb;
+                }
+                return null;
+            }
+        }
+
+        public PhysicMaterial material { get; set; }
+        public PhysicMaterial sharedMaterial { get; set; }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position) => GetWorldBounds().ClosestPoint(position);
+
+        /// <summary>This collider alone against the ray (its world bounds).</summary>
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
+        {
+            hitInfo = default(RaycastHit);
+            Bounds b = GetWorldBounds();
+            if (!b.IntersectRay(ray, out float d) || d < 0f || d > distance) return false;
+            hitInfo = Physics.MakeHit(this, b, ray, d);
+            return true;
+        }
+
         /// <summary>World-space bounds: the collider's own shape when it has one, else its renderer's bounds, else a unit box.</summary>
         public Bounds bounds => GetWorldBounds();
 
@@ -35,6 +63,15 @@ namespace UnityEngine
             }
             return b;
         }
+    }
+
+    public sealed class PhysicMaterial : Object
+    {
+        public PhysicMaterial() { }
+        public PhysicMaterial(string name) { this.name = name ?? ""; }
+        public float dynamicFriction { get; set; } = 0.6f;
+        public float staticFriction { get; set; } = 0.6f;
+        public float bounciness { get; set; }
     }
 
     public class BoxCollider : Collider

@@ -5,6 +5,32 @@ using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
+    public enum DeviceType
+    {
+        Unknown = 0,
+        Handheld = 1,
+        Console = 2,
+        Desktop = 3,
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        Landscape = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5,
+    }
+
+    public struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+    }
+
     public sealed class SleepTimeout
     {
         public const int NeverSleep = -1;
@@ -20,6 +46,16 @@ namespace UnityEngine
         public static int height => s_Height;
         public static float dpi => 240f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static bool fullScreen { get; set; } = true;
+        public static bool showCursor { get; set; } = true;
+        public static bool lockCursor { get; set; }
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static bool autorotateToPortrait { get; set; }
+        public static bool autorotateToPortraitUpsideDown { get; set; }
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+        public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
+        public static Resolution[] resolutions => new[] { currentResolution };
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -47,6 +83,22 @@ namespace UnityEngine
         public static int graphicsPixelFillrate => -1;
         public static bool supportsRenderTextures => true;
         public static bool supportsImageEffects => true;
+        public static bool supportsShadows => true;
+        public static bool supportsComputeShaders => false;
+        public static bool supportsInstancing => false;
+        public static int supportedRenderTargetCount => 1;
+        public static int maxTextureSize => 4096;
+        public static int graphicsShaderLevel => 30;
+        public static string deviceName => Environment.MachineName;
+        public static string graphicsDeviceVendor => "Stand-in";
+        public static int graphicsDeviceID => 0;
+        public static int graphicsDeviceVendorID => 0;
+        public static DeviceType deviceType => DeviceType.Handheld;
+
+        /// <summary>The usual formats of an OpenGL ES 2 phone.</summary>
+        public static bool SupportsRenderTextureFormat(RenderTextureFormat format) =>
+            format == RenderTextureFormat.ARGB32 || format == RenderTextureFormat.Default || format == RenderTextureFormat.RGB565
+            || format == RenderTextureFormat.ARGB4444 || format == RenderTextureFormat.ARGB1555 || format == RenderTextureFormat.Depth;
 
         static string ReadText(string path)
         {

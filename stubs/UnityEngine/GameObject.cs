@@ -243,6 +243,11 @@ namespace UnityEngine
         public Renderer renderer => GetComponent<Renderer>();
         public Animation animation => GetComponent<Animation>();
         public Collider collider => GetComponent<Collider>();
+        public Camera camera => GetComponent<Camera>();
+        public Light light => GetComponent<Light>();
+        public AudioSource audio => GetComponent<AudioSource>();
+        public Rigidbody rigidbody => GetComponent<Rigidbody>();
+        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         // ---- messages ----
 

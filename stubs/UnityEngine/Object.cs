@@ -4,6 +4,20 @@ using System.Threading;
 
 namespace UnityEngine
 {
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61,
+    }
+
     public class Object
     {
         static int s_NextInstanceId;
@@ -94,6 +108,31 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => PlayerLoop.DestroyNow(obj);
 
         /// <summary>Only a marker here: a later scene load keeps objects marked this way.</summary>
+        public HideFlags hideFlags { get; set; }
+
+        /// <summary>Scene objects of the type: components on active scene objects, else any live object of the type that is no asset.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var list = new System.Collections.Generic.List<Object>();
+            if (type == null) return new Object[0];
+            foreach (Object o in ObjectRegistry.Live(type))
+            {
+                if (o is Component c) { if (c.m_GameObject != null && !c.m_GameObject.m_IsAsset && c.m_GameObject.activeInHierarchy) list.Add(o); }
+                else if (o is GameObject g) { if (!g.m_IsAsset && g.activeInHierarchy) list.Add(o); }
+            }
+            return ObjectRegistry.ToTypedArray(list, type);
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
+
+        public static Object FindObjectOfType(Type type)
+        {
+            Object[] all = FindObjectsOfType(type);
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+
         public static void DontDestroyOnLoad(Object target)
         {
             if (target is GameObject go) go.m_DontDestroyOnLoad = true;

@@ -99,11 +99,16 @@ namespace UnityEngine
                     if (c.isTrigger && !raycastsHitTriggers) continue;
                     Bounds b = c.GetWorldBounds();
                     if (!b.IntersectRay(ray, out float dist) || dist < 0f || dist > maxDistance) continue;
-                    Vector3 p = ray.GetPoint(dist);
-                    hits.Add(new RaycastHit { m_Point = p, m_Distance = dist, m_Collider = c, m_Normal = FaceNormal(b, p) });
+                    hits.Add(MakeHit(c, b, ray, dist));
                 }
             }
             return hits;
+        }
+
+        internal static RaycastHit MakeHit(Collider c, Bounds b, Ray ray, float dist)
+        {
+            Vector3 p = ray.GetPoint(dist);
+            return new RaycastHit { m_Point = p, m_Distance = dist, m_Collider = c, m_Normal = FaceNormal(b, p) };
         }
 
         /// <summary>The outward normal of the box face nearest to a point on its surface.</summary>

@@ -89,7 +89,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Forgets every object and all engine state (for tests): scene objects become == null without messages;
-        /// coroutines, Invoke timers, pending destroys, time, input, the log callback and the quit flag are cleared.
+        /// coroutines, Invoke timers, pending destroys, pending async operations, playing animations, loaded bundles, the
+        /// Shader.Find registry, the loaded level, time, input, the log callback and the quit flag are cleared.
         /// Paths set on Application and the screen size are kept.
         /// </summary>
         public static void Reset()
@@ -107,6 +108,10 @@ namespace UnityEngine
             Invoker.Clear();
             Animation.ClearAll();
             AsyncOperation.ClearAll();
+            AssetBundle.ForgetAll();
+            Shader.ForgetRegistry();
+            LevelLoader.ResetState();
+            RenderTexture.active = null;
             Time.ResetState();
             Input.ResetState();
             Application.ResetState();

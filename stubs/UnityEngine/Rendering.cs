@@ -26,6 +26,11 @@ namespace UnityEngine
             return new Shader(m.Success ? m.Groups[1].Value : contents.Trim());
         }
 
+        internal static void ForgetRegistry()
+        {
+            lock (s_Registry) s_Registry.Clear();
+        }
+
         /// <summary>Makes a loaded shader the one Find returns for its name (the latest loaded wins).</summary>
         internal static void Register(Shader shader)
         {
@@ -72,6 +77,13 @@ namespace UnityEngine
         Clamp = 1,
     }
 
+    public enum AnisotropicFiltering
+    {
+        Disable = 0,
+        Enable = 1,
+        ForceEnable = 2,
+    }
+
     public enum FilterMode
     {
         Point = 0,
@@ -88,6 +100,14 @@ namespace UnityEngine
         public virtual int height { get => m_Height; set => m_Height = value; }
         public TextureWrapMode wrapMode { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int anisoLevel { get; set; } = 1;
+        public float mipMapBias { get; set; }
+        public Vector2 texelSize => new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f);
+        public static int masterTextureLimit { get; set; }
+        public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
+        public System.IntPtr GetNativeTexturePtr() => System.IntPtr.Zero;
+        public int GetNativeTextureID() => 0;
+        public static void SetGlobalAnisotropicFilteringLimits(int forcedMin, int globalMax) { }
     }
 
     /// <summary>A bag of named properties; unset colors read white, unset texture scales read (1, 1).</summary>
@@ -99,6 +119,9 @@ namespace UnityEngine
         Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
         Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
         Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
+        Dictionary<string, Matrix4x4> m_Matrices = new Dictionary<string, Matrix4x4>();
+        List<string> m_Keywords = new List<string>();
+        int m_RenderQueue = -1;
         // The renderer whose .material getter made (or was given) this instance.
         internal Renderer m_InstanceOwner;
 
@@ -122,6 +145,9 @@ namespace UnityEngine
             m_Textures = new Dictionary<string, Texture>(source.m_Textures);
             m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
             m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
+            m_Matrices = new Dictionary<string, Matrix4x4>(source.m_Matrices);
+            m_Keywords = new List<string>(source.m_Keywords);
+            m_RenderQueue = source.m_RenderQueue;
         }
 
         internal override Object InternalClone()
@@ -181,6 +207,32 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string propertyName) => m_Offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero;
         public void SetTextureScale(string propertyName, Vector2 scale) => m_Scales[propertyName] = scale;
         public Vector2 GetTextureScale(string propertyName) => m_Scales.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.one;
+        public void SetInt(string propertyName, int value) => SetFloat(propertyName, value);
+        public int GetInt(string propertyName) => (int)GetFloat(propertyName);
+        public void SetMatrix(string propertyName, Matrix4x4 matrix) => m_Matrices[propertyName] = matrix;
+        public Matrix4x4 GetMatrix(string propertyName) => m_Matrices.TryGetValue(propertyName, out Matrix4x4 m) ? m : Matrix4x4.identity;
+        public int renderQueue
+        {
+            get => m_RenderQueue >= 0 ? m_RenderQueue : (!IsNull(m_Shader) ? m_Shader.renderQueue : 2000);
+            set => m_RenderQueue = value;
+        }
+        public int passCount => 1;
+        public string[] shaderKeywords { get => m_Keywords.ToArray(); set => m_Keywords = new List<string>(value ?? new string[0]); }
+        public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
+        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
+        public bool SetPass(int pass) => true;
+        public string GetTag(string tag, bool searchFallbacks) => "";
+        public string GetTag(string tag, bool searchFallbacks, string defaultValue) => defaultValue;
+        public void CopyPropertiesFromMaterial(Material mat) { if (!IsNull(mat)) { Shader keep = m_Shader; CopyFrom(mat); m_Shader = keep; } }
+
+        public void Lerp(Material start, Material end, float t)
+        {
+            if (IsNull(start) || IsNull(end)) return;
+            foreach (var kv in start.m_Floats)
+                if (end.m_Floats.TryGetValue(kv.Key, out float e)) m_Floats[kv.Key] = kv.Value + (e - kv.Value) * t;
+            foreach (var kv in start.m_Vectors)
+                if (end.m_Vectors.TryGetValue(kv.Key, out Vector4 e)) m_Vectors[kv.Key] = Vector4.Lerp(kv.Value, e, t);
+        }
     }
 
     /// <summary>
@@ -285,6 +337,15 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
+        public Mesh sharedMesh { get; set; }
+        public bool skinnedMotionVectors { get; set; }
+
+        public void BakeMesh(Mesh mesh)
+        {
+            if (IsNull(mesh) || IsNull(sharedMesh)) return;
+            mesh.CombineMeshes(new[] { new CombineInstance { mesh = sharedMesh, subMeshIndex = 0 } }, true, false);
+        }
+
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public SkinQuality quality { get; set; }

@@ -120,9 +120,6 @@ namespace UnityEngine
         public TextureFormat format => m_Format;
         public int mipmapCount => m_MipCount;
         public bool isReadable { get; internal set; } = true;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize => new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f);
 
         public static Texture2D whiteTexture => SolidTexture(new Color32(255, 255, 255, 255));
         public static Texture2D blackTexture => SolidTexture(new Color32(0, 0, 0, 255));

@@ -26,6 +26,10 @@ namespace UnityEngine
         public static float deltaTime => s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime;
 
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
+        internal static float s_LevelLoadTime;
+        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
+        public static float smoothDeltaTime => deltaTime;
+        public static int captureFramerate { get; set; }
         public static float fixedTime => s_FixedTime;
         public static int frameCount => s_FrameCount;
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;

@@ -119,4 +119,28 @@ public class LuaBindingTests : IDisposable
             if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void QualityInfoIsReadAndSetFromLua()
+    {
+        Register(HardWareQualityWrap.Register);
+        Register(HardWareQuality_QualityInfoWrap.Register, "HardWareQuality");
+        var cam = new UnityEngine.GameObject("cam").AddComponent<UnityEngine.Camera>();
+        cam.tag = "MainCamera";
+        var r = mgr.DoString(@"
+            local q = HardWareQuality.QualityInfo.New()
+            q.mCameraClipFar = 300
+            q.mTargetFrameRate = 45
+            HardWareQuality.SetHighQualityInfo(q)
+            HardWareQuality.SetPlayerQualityLevel(5)
+            local info = HardWareQuality.GetQualityInfo()
+            return info.mCameraClipFar, HardWareQuality.GetTargetFrameRate(), HardWareQuality.GetPlayerQualityLevel(), HardWareQuality.mLowQuality.mTargetFrameRate");
+        Assert.Equal(300.0, Convert.ToDouble(r[0]));
+        Assert.Equal(45.0, Convert.ToDouble(r[1]));
+        Assert.Equal((double)HardWareQuality.QualityLevelType.High, Convert.ToDouble(r[2]));
+        Assert.Equal(30.0, Convert.ToDouble(r[3]));
+        Assert.Equal(300f, cam.farClipPlane);
+        HardWareQuality.mHighQuality = new HardWareQuality.QualityInfo();
+        HardWareQuality.SetPlayerQualityLevel(0);
+    }
 }
