@@ -238,7 +238,7 @@ public class AStarFindPath
             else
             {
                 if (is_gear == true)
-                    m_v[logic_pos_x][logic_pos_y] &= SceneConfig.ZONE_TYPE_NONE;
+                    m_v[logic_pos_x][logic_pos_y] &= unchecked((byte)~SceneConfig.ZONE_TYPE_BLOCK);
 
                 m_map_mark_block[logic_pos_x, logic_pos_y] = SceneConfig.ZONE_TYPE_NONE;
             }

@@ -211,7 +211,7 @@ public class MapInstance : Singleton<MapInstance>
             // Clearing does not force a free cell: it falls back to the block state in the loaded
             // map.
             if (!flag)
-                flag = (m_v_original[(int)pos.x][(int)pos.y] == 1);
+                flag = (m_v_original[(int)pos.x][(int)pos.y] & SceneConfig.ZONE_TYPE_BLOCK) != 0;
             ret = m_find_way.SetBlock((int)pos.x, (int)pos.y, flag, false);
         }
         return ret;
@@ -231,7 +231,7 @@ public class MapInstance : Singleton<MapInstance>
         if (m_use_zone_info)
         {
             if (!flag)
-                flag = (m_v_original[(int)pos.x][(int)pos.y] == 1);
+                flag = (m_v_original[(int)pos.x][(int)pos.y] & SceneConfig.ZONE_TYPE_BLOCK) != 0;
             // 推动的障碍 实际需要一个标识 否则玩家在该位置就不能移动了
             ret = m_find_way.SetBlock((int)pos.x, (int)pos.y, flag, true);
         }

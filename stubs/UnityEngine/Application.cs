@@ -101,7 +101,7 @@ namespace UnityEngine
 
         public static string version => "1.0";
         public static string unityVersion => "4.7.2f1";
-        public static string bundleIdentifier { get; set; } = "com.standin.game";
+        public static string bundleIdentifier => "com.standin.game";
         public static string companyName => "";
         public static string productName => "";
         public static bool isMobilePlatform => true;

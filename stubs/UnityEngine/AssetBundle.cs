@@ -167,13 +167,6 @@ namespace UnityEngine
             return ObjectRegistry.ToTypedArray(list, type);
         }
 
-        public string[] AllAssetNames()
-        {
-            var names = new List<string>();
-            foreach (var kv in m_Assets) names.Add(kv.Key);
-            return names.ToArray();
-        }
-
         /// <summary>Unloads the bundle; with true, also destroys the assets loaded from it.</summary>
         public void Unload(bool unloadAllLoadedObjects)
         {

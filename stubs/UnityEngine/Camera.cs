@@ -85,8 +85,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera mainCamera => main;
-
         public static Camera[] allCameras
         {
             get

@@ -263,6 +263,19 @@ namespace UnityEngine
 
         internal virtual Bounds GetWorldBounds() => new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero);
 
+        /// <summary>The axis-aligned box around a local box moved by m.</summary>
+        internal static Bounds TransformBounds(Matrix4x4 m, Bounds local)
+        {
+            Vector3 c = local.center, e = local.extents;
+            var b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 corner = new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z);
+                b.Encapsulate(m.MultiplyPoint3x4(c + corner));
+            }
+            return b;
+        }
+
         public Material sharedMaterial
         {
             get => m_Materials.Length > 0 ? m_Materials[0] : null;
@@ -322,7 +335,16 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
+    /// <summary>Bounds: its MeshFilter's mesh bounds under the transform (a point without a mesh).</summary>
+    public class MeshRenderer : Renderer
+    {
+        internal override Bounds GetWorldBounds()
+        {
+            var mf = gameObject != null ? gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter : null;
+            if (IsNull(mf) || IsNull(mf.sharedMesh) || transform == null) return base.GetWorldBounds();
+            return TransformBounds(transform.localToWorldMatrix, mf.sharedMesh.bounds);
+        }
+    }
 
     public enum SkinQuality
     {
@@ -352,19 +374,14 @@ namespace UnityEngine
         public bool updateWhenOffscreen { get; set; }
         public Bounds localBounds { get; set; }
 
+        /// <summary>localBounds (the mesh's bounds while localBounds is unset) under the root bone, else the transform.</summary>
         internal override Bounds GetWorldBounds()
         {
+            Bounds local = localBounds;
+            if (local.size == Vector3.zero && local.center == Vector3.zero && !IsNull(sharedMesh)) local = sharedMesh.bounds;
             Transform t = !IsNull(rootBone) ? rootBone : transform;
-            if (t == null) return localBounds;
-            Matrix4x4 m = t.localToWorldMatrix;
-            Vector3 c = localBounds.center, e = localBounds.extents;
-            var b = new Bounds(m.MultiplyPoint3x4(c), Vector3.zero);
-            for (int i = 0; i < 8; i++)
-            {
-                Vector3 corner = new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z);
-                b.Encapsulate(m.MultiplyPoint3x4(c + corner));
-            }
-            return b;
+            if (t == null) return local;
+            return TransformBounds(t.localToWorldMatrix, local);
         }
     }
 }
