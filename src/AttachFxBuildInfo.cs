@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using LANNETRA;
-using Phantom;
 using LuaInterface;
 
 /// <summary>

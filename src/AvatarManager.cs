@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Phantom;
 
 /// <summary>
 /// Creates and tracks character portraits rendered off-screen; each new one sits 20 units lower so

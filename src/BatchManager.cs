@@ -127,7 +127,7 @@ public class BatchManager : MonoBehaviour
         }
 	}
 
-	public WWWLoaderBatch CreateBatchLoader(WWWLoaderBatch.BatchComplete fun, string sMainUrl, List<string> depends, WWWLoaderBatch.BatchNotFoundCallBack fun2 = null)
+	public WWWLoaderBatch CreateBatchLoader(WWWLoaderBatch.BatchComplete fun, string sMainUrl = null, List<string> depends = null, WWWLoaderBatch.BatchNotFoundCallBack fun2 = null)
 	{
 		//生成一个批任务
         WWWLoaderBatch batch = CreateLoaderBatch();
@@ -141,7 +141,7 @@ public class BatchManager : MonoBehaviour
         return batch;
 	}
 	
-	public DependentWWWAssetLoader AddDependentLoaderToBatch(WWWLoaderBatch batch, string assetUrl, List<string> dependes,
+	public DependentWWWAssetLoader AddDependentLoaderToBatch(WWWLoaderBatch batch, string assetUrl, List<string> dependes = null,
                                            WWWLoader.LoadCompleteCallBack_UpLayer WWWLoaderCmpCBFun = null,
                                            AssetPRI assetPRIType = AssetPRI.DownloadPRI_Common,
                                            bool loadAllAfterSelfComplete = false)

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using DataCenter;
-using StateMachineForSkillEffect;
 
 /// <summary>
 /// Draws a jittering line from this object's position to a target and refits it on every Update.

@@ -6,5 +6,6 @@ public enum FileType
 	NormalFile,
 	ZipFile,
 	kOther,
-	kResource = NormalFile
+	kResource = NormalFile,
+	RES = NormalFile
 }

@@ -53,6 +53,7 @@ public class HttpAccessor : Singleton<HttpAccessor>
             var buffer = new byte[4096];
             _bufferList.Add(buffer);
             var t = new Thread(HandleHttpRequest, threadStackSize);
+            t.IsBackground = true;
             t.Start(i);
         }
 

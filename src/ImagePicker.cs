@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using LuaInterface;
-using Config;
 
 /// <summary>
 /// Android photo library and camera picker whose result comes back to Lua through OnPickFinish.

@@ -1068,7 +1068,7 @@ public class ModelData : IPooledObjSupporter
         }
     }
 
-    public bool SetAnimation(string animName, WrapMode wrapMode, EAnimCrossFadeType type, float startTime)
+    public bool SetAnimation(string animName, WrapMode wrapMode, EAnimCrossFadeType type = EAnimCrossFadeType.Default, float startTime = 0f)
     {
         return mAnimationManager.PlayAnimation(animName, 1f, startTime, wrapMode, type);
     }

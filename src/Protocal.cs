@@ -168,7 +168,7 @@ public class Protocal
                             if (!Char.IsDigit(fmt[++i]))
                             {
                                 QLog.Log("ERROR: pwrite_fmt param s has error format");
-                                return i;
+                                return index;
                             }
                             int strlen = 0;
                             for (; i < fmt.Length && Char.IsDigit(fmt[i]); i++)
@@ -183,7 +183,7 @@ public class Protocal
                     case 'F': ReadFileHelp(L); break;
                     default:
                         {
-                            return i;
+                            return index;
                         }
                 }
                 index++;

@@ -201,17 +201,17 @@ public class ProtocalWrap
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_read_msg_type(IntPtr L)
 	{
-		// In a property setter the stack holds the object, the key and then the new value, so the
-		// value is always read from slot 3 and never from slot 1. The Lua number is a double, and
+		// In a property setter the stack holds the object and then the new value (tolua#), so the
+		// value is always read from slot 2 and never from slot 1. The Lua number is a double, and
 		// the cast drops the fraction, so 7.9 becomes 7.
-		Protocal.g_read_msg_type = (Int32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_read_msg_type = (Int32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_read_msg_length(IntPtr L)
 	{
-		Protocal.g_read_msg_length = (Int32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_read_msg_length = (Int32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
@@ -220,14 +220,14 @@ public class ProtocalWrap
 	{
 		// This replaces the shared read buffer with the array the script passes. It does not copy
 		// into the existing buffer, so later reads use the new array.
-		Protocal.g_read_msg = LuaScriptMgr.GetNetObject<System.Byte[]>(L, 3);
+		Protocal.g_read_msg = LuaScriptMgr.GetNetObject<System.Byte[]>(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_cur_read_length(IntPtr L)
 	{
-		Protocal.g_cur_read_length = (Int32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_cur_read_length = (Int32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
@@ -236,7 +236,7 @@ public class ProtocalWrap
 	{
 		// This replaces the shared write buffer reference in the same way. The write lengths are
 		// not reset here, so scripts set them to match the new array.
-		Protocal.g_write_msg = LuaScriptMgr.GetNetObject<System.Byte[]>(L, 3);
+		Protocal.g_write_msg = LuaScriptMgr.GetNetObject<System.Byte[]>(L, 2);
 		return 0;
 	}
 
@@ -245,21 +245,21 @@ public class ProtocalWrap
 	{
 		// The message type is stored unsigned. A negative Lua number cast to UInt32 gives a value
 		// outside the expected range, so scripts should pass non-negative type ids.
-		Protocal.g_write_msg_type = (UInt32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_write_msg_type = (UInt32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_cur_write_length(IntPtr L)
 	{
-		Protocal.g_cur_write_length = (Int32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_cur_write_length = (Int32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_write_msg_length(IntPtr L)
 	{
-		Protocal.g_write_msg_length = (Int32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_write_msg_length = (Int32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
@@ -267,7 +267,7 @@ public class ProtocalWrap
 	static int set_m_reader_SByte(IntPtr L)
 	{
 		// The value is narrowed to one signed byte. Numbers inside -128..127 keep their value.
-		Protocal.m_reader_SByte = (SByte)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.m_reader_SByte = (SByte)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
@@ -275,7 +275,7 @@ public class ProtocalWrap
 	static int set_m_reader_byte(IntPtr L)
 	{
 		// Byte keeps 0..255, so 200 stays 200.
-		Protocal.m_reader_byte = (Byte)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.m_reader_byte = (Byte)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
@@ -283,7 +283,7 @@ public class ProtocalWrap
 	static int set_m_reader_Int16(IntPtr L)
 	{
 		// Int16 keeps -32768..32767.
-		Protocal.m_reader_Int16 = (Int16)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.m_reader_Int16 = (Int16)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
@@ -291,28 +291,28 @@ public class ProtocalWrap
 	static int set_m_reader_UInt16(IntPtr L)
 	{
 		// UInt16 keeps 0..65535.
-		Protocal.m_reader_UInt16 = (UInt16)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.m_reader_UInt16 = (UInt16)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_gs_id(IntPtr L)
 	{
-		Protocal.g_gs_id = (Int32)LuaScriptMgr.GetNumber(L, 3);
+		Protocal.g_gs_id = (Int32)LuaScriptMgr.GetNumber(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_cur_savefile_path(IntPtr L)
 	{
-		Protocal.g_cur_savefile_path = LuaScriptMgr.GetString(L, 3);
+		Protocal.g_cur_savefile_path = LuaScriptMgr.GetString(L, 2);
 		return 0;
 	}
 
 	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
 	static int set_g_cur_savefile_format(IntPtr L)
 	{
-		Protocal.g_cur_savefile_format = LuaScriptMgr.GetString(L, 3);
+		Protocal.g_cur_savefile_format = LuaScriptMgr.GetString(L, 2);
 		return 0;
 	}
 

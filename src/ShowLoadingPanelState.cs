@@ -1,8 +1,5 @@
-using GameCore;
-using GameLogic;
-using GameResource;
 using StateMachine;
-using StateMachine.GameStatePredependency;
+using static StateMachine.GameStatePredependency;
 using UnityEngine;
 
 public class ShowLoadingPanelState : IGameStateListner

@@ -1,5 +1,4 @@
 using LuaInterface;
-using GameResource;
 using System;
 using System.IO;
 using UnityEngine;

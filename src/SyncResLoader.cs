@@ -1,5 +1,3 @@
-using GameLogic;
-using GameResource;
 using UnityEngine;
 
 public class SyncResLoader

@@ -5,5 +5,7 @@
 public enum TexDecodeType
 {
 	JPG2PNG,
-	RGB565
+	RGB565,
+	PNG = JPG2PNG,
+	Jpg2Png = JPG2PNG
 }

@@ -1,14 +1,7 @@
 using UnityEngine;
-using QFramework;
 using System;
-using ClientDataModel;
-using binN3;
 using LitJson;
-using protogen;
 using System.IO;
-using Battle;
-using MiniJSON;
-using BattleGlobalManager;
 
 //资源更新界面
 public class UILoadPanel : MonoBehaviour

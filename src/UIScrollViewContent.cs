@@ -780,7 +780,7 @@ public class UIScrollViewContent : MonoBehaviour
         {
             bmin.x = mLastCell.position.x - mLastCell.width / 2f;
             bmin.y = mLastCell.position.y - mLastCell.height / 2f;
-            bmax.x = mFirstCell.position.x - mFirstCell.width / 2f;
+            bmax.x = mFirstCell.position.x + mFirstCell.width / 2f;
             bmax.y = mFirstCell.position.y + mFirstCell.height / 2f;
         }
     }

@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using LuaInterface;
 using UnityEngine;
 using StateMachine;
-using HighPerfCounter;
-using Config;
 using UnityEngine.UI;
 using System.Linq;
-using CFG.EntityProto;
-using ProtoMsgPermission;
 using ProtoBuf;
-using CFG.Battle;
 
 /// <summary>
 /// Update state that hands DownloadList to DownloadManager and, on success, moves to extraction for

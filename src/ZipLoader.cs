@@ -53,15 +53,15 @@ public class ZipLoader : Singleton<ZipLoader>
 
     public int UnzipFile(string[] fileList,Action<UnzipResult> callback)
     {
+        _threadStartFlag = true;
         // The worker thread is created once, on the first request, and is reused for all later
         // ones.
         if (_zipThread == null)
         {
-            _zipThread = new Thread(HandleZipRequest, HttpAccessor.threadStackSize);
+            _zipThread = new Thread(HandleZipRequest, HttpAccessor.threadStackSize) { IsBackground = true };
             _zipThread.Start();
         }
 
-        _threadStartFlag = true;
         // Every new request clears an earlier StopZipFile(true), including for requests already
         // queued.
         _stopUnzipFlag = false;  
@@ -126,7 +126,7 @@ public class ZipLoader : Singleton<ZipLoader>
                         {
                             string fileName = Util.NormalizePath(entry.Name);
 
-                            if (!IsRelativeEntryPath(fileName))
+                            if (!IsRelativeEntryPath(entry.Name))
                             {
                                 QLog.Log("[keypath] ZipLoader res_path_error\tres[{0}]", fileName);
                                 request.Result = UnzipResult.UnzipError;

@@ -492,6 +492,11 @@ public class xClientProxy : MonoBehaviour
         CommonProxy.ClearLuaPakFun = (CommonProxy.TypeNullNull)LuaHelper.ClearLuaPak;
         CommonProxy.GetLuaPakCountFun = (CommonProxy.TypeNullInt)Singleton<LuaLoader>.Instance.GetLuaPakCount;
         CommonProxy.SetHttpCallBackFun = (CommonProxy.TypeLuaFunctionNull)PlatformMsgHandler.SetHttpCallBack;
+        CommonProxy.UnloadUnusedAssetsFun = (CommonProxy.TypeIntNull)UnloadUnusedAssets;
+        CommonProxy.DoUnloadUnusedAssetsFun = (CommonProxy.TypeNullNull)DoUnloadUnusedAssets;
+        CommonProxy.GetTotalDownSizeFun = (CommonProxy.TypeNullFloat)Singleton<DownloadManager>.Instance.GetTotalDownSize;
+        CommonProxy.GetShowDownSizeFun = (CommonProxy.TypeNullFloat)Singleton<DownloadManager>.Instance.GetShowDownSize;
+        CommonProxy.GetShowDownSpeedFun = (CommonProxy.TypeNullFloat)Singleton<DownloadManager>.Instance.GetShowDownSpeed;
     }
     
     private static xClientProxy instance = null;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Rain weather effect. Bound into Lua; no C# caller uses a member of it, so it has none.
+/// </summary>
+public class RainManage
+{
+}

@@ -1,0 +1,20 @@
+using System;
+using LuaInterface;
+
+/// <summary>Lua binding of UnityEngine.GameObject: the class and its base, no members (no Lua caller uses them).</summary>
+public class UnityEngine_GameObjectWrap
+{
+	public static void Register(LuaState L)
+	{
+		L.BeginClass(typeof(UnityEngine.GameObject), typeof(UnityEngine.Object));
+		L.RegFunction("GetClassType", GetClassType);
+		L.EndClass();
+	}
+
+	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
+	static int GetClassType(IntPtr L)
+	{
+		ToLua.Push(L, typeof(UnityEngine.GameObject));
+		return 1;
+	}
+}
