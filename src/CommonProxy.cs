@@ -360,8 +360,8 @@ public class CommonProxy
     }
 
     /// <summary>
-    /// One builder is shared by md5file, MD5Buffer and MD5Stream; each clears it before use, so
-    /// concurrent calls from different threads can mix their output.
+    /// One builder is shared by md5file, MD5Buffer and MD5Stream; each clears and fills it under a
+    /// lock, since the download threads hash concurrently.
     /// </summary>
     private static StringBuilder sbmd5file = new StringBuilder();
 
@@ -379,6 +379,8 @@ public class CommonProxy
             // collected.
             fs.Close();
 
+            lock (sbmd5file)
+            {
             sbmd5file.Length = 0;
             for (int i = 0; i < retVal.Length; i++)
             {
@@ -387,6 +389,7 @@ public class CommonProxy
                 sbmd5file.Append(retVal[i].ToString("x2"));
             }
             ret = sbmd5file.ToString();
+            }
         }
         catch (Exception ex)
         {
@@ -410,12 +413,15 @@ public class CommonProxy
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] retVal = md5.ComputeHash(buffer);
 
+            lock (sbmd5file)
+            {
             sbmd5file.Length = 0;
             for (int i = 0; i < retVal.Length; i++)
             {
                 sbmd5file.Append(retVal[i].ToString("x2"));
             }
             ret = sbmd5file.ToString();
+            }
         }
         catch (Exception ex)
         {
@@ -437,12 +443,15 @@ public class CommonProxy
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] retVal = md5.ComputeHash(stream);
 
+            lock (sbmd5file)
+            {
             sbmd5file.Length = 0;
             for (int i = 0; i < retVal.Length; i++)
             {
                 sbmd5file.Append(retVal[i].ToString("x2"));
             }
             ret = sbmd5file.ToString();
+            }
         }
         catch (Exception ex)
         {

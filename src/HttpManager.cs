@@ -255,7 +255,7 @@ public class HttpManager
         {
             if (uploadFileThread.IsAlive)
             {
-                uploadFileThread.Abort();
+                uploadFileThread.Join(); // Thread.Abort throws on .NET; the upload has queued its result and is ending.
             }
             uploadFileThread = null;
         }
@@ -348,6 +348,8 @@ public class HttpManager
         }
 
         // The result is queued through HttpAccessor, so AsyncHttpResponse runs on the main loop.
-        HttpAccessor.GetInstance().HttpUploadFile(url, upload_path, paramName, contentType, nvc, AsyncHttpResponse);
+        // An exception left on this thread would end the process on .NET (Mono only logged it).
+        try { HttpAccessor.GetInstance().HttpUploadFile(url, upload_path, paramName, contentType, nvc, AsyncHttpResponse); }
+        catch (Exception e) { QLog.LogWarning("Error uploading file :{0}", e.ToString()); }
     }
 };

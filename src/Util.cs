@@ -10,7 +10,7 @@ using UnityEngine;
 /// writable copy when there is one, else the read-only one. The GetDown* ones are the same places
 /// as URLs for WWW. xClientProxy hands these to CommonProxy's hooks.
 /// </summary>
-public static partial class Util
+public static class Util
 {
     static string s_writablePath;
     static string s_readOnlyPath;
@@ -168,5 +168,17 @@ public static partial class Util
     public static string MD5Stream(Stream stream)
     {
         return Convert.ToHexStringLower(MD5.HashData(stream));
+    }
+
+    /// <summary>
+    /// Turns NGUI's event debugging (UICamera.debug: the object under the touch on screen) on or off
+    /// on every UI camera.
+    /// </summary>
+    public static void SetUICameraDebug(bool flag)
+    {
+        for (int i = 0; i < UICamera.list.size; i++)
+        {
+            UICamera.list[i].debug = flag;
+        }
     }
 }

@@ -489,7 +489,7 @@ public class xClientProxy : MonoBehaviour
         CommonProxy.GetMemoryVailFun = (CommonProxy.TypeNullFloat)Unity3DHelper.get_memory_vail;
         CommonProxy.GetUsedMemoryFun = (CommonProxy.TypeNullInt)XDevice.GetInstance().GetUsedMemory;
         CommonProxy.getDeviceModelFun = (CommonProxy.TypeNullString)XDevice.GetInstance().getDeviceModel;
-        CommonProxy.ClearLuaPakFun = (CommonProxy.TypeNullNull)LuaHelper.ClearLuaPak;
+        CommonProxy.ClearLuaPakFun = (CommonProxy.TypeNullNull)Singleton<LuaLoader>.Instance.ClearLuaPak;
         CommonProxy.GetLuaPakCountFun = (CommonProxy.TypeNullInt)Singleton<LuaLoader>.Instance.GetLuaPakCount;
         CommonProxy.SetHttpCallBackFun = (CommonProxy.TypeLuaFunctionNull)PlatformMsgHandler.SetHttpCallBack;
         CommonProxy.UnloadUnusedAssetsFun = (CommonProxy.TypeIntNull)UnloadUnusedAssets;

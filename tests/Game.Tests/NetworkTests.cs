@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
@@ -8,10 +7,13 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using LitJson;
+using LuaInterface;
 using UnityEngine;
 using Xunit;
 
-// J54 (HttpAccessor: GET/POST, gzip, retries, multipart upload; the mobile-config markers).
+// J52 (NetManager + NetManaInterface against the echo server, Protocal from Lua), J53 (heartbeat),
+// J54 (HttpAccessor: GET/POST, gzip, retries; HttpManager: save to file, multipart upload; the
+// mobile-config markers; UploadFile over WWW).
 // Every server is on 127.0.0.1.
 public class NetworkTests : IClassFixture<NetworkTests.HttpService>
 {
@@ -162,8 +164,71 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
         }
     }
 
+    // Frames of HttpAccessor.OnUpdate until the Lua global result is set; returns its fields.
+    static object[] PumpLua(string result)
+    {
+        DateTime end = DateTime.Now.AddSeconds(15);
+        object[] r;
+        while ((r = LuaScriptMgr.Instance.DoString("if " + result + " then return table.unpack(" + result + ") end")) == null || r.Length == 0)
+        {
+            Assert.True(DateTime.Now < end, "no callback for " + result);
+            HttpAccessor.GetInstance().OnUpdate();
+            Thread.Sleep(5);
+        }
+        return r;
+    }
+
     [Fact]
-    public void HttpAccessorUploadsAFileAsMultipart()
+    public void HttpManagerSavesAReplyToAFileForItsLuaFunction()
+    {
+        // xClientProxy's hook: writable paths under Application.persistentDataPath.
+        if (CommonProxy.GetWritablePathFun == null)
+            CommonProxy.GetWritablePathFun = Util.GetWritablePath;
+        byte[] zip = Encoding.UTF8.GetBytes("PK-level-3");
+        string query = null;
+        using (LocalHttp server = new LocalHttp((ctx, body) =>
+        {
+            query = ctx.Request.RawUrl;
+            Reply(ctx, body.Length > 0 ? "posted " + body : "PK-level-3", true);
+        }))
+        {
+            LuaScriptMgr.Instance.DoString("saved, posted = nil, nil " +
+                "function on_saved(code, name, len, ok) saved = { code, name, len, ok } end " +
+                "function on_posted(code, text, len, ok) posted = { code, text, len, ok } end");
+            string file = CommonProxy.GetWritablePath("http_test/level_3.zip");
+            if (File.Exists(file))
+                File.Delete(file);
+
+            HttpManager get = new HttpManager();
+            get.SetUrl(server.Url + "pack/level_3.zip");
+            get.SetParams("ver", "3");
+            get.SetConnectTimeOut(5);
+            get.SetWriteFileMode(true);
+            get.SetDownloadPath("http_test");
+            get.SetCallBackFunc(LuaScriptMgr.Instance.GetLuaFunction("on_saved"));
+            get.AsyncHttpRequest();
+            object[] saved = PumpLua("saved");
+            Assert.Equal("/pack/level_3.zip?ver=3", query);
+            Assert.Equal(1.0, Convert.ToDouble(saved[0]));
+            Assert.Equal("level_3.zip", saved[1]);
+            Assert.Equal(true, saved[3]);
+            Assert.Equal(zip, File.ReadAllBytes(file));
+
+            HttpManager post = new HttpManager();
+            post.SetUrl(server.Url + "report");
+            post.SetIsPost(true);
+            post.SetParams("msg", "hi");
+            post.SetConnectTimeOut(5);
+            post.SetCallBackFunc(LuaScriptMgr.Instance.GetLuaFunction("on_posted"));
+            post.AsyncHttpRequest();
+            object[] posted = PumpLua("posted");
+            Assert.Equal(1.0, Convert.ToDouble(posted[0]));
+            Assert.Equal("posted msg=hi", posted[1]);
+        }
+    }
+
+    [Fact]
+    public void HttpManagerUploadsAFileAsMultipartFromLua()
     {
         string contentType = null, body = null;
         string file = Path.Combine(Path.GetTempPath(), "upload_" + Guid.NewGuid().ToString("N") + ".jpg");
@@ -177,12 +242,25 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
                 Reply(ctx, "uploaded", false);
             }))
             {
-                NameValueCollection nvc = new NameValueCollection();
-                nvc["uid"] = "1001";
-                List<HttpRequestResult> results = new List<HttpRequestResult>();
-                HttpAccessor.GetInstance().HttpUploadFile(server.Url + "upload", file, "myFile", "image/jpg", nvc, results.Add);
-                Pump(results, 1);
-                Assert.Equal("uploaded", results[0].Content);
+                LuaState L = LuaScriptMgr.Instance.lua;
+                L.BeginModule(null);
+                HttpManagerWrap.Register(L);
+                L.EndModule();
+                LuaScriptMgr.Instance.DoString(@"
+                    uploaded = nil
+                    function upload(url, file)
+                        local m = HttpManager.New()
+                        m:SetUrl(url)
+                        m:SetParams('uid', '1001')
+                        m:SetUpLoadPath('myFile', file)
+                        m:SetContentType('image/jpg')
+                        m:SetCallBackFunc(function(code, text, len, ok) uploaded = { code, text } end)
+                        m:StartToUploadFile()
+                    end");
+                LuaScriptMgr.Instance.CallLuaFunction("upload", server.Url + "upload", file);
+                object[] uploaded = PumpLua("uploaded");
+                Assert.Equal(1.0, Convert.ToDouble(uploaded[0]));
+                Assert.Equal("uploaded", uploaded[1]);
 
                 Assert.StartsWith("multipart/form-data; boundary=", contentType);
                 string boundary = "--" + contentType.Substring(contentType.IndexOf('=') + 1);
@@ -196,6 +274,88 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
         }
     }
 
+    // Runs the coroutines UploadFile starts through CommonProxy, as xClientProxy does.
+    public class CoroutineRunner : MonoBehaviour { }
+
+    [Fact]
+    public void UploadFileUploadsAndSavesAnImageAsJpgFromLua()
+    {
+        Texture2D image = new Texture2D(4, 2);
+        image.SetPixels(new Color[8]);
+        image.SetPixel(1, 1, Color.white);
+        byte[] png = image.EncodeToPNG();
+        string body = null, query = null;
+        string saved = Path.Combine(Path.GetTempPath(), "head_" + Guid.NewGuid().ToString("N") + ".jpg");
+        string file = saved + ".src";
+        File.WriteAllBytes(file, png);
+        GameObject host = new GameObject("coroutines");
+        CoroutineRunner runner = host.AddComponent<CoroutineRunner>();
+        CommonProxy.TypeStartCoroutineFunc oldRunner = CommonProxy.StartCoroutineFuncFun;
+        CommonProxy.StartCoroutineFuncFun = e => runner.StartCoroutine(e);
+        try
+        {
+            using (LocalHttp server = new LocalHttp((ctx, b) =>
+            {
+                if (ctx.Request.HttpMethod == "POST")
+                {
+                    body = b;
+                    Reply(ctx, "ok", false);
+                }
+                else
+                {
+                    query = ctx.Request.RawUrl;
+                    ctx.Response.OutputStream.Write(png, 0, png.Length);
+                }
+            }))
+            {
+                LuaState L = LuaScriptMgr.Instance.lua;
+                L.BeginModule(null);
+                UploadFileWrap.Register(L);
+                L.EndModule();
+                LuaScriptMgr.Instance.DoString(@"
+                    up, down = nil, nil
+                    function transfer(url, file, saved)
+                        local u = UploadFile.New()
+                        u:SetParams('uid', '1001')
+                        u:StartUploadFile(url .. 'head', file, function(ok, err) up = { ok, err or '' } end)
+                        u:StartDownLoadFile(url .. 'head', function(ok, err) down = { ok, err or '' } end, saved)
+                    end");
+                LuaScriptMgr.Instance.CallLuaFunction("transfer", server.Url, file, saved);
+                DateTime end = DateTime.Now.AddSeconds(15);
+                object[] r;
+                while ((r = LuaScriptMgr.Instance.DoString("return up ~= nil and down ~= nil, up and up[1], down and down[1]"))[0].Equals(false))
+                {
+                    Assert.True(DateTime.Now < end, "no UploadFile callback");
+                    UnityEngine.PlayerLoop.RunFrame();
+                    Thread.Sleep(5);
+                }
+                Assert.Equal(true, r[1]);
+                Assert.Equal(true, r[2]);
+
+                // The upload is a WWWForm multipart: the params, then the file as myFile/head.jpg.
+                Assert.Contains("name=\"uid\"\r\n\r\n1001\r\n", body);
+                Assert.Contains("name=\"myFile\"; filename=\"head.jpg\"", body);
+                Assert.Contains("image/jpg", body);
+                // The download sends the params in the query and saves the image re-encoded as JPG.
+                Assert.Equal("/head?uid=1001", query);
+                byte[] jpg = File.ReadAllBytes(saved);
+                Assert.Equal(new byte[] { 0xFF, 0xD8 }, new[] { jpg[0], jpg[1] });
+                Texture2D back = new Texture2D(1, 1);
+                Assert.True(back.LoadImage(jpg));
+                Assert.Equal(4, back.width);
+                Assert.Equal(2, back.height);
+            }
+        }
+        finally
+        {
+            CommonProxy.StartCoroutineFuncFun = oldRunner;
+            UnityEngine.Object.DestroyImmediate(host);
+            File.Delete(file);
+            if (File.Exists(saved))
+                File.Delete(saved);
+        }
+    }
+
     [Fact]
     public void HTTPParserCutsTheMobileConfigSections()
     {
@@ -205,5 +365,174 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
         Assert.Equal(0, (int)json["status"]);
         Assert.Equal(1, (int)json["zip_mode"]);
         Assert.Equal("MobileTable = { remote_version = 12 }", HTTPParser.ParseVelvitoLua(reply));
+    }
+
+    // The game-server stand-in, started as README says; it prints its port.
+    sealed class EchoServer : IDisposable
+    {
+        readonly System.Diagnostics.Process m_process;
+        public readonly ushort Port;
+
+        public EchoServer()
+        {
+            string script = Path.Combine(RepoRoot(), "stubs/server/echo_server.py");
+            System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo("python3", "\"" + script + "\" 0");
+            psi.RedirectStandardOutput = true;
+            psi.UseShellExecute = false;
+            m_process = System.Diagnostics.Process.Start(psi);
+            string line = m_process.StandardOutput.ReadLine();
+            Assert.StartsWith("echo server listening on 127.0.0.1:", line);
+            Port = ushort.Parse(line.Substring(line.LastIndexOf(':') + 1));
+        }
+
+        public void Dispose()
+        {
+            m_process.Kill();
+            m_process.WaitForExit();
+        }
+
+        static string RepoRoot()
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Game.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
+    // Binds what these jobs use, as LuaBinder does (module null = _G), and runs the chunk.
+    static void RunLua(string chunk)
+    {
+        LuaState L = LuaScriptMgr.Instance.lua;
+        L.BeginModule(null);
+        Singleton_NetManagerWrap.Register(L);
+        NetManagerWrap.Register(L);
+        Singleton_HeartbeatThreadWrap.Register(L);
+        HeartbeatThreadWrap.Register(L);
+        ProtocalWrap.Register(L);
+        L.EndModule();
+        LuaScriptMgr.Instance.DoString(chunk);
+    }
+
+    // Lua's frame (NetManager.Update, where the socket callbacks fire) until it reports the phase.
+    static object[] PumpNet(string until)
+    {
+        DateTime end = DateTime.Now.AddSeconds(10);
+        object[] state;
+        do
+        {
+            Thread.Sleep(5);
+            state = LuaScriptMgr.Instance.CallLuaFunction("frame");
+        }
+        while ((string)state[0] != until && DateTime.Now < end);
+        return state;
+    }
+
+    const string NetLua = @"
+        local phase, net_id, disconnected = 'connecting', nil, nil
+        local sent = { -5, 200, -300, 60000, -70000, 4000000000, -2^40, 2^40, 1.5, 2.25, 'hero 英雄', 7 }
+        local net = NetManager.GetInstance()
+        function connect(port)
+            net:OnInit()
+            net:Start()
+            return net:ConnectAsyn('127.0.0.1', port, 5000)
+        end
+        function OnNetAsyncConnected(is_suc, handle, id)
+            if not is_suc then phase = 'connect failed' return end
+            net_id = id
+            phase = 'sent'
+            Protocal.WriteBegin(1001)
+            Protocal.WriteFMT('cChHiIlLfds16i', table.unpack(sent))
+            Protocal.Send(id)
+        end
+        function OnNetRecv(msg_type, id)
+            if msg_type ~= 1001 or id ~= net_id then phase = 'bad message ' .. msg_type .. ' ' .. id return end
+            local first = Protocal.ReadFMT('c')
+            Protocal.g_read_msg_length = 4 -- back to the first field (a setter: value in slot 2)
+            local got = { Protocal.ReadFMT('cChHiIlLfds16i') }
+            if first ~= sent[1] or #got ~= #sent then phase = 'read ' .. #got .. ' fields' return end
+            for k = 1, #sent do
+                if got[k] ~= sent[k] then phase = 'field ' .. k .. ' read back as ' .. tostring(got[k]) return end
+            end
+            phase = 'echoed'
+            net:Disconnect(id)
+        end
+        function OnNetDisconnect(id)
+            disconnected = id
+            phase = 'disconnected'
+        end
+        function frame()
+            net:Update()
+            return phase, net_id, disconnected
+        end";
+
+    [Fact]
+    public void LuaTalksToTheEchoServerThroughNetManager()
+    {
+        using (EchoServer server = new EchoServer())
+        {
+            RunLua(NetLua);
+            ProtocalAnalyze.RegisterRecvCallback();
+            try
+            {
+                Assert.NotEqual(-1.0, Convert.ToDouble(LuaScriptMgr.Instance.CallLuaFunction("connect", server.Port)[0]));
+                // Connected, sent, echoed, read back, disconnected: all inside frames.
+                object[] state = PumpNet("disconnected");
+                Assert.Equal("disconnected", state[0]);
+                Assert.NotNull(state[1]);
+                Assert.Equal(Convert.ToUInt32(state[1]), Convert.ToUInt32(state[2]));
+                Assert.False(NetManager.GetInstance().Send(Convert.ToUInt32(state[1]), new byte[4], 4));
+            }
+            finally
+            {
+                NetManager.GetInstance().OnDestroy();
+            }
+        }
+    }
+
+    const string HeartbeatLua = @"
+        function heartbeat(ip, port)
+            local net = NetManager.GetInstance()
+            net:OnInit()
+            net:Start()
+            local id = net:Connect(ip, port, 3000)
+            HeartbeatThread.GetInstance():Run(8150, id)
+            return id, HeartbeatThread.GetInstance():GetHBThreadState()
+        end
+        function stop_heartbeat()
+            HeartbeatThread.GetInstance():Stop()
+            return HeartbeatThread.GetInstance():GetHBThreadState()
+        end";
+
+    [Fact]
+    public void HeartbeatSendsItsFourByteMessage()
+    {
+        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        RunLua(HeartbeatLua);
+        try
+        {
+            uint ip = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0);
+            object[] started = LuaScriptMgr.Instance.CallLuaFunction("heartbeat", ip, ((IPEndPoint)server.LocalEndpoint).Port);
+            Assert.NotEqual(-1.0, Convert.ToDouble(started[0]));
+            Assert.Equal(true, started[1]);
+            using (TcpClient peer = server.AcceptTcpClient())
+            {
+                peer.ReceiveTimeout = 5000;
+                // One frame: the length 4, then the message type 8150.
+                byte[] frame = new byte[8];
+                int got = 0;
+                while (got < 8)
+                    got += peer.GetStream().Read(frame, got, 8 - got);
+                Assert.Equal(new byte[] { 4, 0, 0, 0, 0xD6, 0x1F, 0, 0 }, frame);
+            }
+            Assert.Equal(false, LuaScriptMgr.Instance.CallLuaFunction("stop_heartbeat")[0]);
+        }
+        finally
+        {
+            HeartbeatThread.GetInstance().Stop();
+            NetManager.GetInstance().OnDestroy();
+            server.Stop();
+        }
     }
 }

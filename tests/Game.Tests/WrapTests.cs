@@ -89,7 +89,7 @@ public class WrapTests
         Assert.Equal(new object[] { "longy", "1007", "", "" }, r);
     }
 
-    [Fact(Skip = "pending: HttpManager (with CommonProxy/FileHelperEx) is not in the build yet")]
+    [Fact]
     public void HttpManagerMadeInLuaCallsItsLuaFunctionBack()
     {
         Register(WrapType("HttpManager"));
