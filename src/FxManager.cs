@@ -955,7 +955,7 @@ public class FxManager : Singleton<FxManager>
             {
                 if (!AddMainRoleGameObjectToPool(go_temp.name, go_temp))
                 {
-                    PushGameObjectToDestroy(MultiDecodeGo);
+                    PushGameObjectToDestroy(go_temp);
                 }
             } 
         }

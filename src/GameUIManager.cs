@@ -627,10 +627,6 @@ public class GameUIManager : MonoBehaviour
         if (window == null)
             return;
 		var obj = window.gameObject;
-		if (window.gameObject.activeSelf)
-		{
-			window.OnClose();
-		}
 		window.OnRemove();
 		RemoveStaticWin(panelIndex);
         Destroy(window as GameUIPanelBase);

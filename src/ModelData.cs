@@ -758,9 +758,9 @@ public class ModelData : IPooledObjSupporter
         try
         {
             mChangeElementCallBack = callBack;
-            mObjectSpawn.ChangeElement(vpi);
             // The raw role type is stored now but applied to mVisualInfo only on completion, so a
             // failed change leaves the visual info as it was.
+            mObjectSpawn.ChangeElement(vpi);
             mChangeVisualRawType = vpi.GetRawRoleType();
         }
         catch (System.Exception exp)
@@ -777,7 +777,8 @@ public class ModelData : IPooledObjSupporter
         {
             mObjectSpawn.Generate(mInstance.InstanceObject, true);
         }
-        else
+        // A new bone, or a role template that replaced the merged root, takes the object's place.
+        if (mInstance.InstanceObject != mObjectSpawn.GetObject())
         {
             SetInstanceObject(true);
         }

@@ -339,7 +339,7 @@ public class SceneFx : IDisposable, IPooledObjSupporter
 	{
 
 		if(FX != null)
-			FX.Pos.Set(pos.z, pos.y, pos.x);
+			FX.Pos = new Vector3(pos.z, pos.y, pos.x);
 	}
 
 	public void SetPosition(float x, float y, float z)

@@ -11,11 +11,11 @@ public class SceneModelLoadManager : Singleton<SceneModelLoadManager>
     #region member
 
     /// <summary>
-    /// These are captured once, when the singleton is constructed. Each use is guarded against
-    /// null.
+    /// Read from TerrainHelper at each use, so functions Lua sets later are called. Each use is
+    /// guarded against null.
     /// </summary>
-    private LuaFunction NotifyProgressStage = TerrainHelper.GetInstance().NotifyProgressStage;
-    private LuaFunction NotifyTipsStage = TerrainHelper.GetInstance().NotifyTipsStage;
+    private LuaFunction NotifyProgressStage { get { return TerrainHelper.GetInstance().NotifyProgressStage; } }
+    private LuaFunction NotifyTipsStage { get { return TerrainHelper.GetInstance().NotifyTipsStage; } }
 
     public Dictionary<string, Dictionary<string, Dictionary<string, List<string>>>> mSceneFbxMatInfoDic = new Dictionary<string, Dictionary<string, Dictionary<string, List<string>>>>();
     public Dictionary<string, Dictionary<string, Dictionary<string, string>>> mSceneMatTexInfoDic = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();

@@ -888,7 +888,8 @@ public class UIResourceManager : MonoBehaviour
     List<string> getWindowRefResourceByJson(string layoutName)
     {
         windowRefResList.Clear();
-        var resData = panelData.GetData(layoutName);
+        // PanelSetting is read by Reload, after main.lua has run: until then no window has listed dependencies.
+        var resData = panelData?.GetData(layoutName);
         if (resData == null)
         {
             QLog.Log("[Key path: err happens! show window] {0} not find!", layoutName);

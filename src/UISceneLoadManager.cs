@@ -316,7 +316,7 @@ public class UISceneLoadManager : Singleton<UISceneLoadManager>
                     {
                         Material AllinBundleMat = mainAssetLoader.assetBundle.Load(eachMatName, typeof(Material)) as Material;
                         Singleton<SceneModelLoadManager>.GetInstance().AddSceneMaterial(eachMatName, AllinBundleMat);
-                        return;
+                        continue;
                     }
                     
                     // Without a "shader" entry, the default scene texture shader is kept.

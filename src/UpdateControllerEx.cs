@@ -116,8 +116,8 @@ public class FileDownloadState : GameStatePredependency.IGameStateListner
             DownloadManager.Instance.ShowDownSpeed, downloading_tips4);
         UILoadPanel.Instance.ShowUpdateTips(CommonConst.StringBuffer.ToString());
         // Download progress fills the bar from 0.1 to 1.0: with 30 of 60 M done the bar shows 0.5
-        // * 0.9 + 0.1 = 0.55. A TotalDownSize of zero gives a division by zero here.
-        UILoadPanel.Instance.SetProcess(DownloadManager.Instance.ShowDownSize / DownloadManager.Instance.TotalDownSize * 0.9f + 0.1f);
+        // * 0.9 + 0.1 = 0.55. A TotalDownSize of zero (under 8 KB) keeps the bar at 0.1, not NaN.
+        UILoadPanel.Instance.SetProcess(DownloadManager.Instance.TotalDownSize > 0 ? DownloadManager.Instance.ShowDownSize / DownloadManager.Instance.TotalDownSize * 0.9f + 0.1f : 0.1f);
 
         // About once per second the tip is redrawn with a growing row of dots, from none up to
         // six, then back to none.

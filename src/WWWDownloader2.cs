@@ -57,13 +57,13 @@ public class WWWDownloader2
         {
             if(_threads.Count < threadNum)
             {
-                Thread thread = new Thread(HandleHttpRequest, threadStackSize);
+                Thread thread = new Thread(HandleHttpRequest, threadStackSize) { IsBackground = true };
                 thread.Start(i);
                 _threads.Add(thread);
             }
             else if(!_threads[i].IsAlive)
             {
-                _threads[i] = new Thread(HandleHttpRequest, threadStackSize);
+                _threads[i] = new Thread(HandleHttpRequest, threadStackSize) { IsBackground = true };
                 _threads[i].Start(i);
             }
 

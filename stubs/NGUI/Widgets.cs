@@ -96,9 +96,14 @@ public class UITexture : UIBasicSprite
         dirty = false;
     }
 
+    /// <summary>Gets the icon through ResCommon.getIcon; when it is still loading, tries once more when the load ends.</summary>
     public void GetTexture()
     {
-        if (ResCommon.instance.getIcon != null) ResCommon.instance.getIcon(this, TextureName, TexturePath, null);
+        if (ResCommon.instance.getIcon != null) ResCommon.instance.getIcon(this, TextureName, TexturePath, () =>
+        {
+            if (this != null && mainTexture == null && material == null && ResCommon.instance.getIcon != null)
+                ResCommon.instance.getIcon(this, TextureName, TexturePath, null);
+        });
     }
 }
 

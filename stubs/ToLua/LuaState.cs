@@ -776,7 +776,8 @@ return {
             return n < 0 ? 0 : n > top ? top : n;
         }
 
-        // __gc of every object userdata: frees its translator slot. Never raises.
+        // __gc of every object userdata: frees its translator slot and, when no other userdata holds the object,
+        // hands it to the game's ResCommon.destroyLuaObj hook (LuaCollector). Never raises.
         static int Collect(IntPtr L)
         {
             try
@@ -787,7 +788,9 @@ return {
                     int index = Marshal.ReadInt32(l.ToUserData(1));
                     LuaState s;
                     lock (states) states.TryGetValue(l.MainThread, out s);
+                    object o = s?.translator[index];
                     s?.translator.Remove(index);
+                    if (o != null && !s.translator.TryGetIndex(o, out _)) global::ResCommon.instance.destroyLuaObj?.Invoke(o);
                 }
             }
             catch

@@ -15,7 +15,8 @@ namespace UnityEngine
     /// <item>.png .jpg .jpeg → Texture2D (decoded);</item>
     /// <item>.mat → Material: first line the shader name (Shader.Find), then `property value` lines: one number → float,
     /// 3 or 4 numbers → color/vector, else the name of a texture in the same bundle;</item>
-    /// <item>.shader → Shader, named by the content (or by `Shader "name"` in it), registered for Shader.Find;</item>
+    /// <item>.shader → Shader, named by the content (or by `Shader "name"` in it, whose `Properties { _Name (...) ... }`
+    /// block names the properties Material.HasProperty answers), registered for Shader.Find;</item>
     /// <item>.anim → AnimationClip: first line the length in seconds; optional lines `wrapMode Loop` and
     /// `event TIME FUNCTION [STRING]`;</item>
     /// <item>.wav .ogg .mp3 → AudioClip (length, channels and frequency read from the headers);</item>

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Physics queries (rays against the world bounds of colliders) and RaycastHit.
+// Part of the Unity engine stand-in: Physics queries (rays against the world bounds of colliders), trigger events and RaycastHit.
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +22,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plain physics: no simulation; ray queries test each enabled collider on an active scene object in the layer
+    /// Plain physics: no simulation but trigger events (world bounds overlap); ray queries test each enabled collider on an active scene object in the layer
     /// mask against its axis-aligned world bounds. A ray that starts inside a box does not hit it (as in Unity).
     /// </summary>
     public static class Physics
@@ -81,6 +81,45 @@ namespace UnityEngine
             float len = d.magnitude;
             if (len < 1E-12f) { hitInfo = default(RaycastHit); return false; }
             return Raycast(new Ray(start, d), out hitInfo, len, layerMask);
+        }
+
+        // ---- triggers ----
+
+        static HashSet<(Collider, Collider)> s_Touching = new HashSet<(Collider, Collider)>();
+
+        /// <summary>
+        /// After each fixed step: a trigger and another collider whose world bounds overlap, one of them on a Rigidbody
+        /// that detects collisions, send OnTriggerEnter(other) to both objects when they begin to overlap and
+        /// OnTriggerExit(other) when they stop.
+        /// </summary>
+        internal static void SimulateTriggers()
+        {
+            var all = new List<Collider>();
+            foreach (GameObject go in PlayerLoop.LiveGameObjects())
+                if (!go.m_IsAsset && !go.m_Destroying && go.activeInHierarchy)
+                    foreach (Component comp in go.m_Components)
+                        if (comp is Collider c && !Object.IsNull(c) && c.enabled) all.Add(c);
+            var now = new HashSet<(Collider, Collider)>();
+            foreach (Collider t in all)
+                foreach (Collider o in all)
+                    if (t.isTrigger && t.gameObject != o.gameObject && !now.Contains((o, t)) && (Moves(t) || Moves(o))
+                        && t.GetWorldBounds().Intersects(o.GetWorldBounds())) now.Add((t, o));
+            HashSet<(Collider, Collider)> before = s_Touching;
+            s_Touching = now;
+            foreach (var p in now) if (!before.Contains(p)) SendTrigger(p, "OnTriggerEnter");
+            foreach (var p in before) if (!now.Contains(p) && !Object.IsNull(p.Item1) && !Object.IsNull(p.Item2)) SendTrigger(p, "OnTriggerExit");
+        }
+
+        static bool Moves(Collider c)
+        {
+            Rigidbody rb = c.attachedRigidbody;
+            return rb != null && rb.detectCollisions;
+        }
+
+        static void SendTrigger((Collider, Collider) p, string message)
+        {
+            Messages.SendToObject(p.Item1.gameObject, message, p.Item2);
+            Messages.SendToObject(p.Item2.gameObject, message, p.Item1);
         }
 
         // ---- the test ----

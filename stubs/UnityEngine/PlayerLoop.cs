@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The host calls RunFrame once a frame. Order in a frame: async operations made in an earlier frame complete, Start (for behaviours not started yet),
-    /// FixedUpdate steps (each followed by WaitForFixedUpdate coroutines), Update, coroutines (yield null,
+    /// FixedUpdate steps (each followed by trigger events and WaitForFixedUpdate coroutines), Update, coroutines (yield null,
     /// WaitForSeconds, isDone objects), Invoke timers, legacy animations, LateUpdate, WaitForEndOfFrame coroutines, pending Destroy calls.
     /// Awake and OnEnable are sent at AddComponent / Instantiate / activation time, not by the loop.
     /// </summary>
@@ -159,6 +159,7 @@ namespace UnityEngine
                 {
                     FlushStarts();
                     CallAll(t => t.FixedUpdate);
+                    Physics.SimulateTriggers();
                     Coroutines.RunPhase(Coroutines.Phase.FixedUpdate);
                 }
                 finally

@@ -18,12 +18,16 @@ namespace UnityEngine
 
         internal Shader(string name) { this.name = name; }
 
-        /// <summary>A shader from source text: the name in `Shader "name"`, else the whole text.</summary>
+        /// <summary>A shader from source text: the name in `Shader "name"`, else the whole text; the `_Name (` entries of
+        /// its Properties block are the properties it declares.</summary>
         internal static Shader FromSource(string contents)
         {
             if (contents == null) return new Shader("");
             Match m = Regex.Match(contents, "Shader\\s*\"([^\"]*)\"");
-            return new Shader(m.Success ? m.Groups[1].Value : contents.Trim());
+            var shader = new Shader(m.Success ? m.Groups[1].Value : contents.Trim());
+            Match block = Regex.Match(contents, "Properties\\s*\\{(.*)\\}", RegexOptions.Singleline);
+            foreach (Match p in Regex.Matches(block.Groups[1].Value, "(_\\w+)\\s*\\(")) shader.m_Properties.Add(p.Groups[1].Value);
+            return shader;
         }
 
         internal static void ForgetRegistry()
@@ -372,13 +376,19 @@ namespace UnityEngine
         public Transform rootBone { get; set; }
         public SkinQuality quality { get; set; }
         public bool updateWhenOffscreen { get; set; }
-        public Bounds localBounds { get; set; }
+        Bounds? m_LocalBounds;
 
-        /// <summary>localBounds (the mesh's bounds while localBounds is unset) under the root bone, else the transform.</summary>
+        /// <summary>The mesh's bounds until set.</summary>
+        public Bounds localBounds
+        {
+            get => m_LocalBounds ?? (IsNull(sharedMesh) ? default(Bounds) : sharedMesh.bounds);
+            set => m_LocalBounds = value;
+        }
+
+        /// <summary>localBounds under the root bone, else the transform.</summary>
         internal override Bounds GetWorldBounds()
         {
             Bounds local = localBounds;
-            if (local.size == Vector3.zero && local.center == Vector3.zero && !IsNull(sharedMesh)) local = sharedMesh.bounds;
             Transform t = !IsNull(rootBone) ? rootBone : transform;
             if (t == null) return local;
             return TransformBounds(t.localToWorldMatrix, local);

@@ -1,0 +1,41 @@
+// The host's part (stand-in for the Unity player): data paths, the first scene ("GameMain" with xClientProxy), frames, quit.
+using System;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+static class Player
+{
+    // dotnet run --project stubs/Player -- [--frames N] [--streaming DIR] [--persistent DIR] [--temp DIR] [--fps N]
+    static int Main(string[] args)
+    {
+        int frames = -1, fps = 30;
+        for (int i = 0; i + 1 < args.Length; i += 2)
+        {
+            string v = args[i + 1];
+            switch (args[i])
+            {
+                case "--frames": frames = int.Parse(v); break;
+                case "--fps": fps = int.Parse(v); break;
+                case "--streaming": Application.SetStreamingAssetsPath(v); break;
+                case "--persistent": Application.SetPersistentDataPath(v); break;
+                case "--temp": Application.SetTemporaryCachePath(v); break;
+                default: Console.Error.WriteLine("unknown argument " + args[i]); return 2;
+            }
+        }
+        bool stop = false;
+        Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop = true; };
+
+        new GameObject("GameMain").AddComponent<xClientProxy>();
+        var clock = Stopwatch.StartNew();
+        for (int n = 0; (frames < 0 || n < frames) && !PlayerLoop.QuitRequested && !stop; n++)
+        {
+            double start = clock.Elapsed.TotalMilliseconds;
+            PlayerLoop.RunFrame();
+            int rest = (int)(1000.0 / fps - (clock.Elapsed.TotalMilliseconds - start));
+            if (rest > 0) Thread.Sleep(rest);
+        }
+        PlayerLoop.SendApplicationQuit();
+        return 0;
+    }
+}
