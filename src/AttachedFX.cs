@@ -301,6 +301,9 @@ public class AttachedFX : IDisposable, IPooledObjSupporter
         {
             mHasCalledLuaCB = true;
             FX.CallLuaSucCallBack();
+            // The script callback may remove this effect (Clear sets FX to null).
+            if (FX == null)
+                return;
         }
 
         TryStartPlay(parent);

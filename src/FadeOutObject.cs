@@ -25,10 +25,10 @@ public class FadeOutObject : MonoBehaviour
         SkinnedMeshRenderer skinnedMeshRenderer = transform.GetComponentInChildren<SkinnedMeshRenderer>();
         if (skinnedMeshRenderer != null)
         {
-            // Durations below 1 second are raised to 1. For example, with a 0.02 second fixed step
-            // and 2 seconds, alpha falls by 0.01 each frame.
+            // Durations below 1 second are raised to 1. For example, 2 seconds lowers alpha by 0.5
+            // a second.
             FadeOutDuration = Mathf.Max(1f,FadeOutDuration);
-            deltaAlpha = Time.fixedDeltaTime / FadeOutDuration;
+            deltaAlpha = 1f / FadeOutDuration;
             // Reading .materials gives this renderer its own material instances, so other models
             // are not faded.
             materials = skinnedMeshRenderer.materials;
@@ -87,15 +87,13 @@ public class FadeOutObject : MonoBehaviour
 
     public void Update()
     {
-        // Steps by fixedDeltaTime once per Update, so the real delay and fade time follow the
-        // frame count, not wall time.
         if (Delay >= 0f)
         {
-            Delay -= Time.fixedDeltaTime;
+            Delay -= Time.deltaTime;
         }
         else
         {
-            curAlpha -= deltaAlpha;
+            curAlpha -= deltaAlpha * Time.deltaTime;
             if (curAlpha >= 0f)
             {
                 for (int i = 0; i < materials.Length; i++)

@@ -1298,7 +1298,7 @@ public class FxManager : Singleton<FxManager>
 
                     if (StatHelper.Instance().GetOpenLogEffectDebug())
                     {
-                        QLog.LogDebug("FxManager->TryClearOutDataTemplate  fxName : {0}}  curTime : {1} delete !!!", item_name, curtime);
+                        QLog.LogDebug("FxManager->TryClearOutDataTemplate  fxName : {0}  curTime : {1} delete !!!", item_name, curtime);
                     }
                 }
             }
@@ -1355,15 +1355,10 @@ public class FxManager : Singleton<FxManager>
             {
                 bool isInMainRoleList = false;
                 // Only names that once had a reserved slot go back to the reserve. If the slot is
-                // taken by another object, this one is queued for destruction.
+                // taken by another object, this one is cached or destroyed below like any other.
                 if (mMainRoleEffectGameObjects.ContainsKey(fxName))
                 {
                     isInMainRoleList = AddMainRoleGameObjectToPool(fxName, Go);
-                   
-                    if (!isInMainRoleList)
-                    {
-                        PushGameObjectToDestroy(Go);
-                    }
                 }
                 if (!isInMainRoleList)
                 {

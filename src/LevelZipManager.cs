@@ -73,7 +73,8 @@ public class LevelZipManager : Singleton<LevelZipManager>
             return;
         }
         System.Uri uri = new System.Uri(ClientInfo.ConfigUrl);
-        string url = uri.Scheme + @"://" + uri.Host + @"/control/level_pack.php?os_type=" + ClientInfo.GetOsType();
+        // The config server's host and port (Authority): Host alone would drop a port the config URL names.
+        string url = uri.Scheme + @"://" + uri.Authority + @"/control/level_pack.php?os_type=" + ClientInfo.GetOsType();
         HttpAccessor.Instance.StartRequestGetEx(url, (result) =>
         {
             // The content is cached whenever it is non-empty, even when Error is set.

@@ -510,7 +510,7 @@ public class ModelData : IPooledObjSupporter
             // keep the origin scale after restore the appearance!!
             SetNormalEffect();
 
-            mInstance.mTransform.position.Set(0, 0, 0);
+            mInstance.mTransform.position = Vector3.zero;
             Vector3 angle = mInstance.mTransform.eulerAngles;
             mTmpVector.Set(angle.x, 0.0f, angle.z);
             mInstance.mTransform.eulerAngles = mTmpVector;
@@ -760,8 +760,8 @@ public class ModelData : IPooledObjSupporter
             mChangeElementCallBack = callBack;
             // The raw role type is stored now but applied to mVisualInfo only on completion, so a
             // failed change leaves the visual info as it was.
-            mObjectSpawn.ChangeElement(vpi);
             mChangeVisualRawType = vpi.GetRawRoleType();
+            mObjectSpawn.ChangeElement(vpi);
         }
         catch (System.Exception exp)
         {

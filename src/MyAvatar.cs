@@ -34,7 +34,6 @@ public class MyAvatar
     private void InitCommon()
     {
         this.mAtlasGameObject = null;
-        this.mIsCloneObj = false;
         this.mCurPlayAnimName = string.Empty;
         InitAvatarAtlas();
     }

@@ -1102,11 +1102,10 @@ public class UIResourceManager : MonoBehaviour
                     // A template created only by the load callback gets a 15 second lifetime.
                     info.timeOut = 15.0f;
                     info.startTime = Time.realtimeSinceStartup;
-                    info.windowObj = obj;
                     info.windowName = windowName;
                     mWindowTemplate.Add(windowName, info);
                 }
-                else
+                // The template is always a hidden copy: the window shown must not be destroyed as an expired template.
                 {
                     if (info.windowObj != null)
                     {

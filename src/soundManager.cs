@@ -90,6 +90,7 @@ public class soundManager : Singleton<soundManager> {
 
     public void SetSoundVolume(float value)
     {
+        volume = value;
         for (int i = 0; i < UISourceNum; i++)
         {
             UISourceList[i].volume = value;
@@ -393,12 +394,12 @@ public class soundManager : Singleton<soundManager> {
         DependentWWWAssetLoader dependentLoader = BatchManager.instance.AddDependentLoaderToBatch(newBatch,
             fileName, null, null, AssetPRI.DownloadPRI_Common, false);
         // Parameter order is fixed: name, type, loop flag, target source; SoundCompleted reads
-        // them back by these indices.
-        dependentLoader.MainLoader.assetParams.Clear();
-        dependentLoader.MainLoader.assetParams.Add(audioname);
-        dependentLoader.MainLoader.assetParams.Add(type);
-        dependentLoader.MainLoader.assetParams.Add(isloop);
-        dependentLoader.MainLoader.assetParams.Add(source);
+        // them back by these indices. They go on the batch: the loader is shared by every request
+        // for the same bundle.
+        newBatch.batchParams.Add(audioname);
+        newBatch.batchParams.Add(type);
+        newBatch.batchParams.Add(isloop);
+        newBatch.batchParams.Add(source);
         newBatch.CmpInsertElementToBatch();
     }
 
@@ -412,8 +413,8 @@ public class soundManager : Singleton<soundManager> {
             return;
 
         DependentWWWAssetLoader dependentLoader = batch.dependentLoaderQueue[0];
-        SoundType type = (SoundType) (int)dependentLoader.MainLoader.assetParams[1];
-        string audioname = dependentLoader.MainLoader.assetParams[0].ToString();
+        SoundType type = (SoundType) (int)batch.batchParams[1];
+        string audioname = batch.batchParams[0].ToString();
         var realName = string.Empty;
         if (audioname.Contains("/"))
         {
@@ -425,8 +426,8 @@ public class soundManager : Singleton<soundManager> {
         }
 
         AudioClip clip = dependentLoader.MainLoader.assetBundle.Load(realName) as AudioClip;
-        bool isloop = (bool)dependentLoader.MainLoader.assetParams[2];
-        AudioSource source = dependentLoader.MainLoader.assetParams[3] as AudioSource;
+        bool isloop = (bool)batch.batchParams[2];
+        AudioSource source = batch.batchParams[3] as AudioSource;
 
         // The target object may have been destroyed while the bundle loaded; the clip is then
         // neither played nor cached.

@@ -72,9 +72,9 @@ namespace UnityEngine
     /// <summary>
     /// The phone behind the game's activity, answered from this machine: files of Application.streamingAssetsPath
     /// stand for the APK's assets; cores, CPU frequency, memory, free disk, screen and the network (wifi) are this
-    /// machine's. Dialogs, progress, vibration, the photo picker, clipboard, location and the SDKs behind the
-    /// activity (WeChat and iFlytek voice, JPush, ...) are devices or services: they log the call and answer
-    /// "no data" (null, false, 0, "").
+    /// machine's; resizeJpegImage scales a JPEG here. Dialogs, progress, vibration, the photo picker, clipboard,
+    /// location and the SDKs behind the activity (WeChat and iFlytek voice, JPush, ...) are devices or services: they
+    /// log the call and answer "no data" (null, false, 0, "").
     /// </summary>
     internal static class AndroidDevice
     {
@@ -119,6 +119,7 @@ namespace UnityEngine
                     return Screen.dpi > 0f ? (float)(Math.Sqrt((double)Screen.width * Screen.width + (double)Screen.height * Screen.height) / Screen.dpi) : 0f;
                 case "getDeviceModel": return SystemInfo.deviceModel;
                 case "GetBatteryLevel": return BatteryLevel();
+                case "resizeJpegImage": return ResizeJpeg(args);
                 default: return NoData("UnityPlayerActivity", method, args);
             }
         }
@@ -164,6 +165,23 @@ namespace UnityEngine
             }
             catch (Exception) { }
             return null;
+        }
+
+        // resizeJpegImage(src, dst, width, height, quality): the image at src scaled to width x height, written to dst as JPEG.
+        static bool ResizeJpeg(object[] args)
+        {
+            try
+            {
+                var src = new Texture2D(2, 2);
+                if (!src.LoadImage(File.ReadAllBytes(Arg(args, 0)))) return false;
+                int w = Convert.ToInt32(args[2]), h = Convert.ToInt32(args[3]);
+                var dst = new Texture2D(w, h);
+                for (int y = 0; y < h; y++)
+                    for (int x = 0; x < w; x++) dst.SetPixel(x, y, src.GetPixelBilinear((x + 0.5f) / w, (y + 0.5f) / h));
+                File.WriteAllBytes(Arg(args, 1), dst.EncodeToJPG(Convert.ToInt32(args[4])));
+                return true;
+            }
+            catch (Exception) { return false; }
         }
 
         static int BatteryLevel()

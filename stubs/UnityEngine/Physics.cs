@@ -101,13 +101,15 @@ namespace UnityEngine
                         if (comp is Collider c && !Object.IsNull(c) && c.enabled) all.Add(c);
             var now = new HashSet<(Collider, Collider)>();
             foreach (Collider t in all)
-                foreach (Collider o in all)
-                    if (t.isTrigger && t.gameObject != o.gameObject && !now.Contains((o, t)) && (Moves(t) || Moves(o))
-                        && t.GetWorldBounds().Intersects(o.GetWorldBounds())) now.Add((t, o));
+                if (t.isTrigger)
+                    foreach (Collider o in all)
+                        if (t.gameObject != o.gameObject && !now.Contains((o, t)) && (Moves(t) || Moves(o))
+                            && t.GetWorldBounds().Intersects(o.GetWorldBounds())) now.Add((t, o));
             HashSet<(Collider, Collider)> before = s_Touching;
             s_Touching = now;
             foreach (var p in now) if (!before.Contains(p)) SendTrigger(p, "OnTriggerEnter");
-            foreach (var p in before) if (!now.Contains(p) && !Object.IsNull(p.Item1) && !Object.IsNull(p.Item2)) SendTrigger(p, "OnTriggerExit");
+            // As in Unity, a collider disabled, deactivated or destroyed while inside sends no exit.
+            foreach (var p in before) if (!now.Contains(p) && all.Contains(p.Item1) && all.Contains(p.Item2)) SendTrigger(p, "OnTriggerExit");
         }
 
         static bool Moves(Collider c)

@@ -71,8 +71,11 @@ namespace UnityEngine
         public static void DisableKeyword(string keyword) { }
         public static void WarmupAllShaders() { }
 
-        /// <summary>Not in Unity: what SetGlobalFloat stored (0 if nothing).</summary>
-        internal static float GetGlobalFloat(string propertyName) => s_GlobalFloats.TryGetValue(propertyName, out float v) ? v : 0f;
+        /// <summary>Not in Unity 4 (Unity 5's): what SetGlobalFloat stored (0 if nothing).</summary>
+        public static float GetGlobalFloat(string propertyName) => s_GlobalFloats.TryGetValue(propertyName, out float v) ? v : 0f;
+
+        /// <summary>Not in Unity 4 (Unity 5's): what SetGlobalVector or SetGlobalColor stored (zero if nothing).</summary>
+        public static Vector4 GetGlobalVector(string propertyName) => s_GlobalVectors.TryGetValue(propertyName, out Vector4 v) ? v : Vector4.zero;
     }
 
     public enum TextureWrapMode

@@ -150,6 +150,16 @@ public sealed class GameStart : IDisposable
         Singleton<FxManager>.DestroyInstance();
         Singleton<LuaLoader>.DestroyInstance();
         Singleton<LuaScriptMgr>.DestroyInstance();
+        LuaScriptMgr.m_data_path = null;
+        // What a start or a job leaves behind: the model, scene and collector singletons.
+        foreach (Action reset in new Action[] { Singleton<LuaCollector>.DestroyInstance, Singleton<ModelDataManager>.DestroyInstance,
+                 Singleton<CharacterSpawnManager>.DestroyInstance, Singleton<SpawnDataManager>.DestroyInstance, Singleton<AvatarManager>.DestroyInstance,
+                 Singleton<SmoothModule>.DestroyInstance, Singleton<Aoi>.DestroyInstance, Singleton<MapInstance>.DestroyInstance,
+                 Singleton<SceneLoadManager>.DestroyInstance, Singleton<SceneModelLoadManager>.DestroyInstance, Singleton<ScenePrefabLoadManager>.DestroyInstance,
+                 Singleton<SceneEffectLoadManager>.DestroyInstance, Singleton<UISceneLoadManager>.DestroyInstance, Singleton<SceneLoadForCut>.DestroyInstance,
+                 Singleton<SceneShotcut>.DestroyInstance, Singleton<SceneModelAoiManagerr>.DestroyInstance })
+            reset();
+        TerrainHelper.changingScenetimeDelayFlag = false;
         ResService.ResourceStatusCacheDict.Clear();
         ResService.UrlCacheDict.Clear();
         LuaBinder.binder_delgate_dic = new Dictionary<LuaBinder.LuaBindDelegate, string>();   // RegisterAll nulls both
