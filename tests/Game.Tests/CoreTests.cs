@@ -155,4 +155,25 @@ public class PlayerLoopJobTests : System.IDisposable
             System.IO.Directory.Delete(dir, true);
         }
     }
+
+    [Fact]
+    public void LoginLongPlaysItsAnimationAtOnceAndEveryTwentySeconds()
+    {
+        var zip = new System.IO.MemoryStream();
+        using (var archive = new System.IO.Compression.ZipArchive(zip, System.IO.Compression.ZipArchiveMode.Create, true))
+        using (var w = new System.IO.StreamWriter(archive.CreateEntry("idle.anim").Open()))
+            w.Write("2");
+        var clip = (UnityEngine.AnimationClip)UnityEngine.AssetBundle.CreateFromMemoryImmediate(zip.ToArray()).Load("idle");
+        var go = new UnityEngine.GameObject("login");
+        var anim = go.AddComponent<UnityEngine.Animation>();
+        anim.AddClip(clip, "idle");
+        anim.clip = clip;
+        go.AddComponent<LoginLong>();
+        UnityEngine.PlayerLoop.RunFrame(0.1f);
+        Assert.True(anim.isPlaying);
+        for (int i = 0; i < 50; i++) UnityEngine.PlayerLoop.RunFrame(0.1f);
+        Assert.False(anim.isPlaying);                                     // a 2 s clip, played once
+        for (int i = 0; i < 150; i++) UnityEngine.PlayerLoop.RunFrame(0.1f);
+        Assert.True(anim.isPlaying);                                      // again at 20 s
+    }
 }

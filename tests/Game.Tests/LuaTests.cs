@@ -143,4 +143,12 @@ public class LuaBindingTests : IDisposable
         HardWareQuality.mHighQuality = new HardWareQuality.QualityInfo();
         HardWareQuality.SetPlayerQualityLevel(0);
     }
+
+    [Fact]
+    public void UluaTestHelpCallsALuaFunctionOnce()
+    {
+        var f = (LuaFunction)mgr.DoString("calls = 0 return function() calls = calls + 1 end")[0];
+        UluaTestHelp.Instance.TestFunCallBack(f);
+        Assert.Equal(1.0, Convert.ToDouble(Eval("calls")));
+    }
 }
