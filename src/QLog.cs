@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// The game's log router: console, file. A message is formatted only when arguments are given.
+/// The game's log router: console, file, log agent, log server (RemoteLog). A message is formatted only when arguments are given.
 /// Levels follow LogManagerInterface.LogLevel; OpenLog sets the most verbose level written.
 /// </summary>
 public static class QLog
@@ -73,6 +73,8 @@ public static class QLog
                     s_agent = new LogAgent(Path.Combine(Application.persistentDataPath, "log"), "qlog");
                 s_agent.print(level, line);
             }
+            if (m_out_to_log_server)
+                RemoteLog.Instance.Send(line);
         }
     }
 

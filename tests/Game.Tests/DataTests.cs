@@ -83,4 +83,30 @@ public class DataTests
         }
         Assert.Contains("[ERROR] [Error] agent line " + mark, File.ReadAllText(file));
     }
+
+    [Fact]
+    public void QLogSendsToTheLogServer()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        QLog.m_out_to_log_server = true;
+        try
+        {
+            RemoteLog.Instance.Start("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+            using (var client = listener.AcceptTcpClient())
+            using (var reader = new StreamReader(client.GetStream()))
+            {
+                client.ReceiveTimeout = 5000;
+                QLog.LogWarning("to the server {0}", 7);
+                string line;
+                while ((line = reader.ReadLine()) != "[Warning] to the server 7")
+                    Assert.StartsWith("[Log] RemoteLog", line);      // its own start line comes first
+            }
+        }
+        finally
+        {
+            QLog.m_out_to_log_server = false;
+            listener.Stop();
+        }
+    }
 }
