@@ -98,6 +98,33 @@ public class UiTests : IDisposable
     }
 
     [Fact]
+    public void PolygonCreatedFromLuaCallsBackWhenItsAtlasArrives()
+    {
+        Register(UIPolygonWrap.Register);
+        var parent = new GameObject("window");
+        var atlas = new GameObject("map").AddComponent<UIAtlas>();
+        voidDelegate pending = null;
+        ResCommon.instance.getAtlas = (owner, name, done) =>
+        {
+            if (pending == null && done != null) { pending = done; return null; }
+            return name == "map" ? atlas : null;
+        };
+        var poly = (UIPolygon)Call(@"
+            local parent = ...
+            local p = UIPolygon.Create('zone', parent, {x = 0, y = 0}, {x = 40, y = 10}, {x = 10, y = 30})
+            loaded = nil
+            p.ResLoadCallback = function(q) loaded = q end
+            p:SetRes('map', 'grass')
+            return p", parent)[0];
+        Assert.Equal(new[] { 40, 30 }, new[] { poly.width, poly.height });
+        Assert.Null(Mgr.DoString("return loaded")[0]);
+        pending();                                                     // the atlas bundle is loaded
+        Assert.Same(poly, Mgr.DoString("return loaded")[0]);
+        Assert.Same(atlas, poly.atlas);
+        Assert.Equal("grass", poly.spriteName);
+    }
+
+    [Fact]
     public void FrameSpriteAndButtonCreatedAndDrivenFromLua()
     {
         Register(UIExFrameASpriteWrap.Register, ExUIButtonWrap.Register);
