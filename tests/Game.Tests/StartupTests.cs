@@ -75,6 +75,10 @@ public class StartupTests
         g.RunFrames(1);
         Assert.Contains("xClientProxy update do UnloadUnusedAssets and GC", g.Log);
 
+        // The device facade from Lua: the platform, what the start read, the device stand-in's answers.
+        Assert.Equal("android|1|40|true|" + g.Persistent + "/a.txt", g.Lua(@"local d = XDevice.GetInstance()
+            return d:GetPlatForm()..'|'..d:GetLocalResVersion()..'|'..d:GetResLevel()..'|'..tostring(d:isWifiConnected())..'|'..d:getWriteablePath('a.txt')"));
+
         // Quit: Lua Stop, then the services stop.
         PlayerLoop.SendApplicationQuit();
         Assert.True(g.Lua("return stopped") is true);
@@ -146,6 +150,22 @@ public class StartupTests
         g.RunUntil(() => g.LuaStarted, "main.lua start()");
         Assert.Equal(new[] { "UpdateError", "FirstTimeGame", "ConfigRequest", "FileDownload", "UpdateFinish" }, g.States.Skip(4));
         AssertUpdated(g, "misc/news.txt", "misc/notice.txt");
+    }
+
+    [Fact]
+    public void ForceUpdateEndsInTheSdkErrorUnlessTheUpdateWaitsForLogin()
+    {
+        foreach (bool afterLogin in new[] { false, true })
+        {
+            using var g = new GameStart();
+            string reply = File.ReadAllText(Path.Combine(g.ServerDir, "mobile_config.txt")).Replace("force_update = 0", "force_update = 2");
+            g.ServerFile("mobile_config.txt", afterLogin ? reply.Replace("update_after_login = 0", "update_after_login = 1") : reply);
+            g.Launch();
+            g.RunUntil(() => g.LuaStarted || UpdateControllerEx.Instance.IsUpdateError(), "the end of the update flow");
+            Assert.Equal(afterLogin, g.LuaStarted);                 // after login: the update is skipped
+            if (!afterLogin)
+                Assert.EndsWith("error code(21)", GameStart.PanelText("_tipsLabel"));
+        }
     }
 
     [Fact]
