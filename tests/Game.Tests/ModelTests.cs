@@ -35,7 +35,8 @@ public class ModelTests
     /// <summary>
     /// Starts the program with the model data: a player (bone with its own skinned renderer, three clips, head, head2,
     /// body and weapon parts, one material), a monster (bone with a Ride socket, clips, mesh, material), an item prefab,
-    /// the circle-shadow dummy, misc/textures/fadeout.png, and the character shaders declaring _Color and _intensity.
+    /// the circle-shadow dummy, misc/textures/{fadeout,slash01,CharacterShadowFadeout,Light}.png, the character shaders
+    /// declaring _Color and _intensity, and the weapon trail's, head light's and motion ghost's shaders.
     /// The "ghost" monster is only on the update server, newer in the remote manifest, with play_res_download on.
     /// Lua gets look(bone, anim, part, mesh, mat, ...) and make(key, type, look) (done[key] set by the success callback).
     /// </summary>
@@ -65,7 +66,8 @@ public class ModelTests
         Bundle("model/monster/wolf_mat.unity3d", mat);
         Bundle("model/item/box.unity3d", ("box.prefab", "box: MeshFilter(sharedMesh=cube), MeshRenderer"), ("cube.mesh", "v 0 0 0\nv 1 1 1\nv 1 0 0\nf 0 1 2\n"));
         Bundle("model/prefab/circleshadow_prefab.unity3d", ("circleshadow.prefab", "circleshadow: MeshFilter(sharedMesh=disc), MeshRenderer"), ("disc.mesh", "v -1 0 -1\nv 1 0 1\nf 0 1 0\n"));
-        Put(g.Streaming, lm, "/misc/textures/fadeout.png", new Texture2D(2, 2).EncodeToPNG());
+        foreach (string t in new[] { "fadeout", "slash01", "CharacterShadowFadeout", "Light" })
+            Put(g.Streaming, lm, "/misc/textures/" + t + ".png", new Texture2D(2, 2).EncodeToPNG());
         foreach (string part in new[] { "bone", "anim", "mesh", "mat" })
             Put(g.ServerDir, rm, Os + "model/monster/ghost_" + part + ".unity3d", File.ReadAllBytes(g.Streaming + Os + "model/monster/wolf_" + part + ".unity3d"), 2);
         File.WriteAllText(local, lm.ToJsonString());
@@ -74,6 +76,9 @@ public class ModelTests
         File.WriteAllText(platform, File.ReadAllText(platform).Replace("play_res_download = 0", "play_res_download = 1"));
         File.WriteAllText(Path.Combine(g.Streaming, "version/level.txt"), "30");                                // not the full package
         using (var shaders = ZipFile.Open(g.Streaming + Os + "shader/shaderEX.unity3d", ZipArchiveMode.Update))
+        {
+            foreach (string fx in new[] { "T1/Particles/Additive", "T1/ModelEffect/ProjectorLight", "T1/ModelEffect/MotionBlur" })
+                using (var w = new StreamWriter(shaders.CreateEntry(fx.Replace("/", "_") + ".shader").Open())) w.Write(fx);
             foreach (ZipArchiveEntry e in shaders.Entries.Where(e => e.Name.StartsWith("Character")).ToList())
             {
                 string name;
@@ -82,6 +87,7 @@ public class ModelTests
                 using var w = new StreamWriter(shaders.CreateEntry(name.Replace("/", "_") + ".shader").Open());
                 w.Write("Shader \"" + name + "\" { Properties { _MainTex (\"Base\", 2D) = \"white\" {} _Color (\"Color\", Color) = (1,1,1,1) _intensity (\"Intensity\", Float) = 1 } }");
             }
+        }
         g.StartGame();
         g.Lua(@"
             done = {}
@@ -287,6 +293,59 @@ public class ModelTests
         g.Lua("box:TriggerShatter()");
         Assert.True(g.Lua("return ModelDataManager.GetInstance():GetModelData(box:GetId()) == nil") is true);
         Assert.Null(ModelDataManager.GetInstance().GetModelDataByObject(box));
+    }
+
+    // J41: the weapon trail runs 1.2 along the weapon bone; the highlighter goes constant, flashing, off and on; the
+    // motion ghost is the main camera's MotionBlur; the head light a projector 3 up; the circle shadow follows the
+    // model; dissolve in/out (added by name) drive _Amount then leave; the material setters write the model's copies.
+    [Fact]
+    public void TrailHighlightGhostHeadLightShadowDissolveAndMaterialSetters()
+    {
+        using GameStart g = Start();
+        var cam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        g.Lua("hero, wolf = make(1, 0, look(table.unpack(HERO))), make(2, 3, look(table.unpack(WOLF)))");
+        Until(g, "done[1] and done[2]");
+        GameObject hero = Get<GameObject>(g, "hero:GetInstanceObj()");
+        g.Lua(@"
+            RED, BLUE = { r = 1, g = 0, b = 0, a = 1 }, { r = 0, g = 0, b = 1, a = 1 }
+            hero:OpenWeaponTrail() hero:OpenMotionGhost() hero:OpenHeadLight(2, 0.8, 6) hero:ConstantHighLightOn(RED)
+            shadow = hero:OpenCircleShadow(true)");
+        var trail = hero.GetComponent<Xft.XWeaponTrail>();
+        Assert.True(trail.enabled && trail.MyMaterial.mainTexture != null && g.Lua("return shadow") is true);
+        Assert.Equal("T1/Particles/Additive", trail.MyMaterial.shader.name);
+        Assert.Equal(("Bip_Prop1", 1.2f), (trail.PointEnd.parent.name, trail.PointEnd.localPosition.z));
+        var hl = hero.GetComponent<HighlightingSystem.Highlighter>();
+        Assert.Equal((HighlightingSystem.Highlighter.Mode.Constant, Color.red), (hl.mode, hl.color));
+        Assert.True(cam.GetComponent<HighlightingSystem.HighlightingMobile>() != null && cam.GetComponent<MotionBlur>().enabled);
+        var light = hero.transform.Find("HeadLight");
+        var pj = light.GetComponent<Projector>();
+        Assert.Equal((new Vector3(0, 3, 0), 2f, 6f, "T1/ModelEffect/ProjectorLight"), (light.position, pj.orthographicSize, pj.farClipPlane, pj.material.shader.name));
+        Transform shadow = hero.GetComponentsInChildren<MeshRenderer>().Single().transform;
+        g.Lua("hero:SetPosition(1, 0, 2)");
+        g.RunFrames(2);
+        Assert.Equal((new Vector3(2, 3, 1), new Vector3(2, 0, 1)), (light.position, shadow.position));
+        g.Lua("hero:FlashHighLightOn(RED, BLUE, 2)");
+        Assert.Equal((HighlightingSystem.Highlighter.Mode.Flashing, Color.blue), (hl.mode, hl.flashingColor));
+        g.Lua("hero:FlashHighLightOff() hero:CloseWeaponTrail() hero:CloseMotionGhost() hero:CloseHeadLight() hero:OpenCircleShadow(false)");
+        Assert.Equal(HighlightingSystem.Highlighter.Mode.Off, hl.mode);
+        Assert.False(trail.enabled || cam.GetComponent<MotionBlur>().enabled || light.gameObject.activeSelf || shadow.gameObject.activeSelf);
+        g.Lua("hero:OnceHighLight(BLUE) hero:OpenCircleShadow(true) hero:SetPosition(3, 0, 4)");
+        Assert.Equal((HighlightingSystem.Highlighter.Mode.On, true, new Vector3(4, 0, 3)), (hl.mode, shadow.gameObject.activeSelf, shadow.position));
+
+        Material hm = hero.GetComponent<SkinnedMeshRenderer>().materials[0], wm = Get<GameObject>(g, "wolf:GetInstanceObj()").GetComponent<SkinnedMeshRenderer>().materials[0];
+        g.Lua("hero:AddComponent('DissolveTime_Birth', false) wolf:AddComponent('DissolveTime_Decease', false)");
+        g.RunFrames(30);                                                                // 1 s
+        Assert.Equal(0.5f, hm.GetFloat("_Amount"), 2);
+        Assert.Equal(0.75f, wm.GetFloat("_Amount"), 2);
+        g.RunFrames(31);
+        Assert.Equal((0f, 1f), (hm.GetFloat("_Amount"), wm.GetFloat("_Amount")));
+        Assert.Null(hero.GetComponent<DissolveTime_Birth>());
+
+        var tex = new Texture2D(2, 2);
+        ((LuaInterface.LuaFunction)g.Lua("return function(t) hero:ChangeMaterialTexture('_MainTex', t) end")).Call(tex);
+        g.Lua("hero:ChangeMaterialColor('_Color', BLUE) hero:ChangeMaterialAlpha(0.5) hero:ChangeMaterialFloat('_intensity', 3)");
+        Material m = hero.GetComponent<SkinnedMeshRenderer>().materials[0];
+        Assert.Equal((tex, new Color(0, 0, 1, 0.5f), 3f), (m.mainTexture, m.color, m.GetFloat("_intensity")));
     }
 
     // J42: a ray from the main camera through a screen point hits the models' colliders; the scene keys of the models
