@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
 using UnityEngine;
 
 /// <summary>
@@ -75,16 +74,11 @@ public static class Util
     }
 
     /// <summary>
-    /// Leading '/', and "//" once collapsed, as CommonProxy.NormalizePath: the form of the manifest
-    /// keys and the version DB's paths. Example: "ui//a.unity3d" gives "/ui/a.unity3d".
+    /// CommonProxy.NormalizePath: the form of the manifest keys and the version DB's paths.
     /// </summary>
     public static string NormalizePath(string path)
     {
-        if (!path.StartsWith("/"))
-        {
-            path = "/" + path;
-        }
-        return path.Replace("//", "/");
+        return CommonProxy.NormalizePath(path);
     }
 
     public static string GetWritablePath(string url)
@@ -153,21 +147,14 @@ public static class Util
         return root + NormalizePath(url) + "?v=" + version;
     }
 
-    /// <summary>
-    /// MD5 of the whole buffer, 32 lowercase hex digits.
-    /// </summary>
     public static string MD5Buffer(byte[] buffer)
     {
-        return Convert.ToHexStringLower(MD5.HashData(buffer));
+        return CommonProxy.MD5Buffer(ref buffer);
     }
 
-    /// <summary>
-    /// MD5 from the stream's position to its end, 32 lowercase hex digits. The stream is left at its
-    /// end and open.
-    /// </summary>
     public static string MD5Stream(Stream stream)
     {
-        return Convert.ToHexStringLower(MD5.HashData(stream));
+        return CommonProxy.MD5Stream(ref stream);
     }
 
     /// <summary>

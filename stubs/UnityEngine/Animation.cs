@@ -30,12 +30,6 @@ namespace UnityEngine
         StopAll = 4,
     }
 
-    public enum QueueMode
-    {
-        CompleteOthers = 0,
-        PlayNow = 2,
-    }
-
     public enum AnimationBlendMode
     {
         Blend = 0,
@@ -74,8 +68,6 @@ namespace UnityEngine
         public float length => m_Length;
         public float frameRate { get; set; } = 30f;
         public WrapMode wrapMode { get; set; }
-        public Bounds localBounds { get; set; }
-        public bool legacy { get; set; } = true;
 
         /// <summary>The clip's events sorted by time (a copy, as in Unity).</summary>
         public AnimationEvent[] events
@@ -95,15 +87,6 @@ namespace UnityEngine
             while (i > 0 && m_Events[i - 1].time > evt.time) i--;
             m_Events.Insert(i, evt);
         }
-
-        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
-        {
-            if (curve != null && curve.length > 0) m_Length = Math.Max(m_Length, curve[curve.length - 1].time);
-        }
-
-        public void ClearCurves() { }
-        public void EnsureQuaternionContinuity() { }
-        public void SampleAnimation(GameObject go, float time) { }
 
         internal override Object InternalClone()
         {
@@ -133,16 +116,6 @@ namespace UnityEngine
             m_WrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
         }
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set
-            {
-                if (value && !m_Enabled) m_JustStarted = true;
-                m_Enabled = value;
-            }
-        }
-
         public float weight { get; set; } = 1f;
         public float speed { get; set; } = 1f;
         public int layer { get; set; }
@@ -165,16 +138,6 @@ namespace UnityEngine
             get => length > 0f ? m_Time / length : 0f;
             set => time = value * length;
         }
-
-        public float normalizedSpeed
-        {
-            get => length > 0f ? speed / length : speed;
-            set => speed = value * length;
-        }
-
-        public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
-        public void RemoveMixingTransform(Transform mix) { }
 
         internal WrapMode EffectiveWrap
         {
@@ -209,10 +172,7 @@ namespace UnityEngine
         public AnimationClip clip { get => m_Clip; set => m_Clip = value; }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-        public bool animateOnlyIfVisible { get; set; } = true;
         public AnimationCullingType cullingType { get; set; }
-        public Bounds localBounds { get; set; }
 
         public bool isPlaying
         {
@@ -255,10 +215,6 @@ namespace UnityEngine
             AddClip(part, newName);
         }
 
-        public void RemoveClip(AnimationClip clip) => m_States.RemoveAll(s => ReferenceEquals(s.m_Clip, clip));
-
-        public void RemoveClip(string clipName) => m_States.RemoveAll(s => s.m_Name == clipName);
-
         public AnimationClip GetClip(string name) => Find(name)?.m_Clip;
 
         public int GetClipCount() => m_States.Count;
@@ -295,31 +251,6 @@ namespace UnityEngine
         public void CrossFade(string animation, float fadeLength) => CrossFade(animation, fadeLength, PlayMode.StopSameLayer);
         public void CrossFade(string animation, float fadeLength, PlayMode mode) => Play(animation, mode);
 
-        public void Blend(string animation) => Blend(animation, 1f, 0.3f);
-        public void Blend(string animation, float targetWeight) => Blend(animation, targetWeight, 0.3f);
-
-        public void Blend(string animation, float targetWeight, float fadeLength)
-        {
-            AnimationState s = Find(animation);
-            if (s == null) return;
-            if (!s.m_Enabled) { s.m_Time = 0f; s.m_Enabled = true; s.m_JustStarted = true; }
-            s.weight = targetWeight;
-        }
-
-        public AnimationState PlayQueued(string animation) => PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer);
-        public AnimationState PlayQueued(string animation, QueueMode queue) => PlayQueued(animation, queue, PlayMode.StopSameLayer);
-
-        public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
-        {
-            Play(animation, mode);
-            return Find(animation);
-        }
-
-        public AnimationState CrossFadeQueued(string animation) => PlayQueued(animation);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength) => PlayQueued(animation);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue) => PlayQueued(animation, queue);
-        public AnimationState CrossFadeQueued(string animation, float fadeLength, QueueMode queue, PlayMode mode) => PlayQueued(animation, queue, mode);
-
         public void Stop()
         {
             foreach (AnimationState s in m_States) Halt(s);
@@ -342,21 +273,6 @@ namespace UnityEngine
             AnimationState s = Find(name);
             return s != null && s.m_Enabled;
         }
-
-        public void Rewind()
-        {
-            foreach (AnimationState s in m_States) s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = Find(name);
-            if (s != null) s.time = 0f;
-        }
-
-        public void Sample() { }
-
-        public void SyncLayer(int layer) { }
 
         // ---- the player loop's part ----
 

@@ -87,7 +87,6 @@ namespace UnityEngine
         // ---- platform ----
 
         public static bool isEditor => false;
-        public static bool isPlaying => true;
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
@@ -100,42 +99,15 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
 
         public static string version => "1.0";
-        public static string unityVersion => "4.7.2f1";
-        public static string bundleIdentifier => "com.standin.game";
-        public static string companyName => "";
-        public static string productName => "";
-        public static bool isMobilePlatform => true;
-        public static bool isWebPlayer => false;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static bool genuine => true;
-        public static bool genuineCheckAvailable => false;
 
         public static void CaptureScreenshot(string filename) => Debug.Log("Application.CaptureScreenshot(" + filename + "): nothing is drawn, no file written.");
         public static void CaptureScreenshot(string filename, int superSize) => CaptureScreenshot(filename);
-        public static void ExternalCall(string functionName, params object[] args) { }
 
         // ---- levels ----
 
-        /// <summary>The level loaded last ("" before any).</summary>
-        public static string loadedLevelName => LevelLoader.s_LoadedName;
-        public static int loadedLevel => LevelLoader.s_LoadedIndex;
-        public static int levelCount => LevelLoader.LevelCount;
-        public static bool isLoadingLevel => LevelLoader.s_Loading > 0;
-
-        public static bool CanStreamedLevelBeLoaded(string levelName) => LevelLoader.FindScene(levelName) != null;
-        public static bool CanStreamedLevelBeLoaded(int levelIndex) => levelIndex >= 0 && levelIndex < LevelLoader.LevelCount;
-
-        public static void LoadLevel(string name) => LevelLoader.Load(name, false);
-        public static void LoadLevel(int index) => LevelLoader.Load(LevelLoader.NameOf(index), false);
-        public static void LoadLevelAdditive(string name) => LevelLoader.Load(name, true);
-        public static void LoadLevelAdditive(int index) => LevelLoader.Load(LevelLoader.NameOf(index), true);
         public static AsyncOperation LoadLevelAsync(string levelName) => LevelLoader.LoadAsync(levelName, false);
         public static AsyncOperation LoadLevelAsync(int index) => LevelLoader.LoadAsync(LevelLoader.NameOf(index), false);
-        public static AsyncOperation LoadLevelAdditiveAsync(string levelName) => LevelLoader.LoadAsync(levelName, true);
-        public static AsyncOperation LoadLevelAdditiveAsync(int index) => LevelLoader.LoadAsync(LevelLoader.NameOf(index), true);
 
         internal static void ResetState()
         {

@@ -145,13 +145,6 @@ namespace UnityEngine
 
         public T Load<T>(string name) where T : Object => Load(name, typeof(T)) as T;
 
-        public AssetBundleRequest LoadAsync(string name, Type type)
-        {
-            AssetBundleRequest req = null;
-            req = new AssetBundleRequest(() => { req.m_Asset = Load(name, type); req.m_AllAssets = req.m_Asset != null ? new[] { req.m_Asset } : new Object[0]; });
-            return req;
-        }
-
         public Object[] LoadAll() => LoadAll(typeof(Object));
 
         public Object[] LoadAll(Type type)

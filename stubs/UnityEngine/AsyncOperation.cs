@@ -27,18 +27,7 @@ namespace UnityEngine
             lock (s_Pending) s_Pending.Add(this);
         }
 
-        /// <summary>An operation that is already done (e.g. a synchronous result wrapped as a request).</summary>
-        internal static T Completed<T>(T op) where T : AsyncOperation
-        {
-            op.m_Done = true;
-            return op;
-        }
-
         public bool isDone => m_Done;
-
-        public float progress => m_Done ? 1f : (m_WaitsForActivation && Time.frameCount >= m_ReadyFrame ? 0.9f : 0f);
-
-        public int priority { get; set; }
 
         public bool allowSceneActivation { get; set; } = true;
 
@@ -71,28 +60,5 @@ namespace UnityEngine
         internal AssetBundle m_Bundle;
 
         internal AssetBundleCreateRequest(Action onComplete) : base(onComplete) { }
-
-        /// <summary>The bundle once the request is done; null before.</summary>
-        public AssetBundle assetBundle => isDone ? m_Bundle : null;
-    }
-
-    public class AssetBundleRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        internal Object[] m_AllAssets;
-
-        internal AssetBundleRequest(Action onComplete) : base(onComplete) { }
-
-        public Object asset => isDone ? m_Asset : null;
-        public Object[] allAssets => isDone ? m_AllAssets : null;
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-
-        internal ResourceRequest(Action onComplete) : base(onComplete) { }
-
-        public Object asset => isDone ? m_Asset : null;
     }
 }

@@ -20,60 +20,21 @@ namespace UnityEngine
         AUDIOQUEUE = 24,
     }
 
-    public enum AudioRolloffMode
-    {
-        Logarithmic = 0,
-        Linear = 1,
-        Custom = 2,
-    }
-
-    public enum AudioVelocityUpdateMode
-    {
-        Auto = 0,
-        Fixed = 1,
-        Dynamic = 2,
-    }
-
     public sealed class AudioClip : Object
     {
         internal byte[] m_Data = new byte[0];
         int m_Samples;
         int m_Channels = 1;
         int m_Frequency = 44100;
-        float[] m_SampleData;
 
         AudioClip() { }
 
         public float length => m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f;
-        public int samples => m_Samples;
-        public int channels => m_Channels;
-        public int frequency => m_Frequency;
-        public bool isReadyToPlay => true;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream) =>
             new AudioClip { name = name ?? "", m_Samples = Math.Max(0, lengthSamples), m_Channels = Math.Max(1, channels), m_Frequency = Math.Max(1, frequency) };
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => Create(name, lengthSamples, channels, frequency, false, stream);
-
-        public bool GetData(float[] data, int offsetSamples)
-        {
-            if (data == null) return false;
-            for (int i = 0; i < data.Length; i++)
-            {
-                int k = offsetSamples * m_Channels + i;
-                data[i] = m_SampleData != null && k < m_SampleData.Length ? m_SampleData[k] : 0f;
-            }
-            return true;
-        }
-
-        public bool SetData(float[] data, int offsetSamples)
-        {
-            if (data == null) return false;
-            int total = m_Samples * m_Channels;
-            if (m_SampleData == null) m_SampleData = new float[total];
-            for (int i = 0; i < data.Length && offsetSamples * m_Channels + i < total; i++) m_SampleData[offsetSamples * m_Channels + i] = data[i];
-            return true;
-        }
 
         /// <summary>For the asset loaders: a clip from WAV/Ogg Vorbis bytes (other data gives a clip of length 0).</summary>
         internal static AudioClip FromFile(string name, string extension, byte[] data)
@@ -147,20 +108,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool ignoreListenerVolume { get; set; }
-        public bool ignoreListenerPause { get; set; }
-        public bool bypassEffects { get; set; }
-        public int priority { get; set; } = 128;
-        public float panLevel { get; set; } = 1f;
-        public float pan { get; set; }
-        public float spread { get; set; }
-        public float dopplerLevel { get; set; } = 1f;
-        public float minDistance { get; set; } = 1f;
-        public float maxDistance { get; set; } = 500f;
-        public AudioRolloffMode rolloffMode { get; set; }
-        public AudioVelocityUpdateMode velocityUpdateMode { get; set; }
 
         public bool isPlaying
         {
@@ -184,12 +131,6 @@ namespace UnityEngine
             set => m_StartTime = Time.time - value / Math.Max(0.01f, Math.Abs(pitch));
         }
 
-        public int timeSamples
-        {
-            get => IsNull(clip) ? 0 : (int)(time * clip.frequency);
-            set { if (!IsNull(clip)) time = (float)value / clip.frequency; }
-        }
-
         public void Play()
         {
             m_Playing = true;
@@ -198,10 +139,6 @@ namespace UnityEngine
         }
 
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
-        public void PlayScheduled(double time) => Play();
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
 
         public void Stop()
         {
@@ -215,14 +152,9 @@ namespace UnityEngine
             m_PausedAt = time;
             m_Playing = false;
         }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
 
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -29,13 +29,6 @@ namespace UnityEngine
         DepthNormals = 2,
     }
 
-    public enum TransparencySortMode
-    {
-        Default = 0,
-        Perspective = 1,
-        Orthographic = 2,
-    }
-
     /// <summary>
     /// Looks down its transform's +Z. Viewport (0,0) is the bottom-left of its rect, (1,1) the top-right; screen
     /// points are pixels of the target texture or, without one, of Screen. Nothing is drawn.
@@ -59,14 +52,11 @@ namespace UnityEngine
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
-        public RenderingPath actualRenderingPath => renderingPath == RenderingPath.UsePlayerSettings ? RenderingPath.Forward : renderingPath;
         public bool useOcclusionCulling { get; set; } = true;
         public bool hdr { get; set; }
         public float[] layerCullDistances { get; set; } = new float[32];
         public bool layerCullSpherical { get; set; }
         public DepthTextureMode depthTextureMode { get; set; }
-        public TransparencySortMode transparencySortMode { get; set; }
-        public bool clearStencilAfterLightingPass { get; set; }
 
         public static Camera current { get; internal set; }
 
@@ -84,24 +74,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var list = new List<Camera>();
-                foreach (GameObject go in PlayerLoop.LiveGameObjects())
-                {
-                    if (!go.activeInHierarchy) continue;
-                    foreach (Component c in go.m_Components)
-                        if (c is Camera cam && !cam.m_Destroyed && cam.m_Enabled) list.Add(cam);
-                }
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount => allCameras.Length;
 
         // ---- size ----
 
@@ -122,9 +94,6 @@ namespace UnityEngine
             }
         }
 
-        public float pixelWidth => pixelRect.width;
-        public float pixelHeight => pixelRect.height;
-
         /// <summary>Width / height of the pixel rect unless set.</summary>
         public float aspect
         {
@@ -136,8 +105,6 @@ namespace UnityEngine
             }
             set => m_Aspect = value;
         }
-
-        public void ResetAspect() => m_Aspect = -1f;
 
         // ---- transforms ----
 
@@ -177,8 +144,6 @@ namespace UnityEngine
 
         public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
-
         /// <summary>A ray from the near plane through the viewport point (along the view for an orthographic camera).</summary>
         public Ray ViewportPointToRay(Vector3 position)
         {
@@ -189,43 +154,6 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
 
-        public Vector3 velocity => Vector3.zero;
-
-        // ---- matrices (OpenGL convention: camera space looks down -Z) ----
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get => Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(Position, Rotation, Vector3.one).inverse;
-            set { }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (m_Projection.HasValue) return m_Projection.Value;
-                float n = nearClipPlane, f = farClipPlane;
-                var m = new Matrix4x4();
-                if (orthographic)
-                {
-                    float h = orthographicSize, w = h * aspect;
-                    m.m00 = 1f / w; m.m11 = 1f / h; m.m22 = -2f / (f - n); m.m23 = -(f + n) / (f - n); m.m33 = 1f;
-                }
-                else
-                {
-                    float t = 1f / (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
-                    m.m00 = t / aspect; m.m11 = t; m.m22 = -(f + n) / (f - n); m.m23 = -2f * f * n / (f - n); m.m32 = -1f;
-                }
-                return m;
-            }
-            set => m_Projection = value;
-        }
-
-        public void ResetProjectionMatrix() => m_Projection = null;
-        public void ResetWorldToCameraMatrix() { }
-
         // ---- rendering (nothing is drawn) ----
 
         public void Render()
@@ -234,11 +162,7 @@ namespace UnityEngine
             current = null;
         }
 
-        public void RenderWithShader(Shader shader, string replacementTag) => Render();
-        public bool RenderToCubemap(Cubemap cubemap) => true;
-        public bool RenderToCubemap(RenderTexture cubemap) => true;
         public void SetReplacementShader(Shader shader, string replacementTag) { }
-        public void ResetReplacementShader() { }
 
         public void CopyFrom(Camera other)
         {

@@ -22,8 +22,6 @@ namespace UnityEngine
         public PhysicMaterial material { get; set; }
         public PhysicMaterial sharedMaterial { get; set; }
 
-        public Vector3 ClosestPointOnBounds(Vector3 position) => GetWorldBounds().ClosestPoint(position);
-
         /// <summary>This collider alone against the ray (its world bounds).</summary>
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
         {
@@ -68,10 +66,6 @@ namespace UnityEngine
     public sealed class PhysicMaterial : Object
     {
         public PhysicMaterial() { }
-        public PhysicMaterial(string name) { this.name = name ?? ""; }
-        public float dynamicFriction { get; set; } = 0.6f;
-        public float staticFriction { get; set; } = 0.6f;
-        public float bounciness { get; set; }
     }
 
     public class BoxCollider : Collider
@@ -85,22 +79,9 @@ namespace UnityEngine
     public struct ContactPoint
     {
         internal Vector3 m_Point;
-        internal Vector3 m_Normal;
-        internal Collider m_ThisCollider;
         internal Collider m_OtherCollider;
 
-        /// <summary>Not in Unity: lets the physics stand-in and tests build contacts.</summary>
-        public ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
-        {
-            m_Point = point;
-            m_Normal = normal;
-            m_ThisCollider = thisCollider;
-            m_OtherCollider = otherCollider;
-        }
-
         public Vector3 point => m_Point;
-        public Vector3 normal => m_Normal;
-        public Collider thisCollider => m_ThisCollider;
         public Collider otherCollider => m_OtherCollider;
     }
 
@@ -108,27 +89,14 @@ namespace UnityEngine
     {
         internal Collider m_Collider;
         internal ContactPoint[] m_Contacts = new ContactPoint[0];
-        internal Vector3 m_RelativeVelocity;
         internal Vector3 m_ImpactForceSum;
-        internal Vector3 m_FrictionForceSum;
 
         public Collision() { }
-
-        /// <summary>Not in Unity: lets the physics stand-in and tests build a collision.</summary>
-        public Collision(Collider collider, ContactPoint[] contacts, Vector3 relativeVelocity, Vector3 impactForceSum)
-        {
-            m_Collider = collider;
-            m_Contacts = contacts ?? new ContactPoint[0];
-            m_RelativeVelocity = relativeVelocity;
-            m_ImpactForceSum = impactForceSum;
-        }
 
         public Collider collider => m_Collider;
         public Transform transform => m_Collider != null ? m_Collider.transform : null;
         public GameObject gameObject => m_Collider != null ? m_Collider.gameObject : null;
         public ContactPoint[] contacts => m_Contacts;
-        public Vector3 relativeVelocity => m_RelativeVelocity;
         public Vector3 impactForceSum => m_ImpactForceSum;
-        public Vector3 frictionForceSum => m_FrictionForceSum;
     }
 }

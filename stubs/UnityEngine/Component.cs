@@ -62,13 +62,9 @@ namespace UnityEngine
             set { if (m_GameObject != null) m_GameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag) => m_GameObject != null && m_GameObject.CompareTag(tag);
-
         public T GetComponent<T>() => m_GameObject != null ? m_GameObject.GetComponent<T>() : default;
         public Component GetComponent(Type type) => m_GameObject?.GetComponent(type);
         public Component GetComponent(string type) => m_GameObject?.GetComponent(type);
-        public Component[] GetComponents(Type type) => m_GameObject != null ? m_GameObject.GetComponents(type) : new Component[0];
-        public T[] GetComponents<T>() => m_GameObject != null ? m_GameObject.GetComponents<T>() : new T[0];
         public Component GetComponentInChildren(Type type) => m_GameObject?.GetComponentInChildren(type);
         public Component GetComponentInChildren(Type type, bool includeInactive) => m_GameObject?.GetComponentInChildren(type, includeInactive);
         public T GetComponentInChildren<T>() => m_GameObject != null ? m_GameObject.GetComponentInChildren<T>() : default;
@@ -81,12 +77,7 @@ namespace UnityEngine
         // Unity 4 shortcuts.
         public Renderer renderer => GetComponent<Renderer>();
         public Animation animation => GetComponent<Animation>();
-        public Collider collider => GetComponent<Collider>();
         public Camera camera => GetComponent<Camera>();
-        public Light light => GetComponent<Light>();
-        public AudioSource audio => GetComponent<AudioSource>();
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         public void SendMessage(string methodName) => m_GameObject?.SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => m_GameObject?.SendMessage(methodName, value, SendMessageOptions.RequireReceiver);

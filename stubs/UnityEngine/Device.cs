@@ -5,35 +5,8 @@ using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
-    public enum DeviceType
-    {
-        Unknown = 0,
-        Handheld = 1,
-        Console = 2,
-        Desktop = 3,
-    }
-
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        Landscape = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-    }
-
-    public struct Resolution
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-        public int refreshRate { get; set; }
-    }
-
     public sealed class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
@@ -46,22 +19,6 @@ namespace UnityEngine
         public static int height => s_Height;
         public static float dpi => 240f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
-        public static bool showCursor { get; set; } = true;
-        public static bool lockCursor { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-            s_Width = width;
-            s_Height = height;
-        }
     }
 
     public sealed class SystemInfo
@@ -69,11 +26,8 @@ namespace UnityEngine
         static readonly Lazy<string> s_Model = new Lazy<string>(ReadModel);
         static readonly Lazy<string> s_Processor = new Lazy<string>(ReadProcessor);
         static readonly Lazy<int> s_Memory = new Lazy<int>(ReadMemoryMB);
-        static readonly Lazy<string> s_UniqueId = new Lazy<string>(ReadUniqueId);
 
         public static string deviceModel => s_Model.Value;
-        public static string deviceUniqueIdentifier => s_UniqueId.Value;
-        public static string operatingSystem => RuntimeInformation.OSDescription;
         public static string processorType => s_Processor.Value;
         public static int processorCount => Environment.ProcessorCount;
         public static int systemMemorySize => s_Memory.Value;
@@ -83,17 +37,6 @@ namespace UnityEngine
         public static int graphicsPixelFillrate => -1;
         public static bool supportsRenderTextures => true;
         public static bool supportsImageEffects => true;
-        public static bool supportsShadows => true;
-        public static bool supportsComputeShaders => false;
-        public static bool supportsInstancing => false;
-        public static int supportedRenderTargetCount => 1;
-        public static int maxTextureSize => 4096;
-        public static int graphicsShaderLevel => 30;
-        public static string deviceName => Environment.MachineName;
-        public static string graphicsDeviceVendor => "Stand-in";
-        public static int graphicsDeviceID => 0;
-        public static int graphicsDeviceVendorID => 0;
-        public static DeviceType deviceType => DeviceType.Handheld;
 
         /// <summary>The usual formats of an OpenGL ES 2 phone.</summary>
         public static bool SupportsRenderTextureFormat(RenderTextureFormat format) =>
@@ -151,13 +94,6 @@ namespace UnityEngine
             }
             catch (Exception) { }
             return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
-        }
-
-        static string ReadUniqueId()
-        {
-            string seed = ReadText("/etc/machine-id") ?? ReadText("/var/lib/dbus/machine-id") ?? Environment.MachineName;
-            byte[] hash = System.Security.Cryptography.SHA1.HashData(System.Text.Encoding.UTF8.GetBytes(seed));
-            return Convert.ToHexString(hash).ToLowerInvariant();
         }
     }
 }

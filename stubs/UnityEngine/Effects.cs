@@ -11,44 +11,12 @@ namespace UnityEngine
         Area = 3,
     }
 
-    public enum LightShadows
-    {
-        None = 0,
-        Hard = 1,
-        Soft = 2,
-    }
-
-    public enum LightRenderMode
-    {
-        Auto = 0,
-        ForcePixel = 1,
-        ForceVertex = 2,
-    }
-
     public sealed class Light : Behaviour
     {
         public LightType type { get; set; } = LightType.Point;
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
         public float range { get; set; } = 10f;
-        public float spotAngle { get; set; } = 30f;
-        public LightShadows shadows { get; set; }
-        public float shadowStrength { get; set; } = 1f;
-        public float shadowBias { get; set; } = 0.05f;
-        public float shadowSoftness { get; set; } = 4f;
-        public int cullingMask { get; set; } = -1;
-        public LightRenderMode renderMode { get; set; }
         public Texture cookie { get; set; }
-        public Flare flare { get; set; }
-        public bool alreadyLightmapped { get; set; }
-    }
-
-    public sealed class Flare : Object { }
-
-    public enum ParticleSystemSimulationSpace
-    {
-        Local = 0,
-        World = 1,
     }
 
     /// <summary>Plain particle system: Play/Pause/Stop set the state, time runs while playing; no particles are made.</summary>
@@ -61,24 +29,11 @@ namespace UnityEngine
 
         public float startLifetime { get; set; } = 5f;
         public float duration { get; set; } = 5f;
-        public float startDelay { get; set; }
-        public float startSpeed { get; set; } = 5f;
-        public float startSize { get; set; } = 1f;
-        public float startRotation { get; set; }
-        public Color startColor { get; set; } = Color.white;
-        public float gravityModifier { get; set; }
-        public float emissionRate { get; set; } = 10f;
         public bool enableEmission { get; set; } = true;
         public bool playOnAwake { get; set; } = true;
         public bool loop { get; set; } = true;
-        public int maxParticles { get; set; } = 1000;
         public float playbackSpeed { get; set; } = 1f;
-        public ParticleSystemSimulationSpace simulationSpace { get; set; }
-        public uint randomSeed { get; set; }
         public int particleCount => 0;
-        public bool isPlaying => m_Playing && !m_Paused && (loop || time < duration + startLifetime);
-        public bool isPaused => m_Paused;
-        public bool isStopped => !m_Playing;
 
         public float time
         {
@@ -97,22 +52,6 @@ namespace UnityEngine
         public void Stop(bool withChildren) { foreach (ParticleSystem p in Targets(withChildren)) p.DoStop(); }
         public void Clear() => Clear(true);
         public void Clear(bool withChildren) { }
-        public void Simulate(float t) => Simulate(t, true, true);
-        public void Simulate(float t, bool withChildren) => Simulate(t, withChildren, true);
-
-        public void Simulate(float t, bool withChildren, bool restart)
-        {
-            foreach (ParticleSystem p in Targets(withChildren))
-            {
-                p.m_Time = (restart ? 0f : p.time) + t;
-                p.m_Playing = true;
-                p.m_Paused = true;
-            }
-        }
-
-        public void Emit(int count) { }
-        public bool IsAlive() => IsAlive(true);
-        public bool IsAlive(bool withChildren) => isPlaying;
 
         void DoPlay()
         {
@@ -138,58 +77,9 @@ namespace UnityEngine
         }
     }
 
-    public enum ParticleSystemRenderMode
-    {
-        Billboard = 0,
-        Stretch = 1,
-        HorizontalBillboard = 2,
-        VerticalBillboard = 3,
-        Mesh = 4,
-    }
-
     public sealed class ParticleSystemRenderer : Renderer
     {
-        public ParticleSystemRenderMode renderMode { get; set; }
-        public float lengthScale { get; set; } = 2f;
-        public float velocityScale { get; set; }
-        public float cameraVelocityScale { get; set; }
-        public float maxParticleSize { get; set; } = 0.5f;
         public Mesh mesh { get; set; }
-    }
-
-    /// <summary>Legacy particles (Unity 4): plain storage.</summary>
-    public sealed class ParticleEmitter : Component
-    {
-        public bool emit { get; set; } = true;
-        public float minSize { get; set; } = 0.1f;
-        public float maxSize { get; set; } = 0.1f;
-        public float minEnergy { get; set; } = 3f;
-        public float maxEnergy { get; set; } = 3f;
-        public float minEmission { get; set; } = 50f;
-        public float maxEmission { get; set; } = 50f;
-        public bool useWorldSpace { get; set; } = true;
-        public int particleCount => 0;
-        public bool enabled { get; set; } = true;
-        public void ClearParticles() { }
-        public void Emit() { }
-        public void Emit(int count) { }
-    }
-
-    public sealed class ParticleRenderer : Renderer
-    {
-        public float lengthScale { get; set; }
-        public float velocityScale { get; set; }
-        public float maxParticleSize { get; set; } = 0.25f;
-        public float uvAnimationCycles { get; set; } = 1f;
-        public int uvAnimationXTile { get; set; } = 1;
-        public int uvAnimationYTile { get; set; } = 1;
-    }
-
-    public sealed class ParticleAnimator : Component
-    {
-        public bool autodestruct { get; set; }
-        public bool doesAnimateColor { get; set; } = true;
-        public Color[] colorAnimation { get; set; } = new Color[5];
     }
 
     public sealed class LineRenderer : Renderer
@@ -221,10 +111,6 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public float time { get; set; } = 5f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public bool autodestruct { get; set; }
-        public float minVertexDistance { get; set; } = 0.1f;
         public void Clear() { }
     }
 
@@ -232,7 +118,6 @@ namespace UnityEngine
     {
         public float nearClipPlane { get; set; } = 0.1f;
         public float farClipPlane { get; set; } = 100f;
-        public float fieldOfView { get; set; } = 60f;
         public float aspectRatio { get; set; } = 1f;
         public bool orthographic { get; set; }
         public bool isOrthoGraphic { get => orthographic; set => orthographic = value; }
@@ -248,12 +133,8 @@ namespace UnityEngine
         internal float m_NormalizedTime;
         internal float m_Length;
 
-        public int nameHash => m_NameHash;
-        public float normalizedTime => m_NormalizedTime;
         public float length => m_Length;
         public bool loop => false;
-        public bool IsName(string name) => name != null && name.GetHashCode() == m_NameHash;
-        public bool IsTag(string tag) => false;
     }
 
     /// <summary>Mecanim stand-in: no controller is evaluated; Play records the state and time asked for.</summary>
@@ -263,15 +144,9 @@ namespace UnityEngine
         float m_NormalizedTime;
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public Object runtimeAnimatorController { get; set; }
-        public bool isInitialized => true;
-        public int layerCount => 1;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { m_NameHash = m_State, m_NormalizedTime = m_NormalizedTime, m_Length = 0f };
-
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default(AnimatorStateInfo);
 
         public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
@@ -284,14 +159,5 @@ namespace UnityEngine
             m_State = stateNameHash;
             if (!float.IsNegativeInfinity(normalizedTime)) m_NormalizedTime = normalizedTime;
         }
-
-        public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
-        public void SetTrigger(string name) { }
-        public void ResetTrigger(string name) { }
-        public void SetBool(string name, bool value) { }
-        public void SetFloat(string name, float value) { }
-        public void SetInteger(string name, int value) { }
-        public void Rebind() { }
-        public static int StringToHash(string name) => name != null ? name.GetHashCode() : 0;
     }
 }

@@ -11,15 +11,6 @@ namespace UnityEngine
         public float width;
         public int size;
         public FontStyle style;
-        public bool flipped;
-
-        public int advance { get => Mathf.RoundToInt(width); set => width = value; }
-        public int glyphWidth { get => (int)vert.width; set => vert.width = value; }
-        public int glyphHeight { get => (int)Math.Abs(vert.height); set => vert.height = value; }
-        public int minX => (int)vert.x;
-        public int maxX => (int)(vert.x + vert.width);
-        public int minY => (int)(vert.y + vert.height);
-        public int maxY => (int)vert.y;
     }
 
     /// <summary>
@@ -29,15 +20,9 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name ?? ""; }
 
         public Material material { get; set; }
-        public string[] fontNames { get; set; } = new string[0];
-        public bool dynamic => true;
         public int fontSize { get; set; } = 16;
-        public int ascent => fontSize;
-        public int lineHeight => Mathf.CeilToInt(fontSize * 1.15f);
-        public CharacterInfo[] characterInfo { get; set; } = new CharacterInfo[0];
 
         public event Action<Font> textureRebuilt;
         public static event Action<Font> textureRebuildCallback;
@@ -47,12 +32,6 @@ namespace UnityEngine
             textureRebuilt?.Invoke(this);
             textureRebuildCallback?.Invoke(this);
         }
-
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname) { fontSize = size };
-        public static Font CreateDynamicFontFromOSFont(string[] fontnames, int size) => new Font(fontnames != null && fontnames.Length > 0 ? fontnames[0] : "") { fontSize = size, fontNames = fontnames ?? new string[0] };
-        public static string[] GetOSInstalledFontNames() => new string[0];
-
-        public bool HasCharacter(char c) => true;
 
         public void RequestCharactersInTexture(string characters) { }
         public void RequestCharactersInTexture(string characters, int size) { }

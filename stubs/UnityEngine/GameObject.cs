@@ -70,8 +70,6 @@ namespace UnityEngine
             set => m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value;
         }
 
-        public bool CompareTag(string tag) => m_Tag == tag;
-
         public bool activeSelf => m_ActiveSelf;
 
         public bool activeInHierarchy
@@ -242,12 +240,7 @@ namespace UnityEngine
         // Unity 4 shortcuts.
         public Renderer renderer => GetComponent<Renderer>();
         public Animation animation => GetComponent<Animation>();
-        public Collider collider => GetComponent<Collider>();
         public Camera camera => GetComponent<Camera>();
-        public Light light => GetComponent<Light>();
-        public AudioSource audio => GetComponent<AudioSource>();
-        public Rigidbody rigidbody => GetComponent<Rigidbody>();
-        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         // ---- messages ----
 
@@ -320,23 +313,6 @@ namespace UnityEngine
                 if (t != null && t.m_GameObject.activeInHierarchy) return t.m_GameObject;
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in PlayerLoop.LiveGameObjects())
-                if (go.m_Tag == tag && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject go in PlayerLoop.LiveGameObjects())
-                if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
         }
     }
 }

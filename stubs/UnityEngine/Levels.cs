@@ -1,19 +1,9 @@
-// Part of the Unity engine stand-in: level loading (scenes are .unity entries of loaded bundles, in the prefab text format) and SystemLanguage.
+// Part of the Unity engine stand-in: level loading (scenes are .unity entries of loaded bundles, in the prefab text format).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SystemLanguage
-    {
-        Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
-        Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
-        Hugarian = 18, Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25,
-        Norwegian = 26, Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33,
-        Spanish = 34, Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40,
-        ChineseTraditional = 41, Unknown = 42, Hungarian = 18,
-    }
-
     /// <summary>
     /// Loading a level: unless additive, every scene root not marked DontDestroyOnLoad (itself or an object under it)
     /// is destroyed; the objects of the level's scene text (a .unity entry named after the level in a loaded bundle,
@@ -34,15 +24,6 @@ namespace UnityEngine
             s_Loading = 0;
             s_Known.Clear();
             Time.s_LevelLoadTime = 0f;
-        }
-
-        internal static int LevelCount
-        {
-            get
-            {
-                Refresh();
-                return Math.Max(1, s_Known.Count);
-            }
         }
 
         static void Refresh()

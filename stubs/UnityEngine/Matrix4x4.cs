@@ -54,12 +54,7 @@ namespace UnityEngine
         public static Matrix4x4 zero => new Matrix4x4();
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
-        public bool isIdentity => this == identity;
-
         public Vector4 GetColumn(int i) => new Vector4(this[0, i], this[1, i], this[2, i], this[3, i]);
-        public Vector4 GetRow(int i) => new Vector4(this[i, 0], this[i, 1], this[i, 2], this[i, 3]);
-        public void SetColumn(int i, Vector4 v) { this[0, i] = v.x; this[1, i] = v.y; this[2, i] = v.z; this[3, i] = v.w; }
-        public void SetRow(int i, Vector4 v) { this[i, 0] = v.x; this[i, 1] = v.y; this[i, 2] = v.z; this[i, 3] = v.w; }
 
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -74,8 +69,6 @@ namespace UnityEngine
             m.m30 = 0f; m.m31 = 0f; m.m32 = 0f; m.m33 = 1f;
             return m;
         }
-
-        public void SetTRS(Vector3 pos, Quaternion q, Vector3 s) { this = TRS(pos, q, s); }
 
         public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f };
 
@@ -94,14 +87,6 @@ namespace UnityEngine
             m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
             m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
 
-        public Vector3 MultiplyPoint(Vector3 v)
-        {
-            Vector3 r = MultiplyPoint3x4(v);
-            float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-            if (w != 0f && w != 1f) r /= w;
-            return r;
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 v) => new Vector3(
             m00 * v.x + m01 * v.y + m02 * v.z + m03,
             m10 * v.x + m11 * v.y + m12 * v.z + m13,
@@ -111,27 +96,6 @@ namespace UnityEngine
             m00 * v.x + m01 * v.y + m02 * v.z,
             m10 * v.x + m11 * v.y + m12 * v.z,
             m20 * v.x + m21 * v.y + m22 * v.z);
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 r = new Matrix4x4();
-                for (int i = 0; i < 4; i++)
-                    for (int j = 0; j < 4; j++)
-                        r[i, j] = this[j, i];
-                return r;
-            }
-        }
-
-        public float determinant
-        {
-            get
-            {
-                float[] c = Cofactors(this, out float det);
-                return det;
-            }
-        }
 
         public Matrix4x4 inverse => Inverse(this);
 

@@ -6,14 +6,6 @@ namespace UnityEngine
 {
     public struct BoneWeight
     {
-        public float weight0 { get; set; }
-        public float weight1 { get; set; }
-        public float weight2 { get; set; }
-        public float weight3 { get; set; }
-        public int boneIndex0 { get; set; }
-        public int boneIndex1 { get; set; }
-        public int boneIndex2 { get; set; }
-        public int boneIndex3 { get; set; }
     }
 
     public struct CombineInstance
@@ -42,7 +34,6 @@ namespace UnityEngine
         Vector2[] m_UV2 = new Vector2[0];
         Color[] m_Colors = new Color[0];
         BoneWeight[] m_BoneWeights = new BoneWeight[0];
-        Matrix4x4[] m_Bindposes = new Matrix4x4[0];
         List<int[]> m_SubMeshes = new List<int[]> { new int[0] };
         Bounds m_Bounds;
 
@@ -73,11 +64,7 @@ namespace UnityEngine
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = Copy(value); }
         public Vector4[] tangents { get => (Vector4[])m_Tangents.Clone(); set => m_Tangents = Copy(value); }
         public Vector2[] uv { get => (Vector2[])m_UV.Clone(); set => m_UV = Copy(value); }
-        public Vector2[] uv1 { get => uv2; set => uv2 = value; }
-        public Vector2[] uv2 { get => (Vector2[])m_UV2.Clone(); set => m_UV2 = Copy(value); }
         public Color[] colors { get => (Color[])m_Colors.Clone(); set => m_Colors = Copy(value); }
-        public BoneWeight[] boneWeights { get => (BoneWeight[])m_BoneWeights.Clone(); set => m_BoneWeights = Copy(value); }
-        public Matrix4x4[] bindposes { get => (Matrix4x4[])m_Bindposes.Clone(); set => m_Bindposes = Copy(value); }
 
         public Color32[] colors32
         {
@@ -112,14 +99,6 @@ namespace UnityEngine
             }
         }
 
-        public int[] GetTriangles(int submesh) => GetIndices(submesh);
-
-        public int[] GetIndices(int submesh)
-        {
-            if (submesh < 0 || submesh >= m_SubMeshes.Count) throw new IndexOutOfRangeException("Failed getting triangles. Submesh index is out of bounds.");
-            return (int[])m_SubMeshes[submesh].Clone();
-        }
-
         public void SetTriangles(int[] triangles, int submesh) => SetIndices(triangles, MeshTopology.Triangles, submesh);
 
         public void SetIndices(int[] indices, MeshTopology topology, int submesh)
@@ -128,8 +107,6 @@ namespace UnityEngine
             subMeshCount = Math.Max(subMeshCount, submesh + 1);
             m_SubMeshes[submesh] = Copy(indices);
         }
-
-        public MeshTopology GetTopology(int submesh) => MeshTopology.Triangles;
 
         public void Clear() => Clear(true);
 
@@ -153,25 +130,6 @@ namespace UnityEngine
             foreach (Vector3 v in m_Vertices) b.Encapsulate(v);
             m_Bounds = b;
         }
-
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            foreach (int[] s in m_SubMeshes)
-                for (int i = 0; i + 2 < s.Length; i += 3)
-                {
-                    int a = s[i], b = s[i + 1], c = s[i + 2];
-                    if (a >= n.Length || b >= n.Length || c >= n.Length) continue;
-                    Vector3 f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                    n[a] += f; n[b] += f; n[c] += f;
-                }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
-        }
-
-        public void Optimize() { }
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLogerReadable) { if (markNoLogerReadable) isReadable = false; }
 
         public void CombineMeshes(CombineInstance[] combine) => CombineMeshes(combine, true, true);
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) => CombineMeshes(combine, mergeSubMeshes, true);
@@ -323,7 +281,6 @@ namespace UnityEngine
     {
         public Mesh sharedMesh { get; set; }
         public bool convex { get; set; }
-        public bool smoothSphereCollisions { get; set; }
 
         internal override Bounds GetWorldBounds()
         {
@@ -333,29 +290,6 @@ namespace UnityEngine
                 return LocalBoxToWorld(b.center, b.size);
             }
             return base.GetWorldBounds();
-        }
-    }
-
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal override Bounds GetWorldBounds() => LocalBoxToWorld(center, Vector3.one * (radius * 2f));
-    }
-
-    public sealed class CapsuleCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public int direction { get; set; } = 1;
-
-        internal override Bounds GetWorldBounds()
-        {
-            Vector3 size = Vector3.one * (radius * 2f);
-            size[Mathf.Clamp(direction, 0, 2)] = Math.Max(height, radius * 2f);
-            return LocalBoxToWorld(center, size);
         }
     }
 

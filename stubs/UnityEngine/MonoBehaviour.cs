@@ -14,8 +14,6 @@ namespace UnityEngine
 
         public MonoBehaviour() { }
 
-        public static void print(object message) => Debug.Log(message);
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine) => StartCoroutineInternal(routine, null);

@@ -4,20 +4,6 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61,
-    }
-
     public class Object
     {
         static int s_NextInstanceId;
@@ -107,9 +93,6 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => PlayerLoop.DestroyNow(obj);
 
-        /// <summary>Only a marker here: a later scene load keeps objects marked this way.</summary>
-        public HideFlags hideFlags { get; set; }
-
         /// <summary>Scene objects of the type: components on active scene objects, else any live object of the type that is no asset.</summary>
         public static Object[] FindObjectsOfType(Type type)
         {
@@ -124,14 +107,6 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
-
-        public static Object FindObjectOfType(Type type)
-        {
-            Object[] all = FindObjectsOfType(type);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -12,13 +12,9 @@ namespace UnityEngine
         internal Collider m_Collider;
 
         public Vector3 point { get => m_Point; set => m_Point = value; }
-        public Vector3 normal { get => m_Normal; set => m_Normal = value; }
         public float distance { get => m_Distance; set => m_Distance = value; }
         public Collider collider => m_Collider;
         public Transform transform => Object.IsNull(m_Collider) ? null : m_Collider.transform;
-        public Rigidbody rigidbody => Object.IsNull(m_Collider) ? null : m_Collider.GetComponent(typeof(Rigidbody)) as Rigidbody;
-        public Vector2 textureCoord => Vector2.zero;
-        public int triangleIndex => -1;
     }
 
     /// <summary>
@@ -29,9 +25,7 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool raycastsHitTriggers { get; set; } = true;
 
         // ---- Raycast ----

@@ -7,11 +7,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error) { }
-    }
-
     /// <summary>Values live in memory; Save (and every set, as Unity saves on quit) writes them to PlayerPrefs.json, read on first use.</summary>
     public sealed class PlayerPrefs
     {
@@ -65,36 +60,13 @@ namespace UnityEngine
             lock (s_Lock) return key != null && Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
         }
 
-        public static void SetInt(string key, int value) => Put(key, value);
-        public static void SetFloat(string key, float value) => Put(key, value);
         public static void SetString(string key, string value) => Put(key, value ?? "");
-        public static int GetInt(string key) => Get(key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
 
         public static bool HasKey(string key)
         {
             lock (s_Lock) return key != null && Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock)
-            {
-                if (key != null && Values.Remove(key)) Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (s_Lock)
-            {
-                Values.Clear();
-                Save();
-            }
         }
 
         public static void Save()

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal readonly HashSet<string> m_Properties = new HashSet<string>();
 
         static readonly Dictionary<string, Shader> s_Registry = new Dictionary<string, Shader>();
-        static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
-        static readonly Dictionary<string, Matrix4x4> s_GlobalMatrices = new Dictionary<string, Matrix4x4>();
 
         internal Shader(string name) { this.name = name; }
 
@@ -55,21 +53,8 @@ namespace UnityEngine
             }
         }
 
-        public bool isSupported => true;
-        public int maximumLOD { get; set; } = -1;
-        public int renderQueue { get; set; } = 2000;
-        public static int globalMaximumLOD { get; set; } = -1;
-
-        public static int PropertyToID(string name) => name == null ? 0 : name.GetHashCode();
-
         public static void SetGlobalFloat(string propertyName, float value) => s_GlobalFloats[propertyName] = value;
         public static void SetGlobalVector(string propertyName, Vector4 vec) => s_GlobalVectors[propertyName] = vec;
-        public static void SetGlobalColor(string propertyName, Color color) => s_GlobalVectors[propertyName] = color;
-        public static void SetGlobalTexture(string propertyName, Texture tex) => s_GlobalTextures[propertyName] = tex;
-        public static void SetGlobalMatrix(string propertyName, Matrix4x4 mat) => s_GlobalMatrices[propertyName] = mat;
-        public static void EnableKeyword(string keyword) { }
-        public static void DisableKeyword(string keyword) { }
-        public static void WarmupAllShaders() { }
 
         /// <summary>Not in Unity 4 (Unity 5's): what SetGlobalFloat stored (0 if nothing).</summary>
         public static float GetGlobalFloat(string propertyName) => s_GlobalFloats.TryGetValue(propertyName, out float v) ? v : 0f;
@@ -82,13 +67,6 @@ namespace UnityEngine
     {
         Repeat = 0,
         Clamp = 1,
-    }
-
-    public enum AnisotropicFiltering
-    {
-        Disable = 0,
-        Enable = 1,
-        ForceEnable = 2,
     }
 
     public enum FilterMode
@@ -107,14 +85,6 @@ namespace UnityEngine
         public virtual int height { get => m_Height; set => m_Height = value; }
         public TextureWrapMode wrapMode { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize => new Vector2(m_Width > 0 ? 1f / m_Width : 0f, m_Height > 0 ? 1f / m_Height : 0f);
-        public static int masterTextureLimit { get; set; }
-        public static AnisotropicFiltering anisotropicFiltering { get; set; } = AnisotropicFiltering.Enable;
-        public System.IntPtr GetNativeTexturePtr() => System.IntPtr.Zero;
-        public int GetNativeTextureID() => 0;
-        public static void SetGlobalAnisotropicFilteringLimits(int forcedMin, int globalMax) { }
     }
 
     /// <summary>A bag of named properties; unset colors read white, unset texture scales read (1, 1).</summary>
@@ -207,39 +177,12 @@ namespace UnityEngine
         public void SetColor(string propertyName, Color color) => m_Vectors[propertyName] = color;
         public Color GetColor(string propertyName) => m_Vectors.TryGetValue(propertyName, out Vector4 v) ? (Color)v : Color.white;
         public void SetVector(string propertyName, Vector4 vector) => m_Vectors[propertyName] = vector;
-        public Vector4 GetVector(string propertyName) => m_Vectors.TryGetValue(propertyName, out Vector4 v) ? v : Vector4.zero;
         public void SetTexture(string propertyName, Texture texture) => m_Textures[propertyName] = texture;
         public Texture GetTexture(string propertyName) => m_Textures.TryGetValue(propertyName, out Texture t) ? t : null;
         public void SetTextureOffset(string propertyName, Vector2 offset) => m_Offsets[propertyName] = offset;
         public Vector2 GetTextureOffset(string propertyName) => m_Offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero;
         public void SetTextureScale(string propertyName, Vector2 scale) => m_Scales[propertyName] = scale;
         public Vector2 GetTextureScale(string propertyName) => m_Scales.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.one;
-        public void SetInt(string propertyName, int value) => SetFloat(propertyName, value);
-        public int GetInt(string propertyName) => (int)GetFloat(propertyName);
-        public void SetMatrix(string propertyName, Matrix4x4 matrix) => m_Matrices[propertyName] = matrix;
-        public Matrix4x4 GetMatrix(string propertyName) => m_Matrices.TryGetValue(propertyName, out Matrix4x4 m) ? m : Matrix4x4.identity;
-        public int renderQueue
-        {
-            get => m_RenderQueue >= 0 ? m_RenderQueue : (!IsNull(m_Shader) ? m_Shader.renderQueue : 2000);
-            set => m_RenderQueue = value;
-        }
-        public int passCount => 1;
-        public string[] shaderKeywords { get => m_Keywords.ToArray(); set => m_Keywords = new List<string>(value ?? new string[0]); }
-        public void EnableKeyword(string keyword) { if (!m_Keywords.Contains(keyword)) m_Keywords.Add(keyword); }
-        public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-        public bool SetPass(int pass) => true;
-        public string GetTag(string tag, bool searchFallbacks) => "";
-        public string GetTag(string tag, bool searchFallbacks, string defaultValue) => defaultValue;
-        public void CopyPropertiesFromMaterial(Material mat) { if (!IsNull(mat)) { Shader keep = m_Shader; CopyFrom(mat); m_Shader = keep; } }
-
-        public void Lerp(Material start, Material end, float t)
-        {
-            if (IsNull(start) || IsNull(end)) return;
-            foreach (var kv in start.m_Floats)
-                if (end.m_Floats.TryGetValue(kv.Key, out float e)) m_Floats[kv.Key] = kv.Value + (e - kv.Value) * t;
-            foreach (var kv in start.m_Vectors)
-                if (end.m_Vectors.TryGetValue(kv.Key, out Vector4 e)) m_Vectors[kv.Key] = Vector4.Lerp(kv.Value, e, t);
-        }
     }
 
     /// <summary>
@@ -367,18 +310,10 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public bool skinnedMotionVectors { get; set; }
-
-        public void BakeMesh(Mesh mesh)
-        {
-            if (IsNull(mesh) || IsNull(sharedMesh)) return;
-            mesh.CombineMeshes(new[] { new CombineInstance { mesh = sharedMesh, subMeshIndex = 0 } }, true, false);
-        }
 
         public Transform[] bones { get; set; } = new Transform[0];
         public Transform rootBone { get; set; }
         public SkinQuality quality { get; set; }
-        public bool updateWhenOffscreen { get; set; }
         Bounds? m_LocalBounds;
 
         /// <summary>The mesh's bounds until set.</summary>

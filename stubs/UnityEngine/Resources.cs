@@ -50,15 +50,6 @@ namespace UnityEngine
             return ObjectRegistry.ToTypedArray(list, type);
         }
 
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest req = null;
-            req = new ResourceRequest(() => req.m_Asset = Load(path, type));
-            return req;
-        }
-
         static string Root => Path.Combine(Application.dataPath, "Resources");
 
         static IEnumerable<string> Candidates(string path)
@@ -117,20 +108,15 @@ namespace UnityEngine
     public sealed class Profiler
     {
         public static bool supported => true;
-        public static bool enabled { get; set; }
-        public static string logFile { get; set; }
-        public static bool enableBinaryLog { get; set; }
 
         public static void BeginSample(string name) { }
         public static void BeginSample(string name, Object targetObject) { }
         public static void EndSample() { }
-        public static void AddFramesFromFile(string file) { }
 
         static uint Clamp(long v) => v <= 0 ? 0u : v >= uint.MaxValue ? uint.MaxValue : (uint)v;
 
         /// <summary>Managed memory in use.</summary>
         public static uint usedHeapSize => Clamp(GC.GetTotalMemory(false));
-        public static uint GetMonoUsedSize() => Clamp(GC.GetTotalMemory(false));
         public static uint GetMonoHeapSize() => Clamp(GC.GetGCMemoryInfo().HeapSizeBytes);
         public static uint GetTotalAllocatedMemory() => Clamp(Environment.WorkingSet);
 

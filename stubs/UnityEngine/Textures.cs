@@ -65,16 +65,6 @@ namespace UnityEngine
         sRGB = 2,
     }
 
-    public enum CubemapFace
-    {
-        PositiveX = 0,
-        NegativeX = 1,
-        PositiveY = 2,
-        NegativeY = 3,
-        PositiveZ = 4,
-        NegativeZ = 5,
-    }
-
     /// <summary>
     /// A texture whose pixels are kept as RGBA bytes, row 0 at the bottom as in Unity. LoadImage decodes PNG/JPEG,
     /// LoadRawTextureData reads the uncompressed formats (compressed data is kept as it is and reads as black).
@@ -120,16 +110,6 @@ namespace UnityEngine
         public TextureFormat format => m_Format;
         public int mipmapCount => m_MipCount;
         public bool isReadable { get; internal set; } = true;
-
-        public static Texture2D whiteTexture => SolidTexture(new Color32(255, 255, 255, 255));
-        public static Texture2D blackTexture => SolidTexture(new Color32(0, 0, 0, 255));
-
-        static Texture2D SolidTexture(Color32 c)
-        {
-            var t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-            for (int i = 0; i < t.m_Pixels.Length; i++) t.m_Pixels[i] = c;
-            return t;
-        }
 
         // ---- loading ----
 
@@ -229,46 +209,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] GetRawTextureData()
-        {
-            if (m_Raw != null) return (byte[])m_Raw.Clone();
-            int bpp = BytesPerPixel(m_Format);
-            if (bpp == 0) bpp = 4;
-            var data = new byte[m_Pixels.Length * bpp];
-            for (int i = 0; i < m_Pixels.Length; i++)
-            {
-                Color32 c = m_Pixels[i];
-                int o = i * bpp;
-                switch (m_Format)
-                {
-                    case TextureFormat.Alpha8: data[o] = c.a; break;
-                    case TextureFormat.RGB24: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; break;
-                    case TextureFormat.ARGB32: data[o] = c.a; data[o + 1] = c.r; data[o + 2] = c.g; data[o + 3] = c.b; break;
-                    case TextureFormat.BGRA32: data[o] = c.b; data[o + 1] = c.g; data[o + 2] = c.r; data[o + 3] = c.a; break;
-                    case TextureFormat.RGB565:
-                    {
-                        int v = ((c.r >> 3) << 11) | ((c.g >> 2) << 5) | (c.b >> 3);
-                        data[o] = (byte)v; data[o + 1] = (byte)(v >> 8);
-                        break;
-                    }
-                    case TextureFormat.RGBA4444:
-                    {
-                        int v = ((c.r >> 4) << 12) | ((c.g >> 4) << 8) | ((c.b >> 4) << 4) | (c.a >> 4);
-                        data[o] = (byte)v; data[o + 1] = (byte)(v >> 8);
-                        break;
-                    }
-                    case TextureFormat.ARGB4444:
-                    {
-                        int v = ((c.a >> 4) << 12) | ((c.r >> 4) << 8) | ((c.g >> 4) << 4) | (c.b >> 4);
-                        data[o] = (byte)v; data[o + 1] = (byte)(v >> 8);
-                        break;
-                    }
-                    default: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; data[o + 3] = c.a; break;
-                }
-            }
-            return data;
-        }
-
         // ---- pixels ----
 
         public Color GetPixel(int x, int y)
@@ -288,21 +228,6 @@ namespace UnityEngine
             m_Pixels[y * m_Width + x] = color;
         }
 
-        public Color[] GetPixels() => GetPixels(0, 0, m_Width, m_Height);
-        public Color[] GetPixels(int miplevel) => GetPixels();
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
-        }
-
-        public Color32[] GetPixels32() => (Color32[])m_Pixels.Clone();
-        public Color32[] GetPixels32(int miplevel) => GetPixels32();
-
         public void SetPixels(Color[] colors) => SetPixels(0, 0, m_Width, m_Height, colors);
         public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
 
@@ -313,28 +238,6 @@ namespace UnityEngine
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++)
                     SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null) throw new ArgumentNullException(nameof(colors));
-            if (colors.Length < m_Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            Array.Copy(colors, m_Pixels, m_Pixels.Length);
-        }
-
-        public void SetPixels32(Color32[] colors, int miplevel) => SetPixels32(colors);
-
-        public bool Resize(int width, int height) => Resize(width, height, m_Format, m_MipCount > 1);
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            m_Width = width;
-            m_Height = height;
-            m_Format = format;
-            m_MipCount = hasMipMap ? MipCountFor(width, height) : 1;
-            m_Pixels = new Color32[width * height];
-            m_Raw = null;
-            return true;
         }
 
         /// <summary>Nothing is drawn: reading the active render target gives black pixels.</summary>
@@ -353,34 +256,6 @@ namespace UnityEngine
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
         {
             if (makeNoLongerReadable) isReadable = false;
-        }
-
-        public void Compress(bool highQuality) { }
-
-        public Rect[] PackTextures(Texture2D[] textures, int padding) => PackTextures(textures, padding, 2048, false);
-        public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize) => PackTextures(textures, padding, maximumAtlasSize, false);
-
-        /// <summary>Places the textures side by side in one row (no real packing) and returns their UV rects.</summary>
-        public Rect[] PackTextures(Texture2D[] textures, int padding, int maximumAtlasSize, bool makeNoLongerReadable)
-        {
-            if (textures == null) return new Rect[0];
-            int w = 0, h = 0;
-            foreach (Texture2D t in textures) { if (IsNull(t)) continue; w += t.width + padding; h = Math.Max(h, t.height); }
-            Resize(Math.Max(1, w), Math.Max(1, h), TextureFormat.ARGB32, false);
-            var rects = new Rect[textures.Length];
-            int x = 0;
-            for (int k = 0; k < textures.Length; k++)
-            {
-                Texture2D t = textures[k];
-                if (IsNull(t)) continue;
-                for (int j = 0; j < t.height; j++)
-                    for (int i = 0; i < t.width; i++)
-                        m_Pixels[j * m_Width + x + i] = t.m_Pixels[j * t.width + i];
-                rects[k] = new Rect((float)x / m_Width, 0f, (float)t.width / m_Width, (float)t.height / m_Height);
-                x += t.width + padding;
-            }
-            if (makeNoLongerReadable) isReadable = false;
-            return rects;
         }
 
         // ---- encoding ----
@@ -451,24 +326,14 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
-        public bool generateMips { get; set; } = true;
         public bool isPowerOfTwo { get; set; }
-        public bool isCubemap { get; set; }
-        public bool isVolume { get; set; }
-        public int volumeDepth { get; set; }
         public int antiAliasing { get; set; } = 1;
-        public bool enableRandomWrite { get; set; }
-        public bool sRGB => false;
 
         public static RenderTexture active { get; set; }
 
         public bool Create() { m_Created = true; return true; }
-        public void Release() => m_Created = false;
-        public bool IsCreated() => m_Created;
         public void DiscardContents() { }
         public void DiscardContents(bool discardColor, bool discardDepth) { }
-        public void MarkRestoreExpected() { }
-        public void SetGlobalShaderProperty(string propertyName) { }
 
         public static RenderTexture GetTemporary(int width, int height) => GetTemporary(width, height, 0, RenderTextureFormat.Default, RenderTextureReadWrite.Default, 1);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default, RenderTextureReadWrite.Default, 1);
@@ -503,18 +368,6 @@ namespace UnityEngine
 
     public sealed class Cubemap : Texture
     {
-        public Cubemap(int size, TextureFormat format, bool mipmap)
-        {
-            m_Width = size;
-            m_Height = size;
-            this.format = format;
-            mipmapCount = mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, size), 2)) : 1;
-        }
-
         public TextureFormat format { get; }
-        public int mipmapCount { get; }
-        public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
     }
 }

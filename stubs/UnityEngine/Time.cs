@@ -27,10 +27,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime => s_UnscaledDeltaTime;
         internal static float s_LevelLoadTime;
-        public static float timeSinceLevelLoad => time - s_LevelLoadTime;
-        public static float smoothDeltaTime => deltaTime;
-        public static int captureFramerate { get; set; }
-        public static float fixedTime => s_FixedTime;
         public static int frameCount => s_FrameCount;
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
 

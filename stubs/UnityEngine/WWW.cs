@@ -10,14 +10,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority
-    {
-        Low = 0,
-        BelowNormal = 1,
-        Normal = 2,
-        High = 4,
-    }
-
     /// <summary>
     /// A download. file:// URLs are read when the WWW is made (isDone at once); http(s):// URLs are fetched on a
     /// background task (GET, or POST when data is given) and isDone turns true when the answer is in. A status of 400
@@ -61,46 +53,6 @@ namespace UnityEngine
             var d = new Dictionary<string, string>();
             foreach (DictionaryEntry e in h) d[e.Key.ToString()] = e.Value?.ToString() ?? "";
             return d;
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
-
-        public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);
-
-        public static string EscapeURL(string s, Encoding e)
-        {
-            if (s == null) return null;
-            if (s.Length == 0) return "";
-            var sb = new StringBuilder();
-            foreach (byte b in (e ?? Encoding.UTF8).GetBytes(s))
-            {
-                char c = (char)b;
-                if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
-                else if (c == ' ') sb.Append('+');
-                else sb.Append('%').Append(((int)b).ToString("x2"));
-            }
-            return sb.ToString();
-        }
-
-        public static string UnEscapeURL(string s) => UnEscapeURL(s, Encoding.UTF8);
-
-        public static string UnEscapeURL(string s, Encoding e)
-        {
-            if (s == null) return null;
-            var bytes = new List<byte>();
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c == '+') bytes.Add((byte)' ');
-                else if (c == '%' && i + 2 < s.Length && Uri.IsHexDigit(s[i + 1]) && Uri.IsHexDigit(s[i + 2]))
-                {
-                    bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16));
-                    i += 2;
-                }
-                else bytes.AddRange((e ?? Encoding.UTF8).GetBytes(c.ToString()));
-            }
-            return (e ?? Encoding.UTF8).GetString(bytes.ToArray());
         }
 
         // ---- the transfer ----
@@ -210,7 +162,6 @@ namespace UnityEngine
         public string url => m_Url;
         public bool isDone => m_Done;
         public string error => m_Done ? m_Error : null;
-        public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
 
         public float progress
         {
@@ -223,10 +174,7 @@ namespace UnityEngine
         }
 
         public float uploadProgress => m_Uploaded || m_Done ? 1f : 0f;
-        public int bytesDownloaded => (int)Interlocked.Read(ref m_Received);
         public int size => m_Done ? m_Bytes.Length : 0;
-
-        public Dictionary<string, string> responseHeaders => m_Done ? new Dictionary<string, string>(m_ResponseHeaders) : new Dictionary<string, string>();
 
         /// <summary>The downloaded bytes (empty until done).</summary>
         public byte[] bytes => m_Done ? m_Bytes : new byte[0];
@@ -236,8 +184,6 @@ namespace UnityEngine
 
         /// <summary>A new texture from the downloaded PNG/JPEG each time; an 8x8 placeholder when the data is no image.</summary>
         public Texture2D texture => MakeTexture(true);
-
-        public Texture2D textureNonReadable => MakeTexture(false);
 
         Texture2D MakeTexture(bool readable)
         {
@@ -265,7 +211,6 @@ namespace UnityEngine
         }
 
         public AudioClip audioClip => GetAudioClip(true, false, AudioType.UNKNOWN);
-        public AudioClip oggVorbis => GetAudioClip(true, false, AudioType.OGGVORBIS);
         public AudioClip GetAudioClip(bool threeD) => GetAudioClip(threeD, false, AudioType.UNKNOWN);
         public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip(threeD, stream, AudioType.UNKNOWN);
 
@@ -276,8 +221,6 @@ namespace UnityEngine
             if (q >= 0) path = path.Substring(0, q);
             return AudioClip.FromFile(AssetFiles.AssetName(path), AssetFiles.Extension(path), m_Done ? m_Bytes : new byte[0]);
         }
-
-        public AudioClip GetAudioClipCompressed() => GetAudioClip(false);
 
         public void Dispose()
         {
