@@ -17,7 +17,7 @@ using LuaInterface;
 /// </summary>
 public class LuaLoader : Singleton<LuaLoader>
 {
-    public const string ScriptRoot = "scriptspak";
+    const string ScriptRoot = "scriptspak";
 
     // Module name -> script bytes read for it.
     readonly Dictionary<string, byte[]> mScripts = new Dictionary<string, byte[]>();
@@ -148,7 +148,7 @@ public class LuaLoader : Singleton<LuaLoader>
     /// The bytes of module name ("a.b", "a/b" or "a/b.lua"), from the writable copy or else the
     /// package; null when neither has it. path is the script's path under the roots.
     /// </summary>
-    public byte[] ReadScript(string name, out string path)
+    byte[] ReadScript(string name, out string path)
     {
         string file = name.Replace('\\', '/');
         if (file.EndsWith(".lua"))

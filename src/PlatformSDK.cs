@@ -6,7 +6,7 @@
 /// </summary>
 public class PlatformSDK : Singleton<PlatformSDK>
 {
-    public const int FUNC_CHANNEL_ID = 3;
+    const int FUNC_CHANNEL_ID = 3;
 
     public string CallPlatformFunc(int funcId, string arg)
     {

@@ -10,7 +10,6 @@ public class PlatformSDKWrap
 		L.RegFunction("CallPlatformFunc", CallPlatformFunc);
 		L.RegFunction("New", _CreatePlatformSDK);
 		L.RegFunction("__tostring", Lua_ToString);
-		L.RegVar("FUNC_CHANNEL_ID", get_FUNC_CHANNEL_ID, null);
 		L.RegFunction("GetClassType", GetClassType);
 		L.EndClass();
 	}
@@ -64,19 +63,5 @@ public class PlatformSDKWrap
 		if (obj != null) LuaDLL.lua_pushstring(L, obj.ToString());
 		else LuaDLL.lua_pushnil(L);
 		return 1;
-	}
-
-	[MonoPInvokeCallbackAttribute(typeof(LuaCSFunction))]
-	static int get_FUNC_CHANNEL_ID(IntPtr L)
-	{
-		try
-		{
-			LuaDLL.lua_pushinteger(L, PlatformSDK.FUNC_CHANNEL_ID);
-			return 1;
-		}
-		catch (Exception e)
-		{
-			return LuaDLL.toluaL_exception(L, e);
-		}
 	}
 }

@@ -10,7 +10,7 @@ using System;
 public class RemoteResDownload : Singleton<RemoteResDownload>
 {
     /// <summary>Download threads given to the background downloader.</summary>
-    public const int ThreadNum = 1;
+    const int ThreadNum = 1;
 
     bool mStarted = false;
 
