@@ -38,6 +38,8 @@ public class RemoteResDownload : Singleton<RemoteResDownload>
             return;
         }
         mStarted = true;
+        // The remain list is checked against the manifest the update just downloaded.
+        Singleton<ResService>.GetInstance().ReloadRemoteVersionJson();
         Singleton<ResService>.GetInstance().StartDownLoadResSilence(ThreadNum);
     }
 }

@@ -87,7 +87,11 @@ public class SmoothModule : Singleton<SmoothModule>
 				// - 10) / 14 = 30.
 				int ave_fps = (int)((sum_fps - min_fps) / (STAT_SECOND - 1));
 
-				// Acts only when this average is more than 3 below the previous one.
+				// The first full window's average is the first reference.
+				if (last_ave_fps == 0 && m_fps_list[STAT_SECOND - 1] > 0)
+					last_ave_fps = ave_fps;
+
+				// Acts only when this average is more than 3 below the last one recorded here.
 				if ((last_ave_fps - ave_fps) > 3)
 				{
 					int quality_level = 0;
@@ -114,8 +118,9 @@ public class SmoothModule : Singleton<SmoothModule>
 						m_last_change_level_time = s_now_time;
 						SetPlayerQualityLevel(quality_level);
 					}
+
+					last_ave_fps = ave_fps;
 				}
-				last_ave_fps = ave_fps;
 			}
 
 			s_last_time = s_now_time;

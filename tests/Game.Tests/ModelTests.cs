@@ -439,17 +439,27 @@ public class ModelTests
         Assert.Equal(256, eye.GetComponent<Camera>().targetTexture.width);
     }
 
-    // J44: the frame rate is sampled each real second over 15 s; when the average (less the slowest second) drops by
-    // more than 3, the quality level follows the configured divides (here: below 500 fps is low).
+    // The frame rate is sampled each real second over 15 s; when the average (less the slowest second) has fallen by
+    // more than 3 from the last one acted on (first: the first full window's), the quality level follows the divides.
+    // A drop from 30 to 8 fps lowers the 15 s average by less than 3 a second, so it is caught only against that reference.
     [Fact]
     public void SmoothModuleLowersTheLevelWhenTheFrameRateDrops()
     {
         using GameStart g = Start();
-        g.Lua("SmoothModule.GetInstance():SetSmoothFpsConfig(1000, 500)");
-        var clock = System.Diagnostics.Stopwatch.StartNew();
-        while (clock.Elapsed.TotalSeconds < 16.5) g.RunFrames(1);                         // ~150 fps
-        g.SleepMs = 250;
-        g.RunFrames(12);                                                                 // ~4 fps for 3 s
+        g.SleepMs = 0;
+        g.Lua("SmoothModule.GetInstance():SetSmoothFpsConfig(27, 27)");
+        void RunAt(int fps, double seconds)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (int i = 1; clock.Elapsed.TotalSeconds < seconds; i++)
+            {
+                g.RunFrames(1);
+                while (clock.Elapsed.TotalSeconds < (double)i / fps) System.Threading.Thread.Sleep(1);
+            }
+        }
+        RunAt(30, 17);
+        Assert.Equal(0.0, Convert.ToDouble(g.Lua("return SmoothModule.GetInstance():GetSmoothLevel()")));
+        RunAt(8, 8);
         Assert.Equal(2.0, Convert.ToDouble(g.Lua("return SmoothModule.GetInstance():GetSmoothLevel()")));
     }
 }

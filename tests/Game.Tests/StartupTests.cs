@@ -88,20 +88,31 @@ public class StartupTests
     [Fact]
     public void AgilePackageDownloadsTheRemainingFilesSilentlyAndBecomesFull()
     {
-        using var g = new GameStart();
-        File.WriteAllText(Path.Combine(g.Streaming, "version/level.txt"), "0");             // an agile package
-        g.ServerFile("misc/extra.txt", "extra\n");
-        string md5 = Md5(Path.Combine(g.ServerDir, "misc/extra.txt"));
-        string manifest = Path.Combine(g.Streaming, "version/remote/android_remote_file.json");
-        File.WriteAllText(manifest, "{\"/misc/extra.txt\": {\"md5\": \"" + md5 + "\", \"size\": 6, \"version\": 1}," + File.ReadAllText(manifest).Substring(1));
-        File.WriteAllText(Path.Combine(g.Streaming, "version/remote/android_remain_file.json"), "[\"/misc/extra.txt\"]");
+        // An agile package updated to version 2: the remain list names two files that only the new manifest lists.
+        using var g = new GameStart("mobile_config_update.txt");
+        File.WriteAllText(Path.Combine(g.Streaming, "version/level.txt"), "0");
+        string[] remain = { "misc/extra.txt", "misc/extra2.txt" };
+        foreach (string f in remain) g.ServerFile(f, f + "\n");
+        string manifest = Path.Combine(g.ServerDir, "version/remote/android_remote_file.json");
+        File.WriteAllText(manifest, "{" + string.Concat(remain.Select(f => "\"/" + f + "\": {\"md5\": \"" + Md5(Path.Combine(g.ServerDir, f)) +
+            "\", \"size\": 16, \"version\": 2},")) + File.ReadAllText(manifest).Substring(1));
+        g.ServerFile("version/remote/android_remain_file.json", "[\"/misc/extra.txt\", \"/misc/extra2.txt\"]");
+        string config = Path.Combine(g.ServerDir, "mobile_config_update.txt");
+        foreach (string list in new[] { "remote", "remain" })
+        {
+            string file = Path.Combine(g.ServerDir, "version/remote/android_" + list + "_file.json");
+            string reply = Regex.Replace(File.ReadAllText(config), "\"" + list + "_file_md5\": \"\\w+\"", "\"" + list + "_file_md5\": \"" + Md5(file) + "\"");
+            File.WriteAllText(config, Regex.Replace(reply, "\"" + list + "_file_size\": \\d+", "\"" + list + "_file_size\": " + new FileInfo(file).Length));
+        }
         g.StartGame();
 
         g.RunUntil(() => ClientInfo.IsFullPackage, "the full package");
-        Assert.Equal(NoUpdate, g.States);
-        Assert.Equal("extra\n", File.ReadAllText(Path.Combine(g.Persistent, "misc/extra.txt")));
-        Assert.Equal(1, ResService.Instance.GetLocalResVersion("/misc/extra.txt"));
-        Assert.Contains("/misc/extra.txt?v=1", g.Requests);
+        foreach (string f in remain)
+        {
+            Assert.Equal(f + "\n", File.ReadAllText(Path.Combine(g.Persistent, f)));
+            Assert.Equal(2, ResService.Instance.GetLocalResVersion("/" + f));
+            Assert.Contains("/" + f + "?v=2", g.Requests);
+        }
     }
 
     [Fact]
