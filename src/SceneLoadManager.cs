@@ -8,6 +8,7 @@ public class SceneLoadManager : Singleton<SceneLoadManager>
 {
     public delegate void SceneLoadComplete();
     public SceneLoadComplete OnSceneLoad = null;
+    public SceneLoadComplete OnSceneLoadFail = null;
 
     public string LoadingSceneName = string.Empty;
 
@@ -28,6 +29,19 @@ public class SceneLoadManager : Singleton<SceneLoadManager>
             }
             else
             {
+                // A failed load raises no batch event; it is seen when its loader completes.
+                batch.eachLoaderCompleteEvent = () =>
+                {
+                    if (batch._isErrorLoaderExist)
+                    {
+                        QLog.LogWarning("[ChangeScene] scene bundle of {0} failed to load", sceneName);
+                        batch.eachLoaderCompleteEvent = null;
+                        if (OnSceneLoadFail != null)
+                        {
+                            OnSceneLoadFail();
+                        }
+                    }
+                };
                 batch.CmpInsertElementToBatch();
             }
         }

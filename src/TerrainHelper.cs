@@ -32,7 +32,7 @@ using LitJson;
 ///    SceneEffectLoadManager, the map into MapInstance; onDataLoad(); with checkType Download the
 ///    component, effect and gear bundles are downloaded next;
 /// 2.1 the Unity scene is loaded (SceneLoadManager); the roots SceneRoot and SceneEffectRoot are
-///    made; onSceneLoad();
+///    made; onSceneLoad(); if its bundle fails to load, this is logged and the change ends here;
 /// 3. the props and effects are registered with the area of interest, the static models are built
 ///    (SceneModelLoadManager); IsLoadingScene turns false; onSceneModelLoad().
 /// NotifyProgressStage(stage) and NotifyTipsStage(stage) are called at each step (stage names:
@@ -298,15 +298,23 @@ public class TerrainHelper : MonoBehaviour
         // 2.1 The Unity scene; SceneLoadManager sets mLoadUnitySceneComplete after OnSceneLoad.
         Notify("LoadUnityScene", true);
         SceneLoadManager sceneLoader = Singleton<SceneLoadManager>.Instance;
+        bool sceneFailed = false;
         sceneLoader.OnSceneLoad = () =>
         {
             CreateSceneRoots();
             mCurrentSceneName = sceneName;
             CallLua(onSceneLoad);
         };
+        sceneLoader.OnSceneLoadFail = () => sceneFailed = true;
         sceneLoader.LoadScene(sceneName);
         while (!mLoadUnitySceneComplete)
         {
+            if (sceneFailed)
+            {
+                QLog.LogError("[ChangeScene] {0}: the Unity scene failed to load, the change ends", sceneName);
+                mIsLoadingScene = false;
+                yield break;
+            }
             yield return null;
         }
 
@@ -380,7 +388,7 @@ public class TerrainHelper : MonoBehaviour
         SceneEffectRootTransform = SceneEffectRoot.transform;
     }
 
-    /// <summary>The scene's map into path finding; without a map the previous one stays.</summary>
+    /// <summary>The scene's map into path finding; without a map the previous one is dropped (every cell blocks).</summary>
     void ApplyMap(string sceneName)
     {
         SceneMap map;
@@ -391,6 +399,7 @@ public class TerrainHelper : MonoBehaviour
         else
         {
             QLog.LogWarning("[ChangeScene] scene {0} has no map file", sceneName);
+            MapInstance.GetInstance().CreateZoneInfo(new byte[0][], 0, 0);
         }
     }
 
@@ -469,17 +478,19 @@ public class TerrainHelper : MonoBehaviour
     /// </summary>
     void LoadDataBundle(string sceneName, Action<AssetBundle> read, Action done)
     {
+        WWWLoaderBatch batch = null;
         bool finished = false;
         Action finish = () =>
         {
             if (!finished)
             {
                 finished = true;
+                // The batch object is pooled: a later batch that reuses it must not run this check.
+                batch.eachLoaderCompleteEvent = null;
                 done();
             }
         };
         string url = CommonProxy.GetAssetPath(GetSceneDataFileBundle(sceneName));
-        WWWLoaderBatch batch = null;
         batch = BatchManager.instance.CreateBatchLoader((b) =>
         {
             if (!WWWLoaderBatch.CheckBatchValid(b))
@@ -591,14 +602,21 @@ public class TerrainHelper : MonoBehaviour
     public void LoadUIScene(string sceneName, LuaFunction onDone)
     {
         UISceneLoadManager uiLoader = Singleton<UISceneLoadManager>.Instance;
+        // Each load starts from empty lists: a missing data bundle builds no models.
+        uiLoader.UISceneModelInfoList = new List<SceneModelInfoProto>();
+        uiLoader.UISceneFbxMatInfo = new Dictionary<string, Dictionary<string, List<string>>>();
         LoadDataBundle(sceneName, (ab) =>
         {
             byte[] bytes = LoadBytes(ab, sceneName + "_model_info");
-            uiLoader.UISceneModelInfoList = bytes == null ? new List<SceneModelInfoProto>()
-                : ProtoBuf.Serializer.Deserialize<List<SceneModelInfoProto>>(new MemoryStream(bytes));
+            if (bytes != null)
+            {
+                uiLoader.UISceneModelInfoList = ProtoBuf.Serializer.Deserialize<List<SceneModelInfoProto>>(new MemoryStream(bytes));
+            }
             bytes = LoadBytes(ab, sceneName + "_fbx_mat_info");
-            uiLoader.UISceneFbxMatInfo = bytes == null ? new Dictionary<string, Dictionary<string, List<string>>>()
-                : ProtoBuf.Serializer.Deserialize<Dictionary<string, Dictionary<string, List<string>>>>(new MemoryStream(bytes));
+            if (bytes != null)
+            {
+                uiLoader.UISceneFbxMatInfo = ProtoBuf.Serializer.Deserialize<Dictionary<string, Dictionary<string, List<string>>>>(new MemoryStream(bytes));
+            }
         }, () =>
         {
             if (uiLoader.UISceneRoot != null)

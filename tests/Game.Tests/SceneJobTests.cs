@@ -107,6 +107,7 @@ public class SceneJobTests
             ["map/data/uiscene2Data.unity3d"] = Zip(("uiscene2_fbx_mat_info.bytes", FbxMat("hall", "hallbundle,hallmat", "hall01,hall02")),
                 ("uiscene2_model_info.bytes", Proto(new List<SceneModelInfoProto> { Node("hall01", "Model", "hallbundle", 1, 2), Node("hall02", "Model", "hallmat", 3, 4) }))),
             ["map/lightmap/uiscene2.unity3d"] = lightmap,
+            ["map/lightmap/uiscene3.unity3d"] = lightmap,
             ["scene/cave.unity3d"] = Zip(("cave.unity", "Sun: Light")),
             ["map/data/caveData.unity3d"] = Zip(("cave.bytes", MapFile(zone)), ("cave_fbx_mat_info.bytes", FbxMat("rock", "rockmat", "rock01")),
                 ("cave_info.bytes", Proto(new SceneModelInfo { modelDependType = { "rock" }, modelPosition_x = 5, modelRotation_w = 1, modelScale_x = 1, modelScale_y = 1, modelScale_z = 1 }))),
@@ -150,7 +151,7 @@ public class SceneJobTests
             stages, calls = {}, {}
             local th = TerrainHelper.GetInstance()
             th.NotifyProgressStage = function(s, i) stages[#stages + 1] = s end
-            local function cb(name) return function() calls[#calls + 1] = name end end
+            function cb(name) return function() calls[#calls + 1] = name end end
             th:ChangeScene('town', false, cb('unload'), cb('data'), cb('scene'), cb('model'))");
         Until(g, "#calls == 4");
         object[] r = Lua(@"
@@ -176,6 +177,14 @@ public class SceneJobTests
             Assert.Equal(near, fx.childCount > 0);
             if (near) Assert.Equal((new Vector3(10, 0, 30), new Vector3(20, 0, 40)), (root.Find("tree01").position, fx.GetChild(0).position));
         }
+
+        // A scene with no bundles: no data, so no map (the old walls go with the old map: every cell blocks), and a Unity
+        // scene that fails to load, which ends the change; the next change runs.
+        Lua("calls = {} TerrainHelper.GetInstance():ChangeScene('ghost', false, cb('unload'), cb('data'), cb('scene'), cb('model'))");
+        g.RunUntil(() => Lua("return TerrainHelper.GetInstance():IsLoadingScene()")[0] is false, "the end of the failed change");
+        Assert.Equal(new object[] { "unload,data", true }, Lua("return table.concat(calls, ','), MapInstance.GetInstance():IsBlock(3, 3)"));
+        Lua("calls = {} TerrainHelper.GetInstance():ChangeScene('town', false, cb('unload'), cb('data'), cb('scene'), cb('model'))");
+        Until(g, "#calls == 4");
     }
 
     // J30: path finding from Lua on a map Lua gives: around a wall through its gap, a block on the gap, a stop short of the goal.
@@ -314,5 +323,17 @@ public class SceneJobTests
         Assert.Equal(2, made.sharedMaterial.mainTexture.width);
         Assert.Equal(2, made.lightmapIndex);
         Assert.Equal(3, LightmapSettings.lightmaps.Length);
+
+        // A backdrop without its data bundle builds no models (not the previous backdrop's); its failed data batch, pooled,
+        // does not report that failure again when later loads that fail reuse it.
+        Lua("uiroot = nil TerrainHelper.GetInstance():LoadUIScene('uiscene3', function(root) uiroot = root end)");
+        Until(g, "uiroot ~= nil");
+        Assert.Equal(0, ((GameObject)Lua("return uiroot")[0]).transform.childCount);
+        for (int i = 0; i < 3; i++)
+        {
+            Lua("AsyncResLoader.AsyncLoadCommTexFromLua({ 'icon/missing" + i + ".unity3d' }, function() end)");
+            g.RunFrames(20);
+        }
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(g.Log, "uiscene3Data.unity3d failed to load"));
     }
 }
