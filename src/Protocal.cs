@@ -15,7 +15,9 @@ public class Protocal
     public static uint g_write_msg_type = 0;
     public static int g_cur_write_length = 0;
     public static int g_write_msg_length = 0;
-    private static int m_write_index = 0;
+    // The value of a write is at slot m_write_index + 2: WriteFMT counts its values from 0 (the format is slot 1),
+    // a single write called from Lua finds -1 (its value is slot 1).
+    private static int m_write_index = -1;
 
     public static SByte m_reader_SByte = 0;
     public static Byte m_reader_byte = 0;
@@ -727,6 +729,10 @@ public class Protocal
             object[] retobj = LuaScriptMgr.Instance.CallLuaFunction("traceback", new object[] { string.Empty });
             string s = (string)retobj[0];
             QLog.LogError( "Protocal {2}  WriteFMT error : {0} \n lua {1}", e, s, g_write_msg_type);
+        }
+        finally
+        {
+            m_write_index = -1;
         }
         return i;
     }

@@ -35,8 +35,8 @@ public class ModelTests
     /// <summary>
     /// Starts the program with the model data: a player (bone with its own skinned renderer, three clips, head, head2,
     /// body and weapon parts, one material), a monster (bone with a Ride socket, clips, mesh, material), an item prefab,
-    /// the circle-shadow dummy, misc/textures/{fadeout,slash01,CharacterShadowFadeout,Light}.png, the character shaders
-    /// declaring _Color and _intensity, and the weapon trail's, head light's and motion ghost's shaders.
+    /// the circle-shadow dummy, misc/textures/{fadeout,slash01,CharacterShadowFadeout,Light}.png and the character shaders
+    /// declaring _Color and _intensity.
     /// The "ghost" monster is only on the update server, newer in the remote manifest, with play_res_download on.
     /// Lua gets look(bone, anim, part, mesh, mat, ...) and make(key, type, look) (done[key] set by the success callback).
     /// </summary>
@@ -77,8 +77,6 @@ public class ModelTests
         File.WriteAllText(Path.Combine(g.Streaming, "version/level.txt"), "30");                                // not the full package
         using (var shaders = ZipFile.Open(g.Streaming + Os + "shader/shaderEX.unity3d", ZipArchiveMode.Update))
         {
-            foreach (string fx in new[] { "T1/Particles/Additive", "T1/ModelEffect/ProjectorLight", "T1/ModelEffect/MotionBlur" })
-                using (var w = new StreamWriter(shaders.CreateEntry(fx.Replace("/", "_") + ".shader").Open())) w.Write(fx);
             foreach (ZipArchiveEntry e in shaders.Entries.Where(e => e.Name.StartsWith("Character")).ToList())
             {
                 string name;

@@ -443,6 +443,7 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
             phase = 'sent'
             Protocal.WriteBegin(1001)
             Protocal.WriteFMT('cChHiIlLfds16i', table.unpack(sent))
+            Protocal.WriteInt(77) Protocal.WriteString('end', 4)  -- single writes: the value in slot 1
             Protocal.Send(id)
         end
         function OnNetRecv(msg_type, id)
@@ -450,7 +451,9 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
             local first = Protocal.ReadFMT('c')
             Protocal.g_read_msg_length = 4 -- back to the first field (a setter: value in slot 2)
             local got = { Protocal.ReadFMT('cChHiIlLfds16i') }
+            local tail_i, tail_s = Protocal.ReadFMT('is4')
             if first ~= sent[1] or #got ~= #sent then phase = 'read ' .. #got .. ' fields' return end
+            if tail_i ~= 77 or tail_s ~= 'end' then phase = 'single writes read back as ' .. tostring(tail_i) .. ' ' .. tostring(tail_s) return end
             for k = 1, #sent do
                 if got[k] ~= sent[k] then phase = 'field ' .. k .. ' read back as ' .. tostring(got[k]) return end
             end

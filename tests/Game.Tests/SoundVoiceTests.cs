@@ -102,7 +102,7 @@ public class SoundVoiceTests
             sr:nativeOnRecordFinish('file-1@3') sr:nativeOnRecordFinish('error@0') sr:nativeOnVolumeChanged('7')
 
             local wx = WXVoiceHelper.GetInstance()
-            wx:setWXKey('key') wx:VoiceStart(keep, keep) wx:OnVoiceFinish('hello', true) wx:OnVoiceFinish('', true) wx:OnVolumeChange(5)
+            wx:setWXKey('key') wx:VoiceStart(keep, keep) wx:VoiceStop() wx:VoiceCancel() wx:OnVoiceFinish('hello', true) wx:OnVoiceFinish('', true) wx:OnVolumeChange(5)
             local fly = IflytekVoiceHelper.GetInstance()
             fly:VoiceSetPath() fly:VoiceStart(keep, keep) fly:VoiceStop() fly:VoiceCancel()
 
@@ -120,5 +120,8 @@ public class SoundVoiceTests
                  "Jpush_SetTag(\"vip\")", "Jpush_SetAlias(\"hero\")", "Jpush_SetPushTime(\"0,6\", \"8\", \"22\")", "Jpush_Stop()", "Jpush_Resume()",
                  "startUpdatingLocation()", "setPendingUpdate(False)", "calcGPSDistance(0, 0, 1, 2)" })
             Assert.Contains("UnityPlayerActivity." + call, g.Log);
+        // WeChat's voice calls reach the device as well (iFlytek's have the same names).
+        Assert.Equal(new[] { 1, 2, 2, 2 }, new[] { "setWXKey(\"key\")", "VoiceStart()", "VoiceStop()", "VoiceCancel()" }
+            .Select(c => g.Log.Split('\n').Count(l => l.Contains("UnityPlayerActivity." + c))));
     }
 }

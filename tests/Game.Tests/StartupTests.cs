@@ -47,7 +47,10 @@ public class StartupTests
         Assert.Matches(@"^/mobile_config\.txt\?ditch_name=standin&os_type=android&local_res_version=1&level=40&", g.Requests[0]);
         Assert.True(UILoadPanel.Instance.IsShowComplete && UILoadPanel.Instance.IsProcessEnd);
         Assert.True(ShaderManager.GetInstance().CheckAllShaderLoadComplete());
-        Assert.Equal("T1/Default", ShaderManager.GetInstance().FindShader("T1/Default").name);
+        foreach (string shader in new[] { "T1/Default", "T1/ModelEffect/MotionBlur", "T1/ModelEffect/ProjectorLight", "T1/ModelEffect/ProjectorMultiply",
+                 "T1/ModelEffect/RawModel", "T1/Particles/Additive", "T1/ScreenEffect/BlurScreen_Effect_Shader", "T1/ScreenEffect/GrayScreen_Effect_Shader",
+                 "T1/ScreenEffect/MotionBlurScreen_Effect_Shader", "T1/ScreenEffect/RedScreen_Effect_Shader", "T1/ScreenEffect/TwirlScreen_Effect_Shader", "T1/UI/UIHeadMask" })
+            Assert.Equal(shader, ShaderManager.GetInstance().FindShader(shader).name);       // the shader bundle holds every name looked up
         Assert.Equal("UI Root", GameUIManager.instance.uiRoot.name);
 
         // RegisterAll finished the rest: every class LuaBinder names is in Lua, in its module.
@@ -66,6 +69,7 @@ public class StartupTests
         Assert.Equal(before + 3, Convert.ToDouble(g.Lua("return frame_count")));
         Assert.True(g.Lua("return ui_manager_created") is true);
         Assert.Equal(SkinQuality.Bones2, ModelDataManager.GetInstance().mSkinQualityConfig["MainRole"]);
+        Assert.Equal((5.0, 5.0), (UIResourceManager.ResCacheTime, UIResourceManager.IconCacheTime));   // engineconfig.lua's
         Assert.Equal("UnityEngine.GameObject", g.Lua("return tostring(UnityEngine.GameObject.GetClassType())"));
 
         // Unload policy: a memory warning (latched) and a weight past the threshold both unload and collect.
