@@ -1,5 +1,7 @@
-// The host's part (stand-in for the Unity player): data paths, the first scene ("GameMain" with xClientProxy), frames, quit.
+// The host's part (stand-in for the Unity player): data paths, the first scene ("GameMain" with xClientProxy), frames, quit,
+// and the platform's messages read from standard input.
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -26,11 +28,23 @@ static class Player
         bool stop = false;
         Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop = true; };
 
-        new GameObject("GameMain").AddComponent<xClientProxy>();
+        // The platform's messages, one word a line: "focus" (OnApplicationFocus(true)), "memwarning" (GetMemWarning to
+        // GameMain); each is delivered before the next frame.
+        var messages = new ConcurrentQueue<string>();
+        new Thread(() => { string line; while ((line = Console.ReadLine()) != null) messages.Enqueue(line.Trim()); }) { IsBackground = true }.Start();
+
+        GameObject gameMain = new GameObject("GameMain");
+        gameMain.AddComponent<xClientProxy>();
         var clock = Stopwatch.StartNew();
         for (int n = 0; (frames < 0 || n < frames) && !PlayerLoop.QuitRequested && !stop; n++)
         {
             double start = clock.Elapsed.TotalMilliseconds;
+            while (messages.TryDequeue(out string message))
+            {
+                if (message == "focus") PlayerLoop.SendApplicationFocus(true);
+                else if (message == "memwarning") gameMain.SendMessage("GetMemWarning");
+                else if (message.Length > 0) Console.Error.WriteLine("unknown message " + message);
+            }
             PlayerLoop.RunFrame();
             int rest = (int)(1000.0 / fps - (clock.Elapsed.TotalMilliseconds - start));
             if (rest > 0) Thread.Sleep(rest);
