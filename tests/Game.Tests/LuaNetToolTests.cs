@@ -141,37 +141,35 @@ public class LuaNetToolTests
         Assert.Contains("[key_stat] never begun:0.00ms", g.Log);
     }
 
-    // J58: UITestMain on the first scene (instead of xClientProxy) runs platform/platform.txt, binds the wraps, and
-    // opens its inline Lua test window, whose button runs the label's text as Lua.
+    // UITestMain on the first scene (GameMain there, its update flow off) runs platform/platform.txt, binds the wraps, and
+    // opens its inline Lua test window (shown by GameUIManager from its prefab), whose button runs the real label's text.
     [Fact]
     public void UITestMainRunsTheLabelTextAsLua()
     {
         using var g = new GameStart();
-        GameStart.Reset();
-        try
-        {
-            File.WriteAllText(Path.Combine(g.Streaming, "platform/platform.txt"), @"
-                for _, m in ipairs({ 'utils.utils', 'gameui.uibase.uirendermanager', 'common.compat2d', 'common.uitool', 'common.luaunity',
-                    'common.uitool.richlabel', 'common.uitool.uilabel', 'common.uitool.scrollview', 'common.uitool.uiicon',
-                    'common.uitool.uislider', 'common.uitool.uisprite' }) do package.preload[m] = function() end end
-                package.preload['common.base_ui_panel'] = function()
-                    function BaseClass(base) local c = setmetatable({}, { __index = base }) c.New = function() local o = setmetatable({}, { __index = c }) o:__init() return o end return c end
-                    BaseUIPanel = {}
-                    function BaseUIPanel:OpenView() opened = self.layout_name self:loadLayoutCallback() end
-                    function BaseUIPanel:getControl(name) return { GetComponent = function() return { text = 'ran = ' .. string.format('%q', name) } end } end
-                    function BaseUIPanel:bindEvent(control, fn) click = fn end
-                end");
-            Application.SetStreamingAssetsPath(g.Streaming);
-            Application.SetPersistentDataPath(g.Persistent);
-            new GameObject("UITest").AddComponent<UITestMain>();
-            g.RunFrames(1);
-            Assert.Equal("LuaTestPanel", g.Lua("return opened"));
-            Assert.Equal(CameraClearFlags.SolidColor, GameUIManager.instance.camera.clearFlags);
-            Assert.Equal("lb_lua", g.Lua("click() return ran"));
-        }
-        finally
-        {
-            GameStart.Reset();
-        }
+        WindowTests.Bundle(g, "gui/UI/LuaTestPanel", ("LuaTestPanel.prefab", "LuaTestPanel: UIPanel\nDoLuaBtn: UIWidget\nlb_lua: UILabel(text=\"ran = 'lb_lua'\")"));
+        File.WriteAllText(Path.Combine(g.Streaming, "platform/platform.txt"), @"
+            for _, m in ipairs({ 'utils.utils', 'gameui.uibase.uirendermanager', 'common.compat2d', 'common.uitool', 'common.luaunity',
+                'common.uitool.richlabel', 'common.uitool.uilabel', 'common.uitool.scrollview', 'common.uitool.uiicon',
+                'common.uitool.uislider', 'common.uitool.uisprite' }) do package.preload[m] = function() end end
+            package.preload['common.base_ui_panel'] = function()
+                function BaseClass(base) local c = setmetatable({}, { __index = base }) c.New = function() local o = setmetatable({}, { __index = c }) o:__init() return o end return c end
+                BaseUIPanel = {}
+                function BaseUIPanel:OpenView()
+                    local view = self
+                    self.panel_index, self.panel_time_out = 1, 30
+                    self.__InitGameUIPanel = function(root) view.root = root end
+                    self.__OnShow = function() opened = view.layout_name view:loadLayoutCallback() end
+                    GameUIManager.instance:ShowWindow(self, true)
+                end
+                function BaseUIPanel:getControl(name) return ObjectCommon.GetChild(self.root, name, true) end
+                function BaseUIPanel:bindEvent(control, fn) click = fn end
+            end");
+        g.Launch().enabled = false;         // the scene's GameMain: its Awake binds the CommonProxy hooks, its update flow stays off
+        new GameObject("UITest").AddComponent<UITestMain>();
+        g.RunUntil(() => g.Lua("return opened") != null, "the test window", 100);
+        Assert.Equal("LuaTestPanel", g.Lua("return opened"));
+        Assert.Equal(CameraClearFlags.SolidColor, GameUIManager.instance.camera.clearFlags);
+        Assert.Equal("lb_lua", g.Lua("click() return ran"));
     }
 }
