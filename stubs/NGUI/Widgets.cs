@@ -117,7 +117,8 @@ public class UILabel : UIWidget
     public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
     public enum Effect { None, Shadow, Outline, Outline8, DropShadow }
 
-    public static Font defaultFont;
+    /// <summary>The dynamic font labels without a bitmap font use (the engine stand-in's Font: advances only).</summary>
+    public static Font defaultFont = new Font();
     [SerializeField] string mText = "";
     public int fontSize = 16;
     public UIFont bitmapFont;

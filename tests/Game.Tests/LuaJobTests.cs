@@ -35,9 +35,13 @@ public class LuaJobTests
             LuaHelper.DoLuaString('done = 1')
             local t = LuaHelper.GetType('UILabel')
             return LuaHelper.GetComponentInChildren(root, 'UILabel'), n, cn, done, LuaHelper.IsMemExist(t, 'text'),
-                LuaHelper.IsMemExist(t, 'nothing'), LuaHelper.GetType('NoSuchClass'), LuaHelper.ObjectIsExisted(root)", root);
+                LuaHelper.IsMemExist(t, 'nothing'), LuaHelper.GetType('NoSuchClass'), LuaHelper.ObjectIsExisted(root),
+                LuaHelper.GetStringWidth('ab中', 20, false, false)", root);
         Assert.Same(label, r[0]);
-        Assert.Equal(new object[] { 2.0, 2.0, 1.0, true, false, null, true }, new[] { r[1], r[2], r[3], r[4], r[5], r[6], r[7] });
+        Assert.Equal(new object[] { 2.0, 2.0, 1.0, true, false, null, true }, r.Skip(1).Take(7));
+        // The width sums the default font's advances (ASCII half the size, others the size) at the UI root's scale: 640
+        // virtual pixels on a 720 pixel screen, so size 20 asks 22 px glyphs, 11 + 11 + 22 of them scaled back.
+        Assert.Equal(44 * 640.0 / 720, Convert.ToDouble(r[8]), 3);
         ((UIEventListener.VoidDelegate)g.Lua("return clicked"))(root);
         Assert.Same(root, g.Lua("return clicked_by"));
 
