@@ -349,7 +349,13 @@ public class HttpManager
 
         // The result is queued through HttpAccessor, so AsyncHttpResponse runs on the main loop.
         // An exception left on this thread would end the process on .NET (Mono only logged it).
-        try { HttpAccessor.GetInstance().HttpUploadFile(url, upload_path, paramName, contentType, nvc, AsyncHttpResponse); }
-        catch (Exception e) { QLog.LogWarning("Error uploading file :{0}", e.ToString()); }
+        try
+        {
+            HttpAccessor.GetInstance().HttpUploadFile(url, upload_path, paramName, contentType, nvc, AsyncHttpResponse);
+        }
+        catch (Exception e)
+        {
+            QLog.LogWarning("Error uploading file :{0}", e.ToString());
+        }
     }
 };

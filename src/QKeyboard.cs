@@ -1,12 +1,7 @@
-using UnityEngine;
-
-/// <summary>The game's on-screen keyboard: it places itself in the UI's screen size.</summary>
+/// <summary>The game's on-screen keyboard; the start asks it to take the UI's screen size, which nothing here reads.</summary>
 public class QKeyboard
 {
-    public static Vector2 uiScreenSize;
-
     public static void SetUIScreenSize()
     {
-        uiScreenSize = NGUITools.screenSize;
     }
 }

@@ -7,7 +7,8 @@ public class UITestMain : MonoBehaviour
 	{
         LuaScriptMgr lua_script_manager_ = Singleton<LuaScriptMgr>.GetInstance();
         UIResourceManager res = UIResourceManager.instance;
-        GameUIManager.CreateInstance(); GameUIManager game_ui_manager_ = GameUIManager.instance;
+        GameUIManager.CreateInstance();
+        GameUIManager game_ui_manager_ = GameUIManager.instance;
         LuaScriptMgr.m_data_path = Application.dataPath;
 	    //加载游戏UI平台的脚本
         Singleton<LuaScriptMgr>.GetInstance().DoString(FileHelperEx.Instance.ReadAllTextInStreamingAsset("platform/platform.txt"));

@@ -43,10 +43,6 @@ namespace UnityEngine
 
         public void SetStatic<FieldType>(string fieldName, FieldType val) => AndroidDevice.Log(m_ClassName, "set static " + fieldName, new object[] { val });
 
-        public IntPtr GetRawObject() => IntPtr.Zero;
-
-        public IntPtr GetRawClass() => IntPtr.Zero;
-
         public void Dispose() { }
 
         FieldType GetField<FieldType>(string fieldName, bool isStatic)

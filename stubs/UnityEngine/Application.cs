@@ -101,8 +101,6 @@ namespace UnityEngine
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void CaptureScreenshot(string filename) => Debug.Log("Application.CaptureScreenshot(" + filename + "): nothing is drawn, no file written.");
-        public static void CaptureScreenshot(string filename, int superSize) => CaptureScreenshot(filename);
 
         // ---- levels ----
 

@@ -44,30 +44,7 @@ namespace UnityEngine
 
         // ---- creation ----
 
-        /// <summary>Returns a request that is done at the next frame, holding the bundle (null if the data is no bundle).</summary>
-        public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
-        {
-            byte[] data = binary != null ? (byte[])binary.Clone() : null;
-            AssetBundleCreateRequest req = null;
-            req = new AssetBundleCreateRequest(() => req.m_Bundle = FromBytes(data, "memory"));
-            return req;
-        }
-
         public static AssetBundle CreateFromMemoryImmediate(byte[] binary) => FromBytes(binary, "memory");
-
-        public static AssetBundle CreateFromFile(string path)
-        {
-            try
-            {
-                if (string.IsNullOrEmpty(path) || !File.Exists(path)) return null;
-                return FromBytes(File.ReadAllBytes(path), path);
-            }
-            catch (Exception e)
-            {
-                Debug.LogError("AssetBundle.CreateFromFile " + path + ": " + e.Message);
-                return null;
-            }
-        }
 
         /// <summary>Builds a bundle from zip bytes; null (and an error logged) when they are no zip archive.</summary>
         internal static AssetBundle FromBytes(byte[] data, string source)

@@ -54,11 +54,4 @@ namespace UnityEngine
             lock (s_Pending) s_Pending.Clear();
         }
     }
-
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundle m_Bundle;
-
-        internal AssetBundleCreateRequest(Action onComplete) : base(onComplete) { }
-    }
 }

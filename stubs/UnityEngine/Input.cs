@@ -1,84 +1,13 @@
-// Part of the Unity engine stand-in: Input (nothing pressed, no touches, unless a test sets them) and KeyCode.
-using System.Collections.Generic;
-
+// Part of the Unity engine stand-in: Input (no keyboard, mouse or motion sensor: nothing is pressed) and KeyCode.
 namespace UnityEngine
 {
-    public enum TouchPhase
-    {
-        Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4,
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
-    }
-
-    /// <summary>
-    /// Keys and mouse buttons are up unless a test calls SetKey / SetMouseButton; a change made before or
-    /// during a frame shows as GetKeyDown/GetKeyUp (GetMouseButtonDown/Up) until that frame ends.
-    /// </summary>
+    /// <summary>The device has no keys or mouse buttons pressed and no acceleration.</summary>
     public sealed class Input
     {
-        static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Down = new HashSet<KeyCode>();
-        static readonly HashSet<KeyCode> s_Up = new HashSet<KeyCode>();
-        static Touch[] s_Touches = new Touch[0];
+        public static Vector3 acceleration => Vector3.zero;
 
-        public static Vector3 mousePosition { get; private set; }
-        public static Vector3 acceleration { get; private set; }
-        public static int touchCount => s_Touches.Length;
-
-        public static Touch GetTouch(int index) => s_Touches[index];
-
-        public static bool GetKey(KeyCode key) => s_Held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetMouseButton(int button) => s_Held.Contains(MouseKey(button));
-        public static bool GetMouseButtonDown(int button) => s_Down.Contains(MouseKey(button));
-        public static bool GetMouseButtonUp(int button) => s_Up.Contains(MouseKey(button));
-
-        static KeyCode MouseKey(int button) => KeyCode.Mouse0 + button;
-
-        // ---- test hooks (not Unity API) ----
-
-        public static void SetKey(KeyCode key, bool pressed)
-        {
-            if (pressed && s_Held.Add(key)) s_Down.Add(key);
-            else if (!pressed && s_Held.Remove(key)) s_Up.Add(key);
-        }
-
-        public static void SetMouseButton(int button, bool pressed) => SetKey(MouseKey(button), pressed);
-
-        public static void SetMousePosition(Vector3 position) => mousePosition = position;
-
-        public static void SetAcceleration(Vector3 value) => acceleration = value;
-
-        public static void SetTouches(params Touch[] touches) => s_Touches = touches ?? new Touch[0];
-
-        internal static void EndFrame()
-        {
-            s_Down.Clear();
-            s_Up.Clear();
-        }
-
-        internal static void ResetState()
-        {
-            s_Held.Clear();
-            s_Down.Clear();
-            s_Up.Clear();
-            s_Touches = new Touch[0];
-            mousePosition = Vector3.zero;
-            acceleration = Vector3.zero;
-        }
+        public static bool GetKeyUp(KeyCode key) => false;
+        public static bool GetMouseButtonDown(int button) => false;
     }
 
     public enum KeyCode

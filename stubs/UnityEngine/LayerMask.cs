@@ -42,7 +42,5 @@ namespace UnityEngine
             if (layerName == null) return -1;
             return Array.IndexOf(s_Names, layerName);
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : "";
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
         readonly ConcurrentDictionary<string, MethodInfo[]> m_ByName = new ConcurrentDictionary<string, MethodInfo[]>();
 
         public readonly MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnDestroy;
-        public readonly MethodInfo OnApplicationQuit, OnApplicationFocus, OnApplicationPause;
+        public readonly MethodInfo OnApplicationQuit, OnApplicationFocus;
 
         MessageTable(Type type)
         {
@@ -32,7 +32,6 @@ namespace UnityEngine
             OnDestroy = Find("OnDestroy", 0);
             OnApplicationQuit = Find("OnApplicationQuit", 0);
             OnApplicationFocus = Find("OnApplicationFocus", 1) ?? Find("OnApplicationFocus", 0);
-            OnApplicationPause = Find("OnApplicationPause", 1) ?? Find("OnApplicationPause", 0);
         }
 
         public static MessageTable Get(Type type) => s_Tables.GetOrAdd(type, t => new MessageTable(t));

@@ -66,7 +66,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => ReferenceEquals(c, routine));
 
-        public void StopAllCoroutines() => Coroutines.Stop(this, null);
 
         // ---- Invoke ----
 

@@ -30,8 +30,6 @@ namespace UnityEngine
         internal virtual string GetNameInternal() => m_Name;
         internal virtual void SetNameInternal(string value) { m_Name = value ?? ""; }
 
-        public int GetInstanceID() => m_InstanceID;
-
         public override int GetHashCode() => m_InstanceID;
 
         public override bool Equals(object other)

@@ -72,7 +72,6 @@ namespace UnityEngine
                 CallAll(t => t.LateUpdate);
                 Coroutines.RunPhase(Coroutines.Phase.EndOfFrame);
                 ProcessDestroyQueue();
-                Input.EndFrame();
                 Compact();
             }
             finally
@@ -113,7 +112,6 @@ namespace UnityEngine
             LevelLoader.ResetState();
             RenderTexture.active = null;
             Time.ResetState();
-            Input.ResetState();
             Application.ResetState();
             QuitRequested = false;
             FrameDeltaTime = 0f;
@@ -127,9 +125,6 @@ namespace UnityEngine
 
         /// <summary>Sends OnApplicationFocus(focus) to every live behaviour.</summary>
         public static void SendApplicationFocus(bool focus) => SendToAll(t => t.OnApplicationFocus, focus);
-
-        /// <summary>Sends OnApplicationPause(pause) to every live behaviour.</summary>
-        public static void SendApplicationPause(bool pause) => SendToAll(t => t.OnApplicationPause, pause);
 
         static void SendToAll(Func<MessageTable, System.Reflection.MethodInfo> pick, object arg)
         {

@@ -87,15 +87,6 @@ namespace UnityEngine
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => (T[])FindObjectsOfTypeAll(typeof(T));
 
-        public static void UnloadAsset(Object assetToUnload)
-        {
-            if (assetToUnload is GameObject || assetToUnload is Component)
-            {
-                Debug.LogError("UnloadAsset may only be used on individual assets and can not be used on GameObject's / Components or AssetBundles");
-                return;
-            }
-        }
-
         /// <summary>Done at the next frame; forgets cached Resources files and runs a garbage collection.</summary>
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation(() =>
         {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J56 (log agent on the qx3dlib stand-in, QLog routing) and the version database (SQLTools over
+// The log agent (on the qx3dlib stand-in) with QLog routing, and the version database (SQLTools over
 // Sqlite3Interface and the system libsqlite3).
 public class DataTests
 {

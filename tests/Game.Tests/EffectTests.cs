@@ -9,7 +9,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J46-J48, J51 (and J16's texture decode on the effect path): effects driven from Lua through the real bindings
+// Scene, attached and screen effects, the effect checker (and the texture decode on the effect path): effects driven from Lua through the real bindings
 // after the program has started, on effect bundles written into the StreamingAssets copy before the start.
 public class EffectTests
 {
@@ -74,7 +74,7 @@ public class EffectTests
 
     static Vector3 V(object[] r) => new Vector3(Convert.ToSingle(r[0]), Convert.ToSingle(r[1]), Convert.ToSingle(r[2]));
 
-    // J46, J16: a scene effect created before its template exists stands on a placeholder while effect.txt's
+    // A scene effect created before its template exists stands on a placeholder while effect.txt's
     // material and texture bundles load and the texture decodes (shared: effect_share_tex.txt), then the clone takes
     // the placeholder's place; Lua's success callback, play, the timeout after the particles' lifetime, the destroy
     // callback, and the object back in the pool for the next create; the effect budget. Chain lightning and the
@@ -129,7 +129,7 @@ public class EffectTests
         }
     }
 
-    // J46: preload calls Lua back once, a second preload is refused; the main-role reserve is handed to the next
+    // Preload calls Lua back once, a second preload is refused; the main-role reserve is handed to the next
     // create; a scene change frees the templates but keeps the reserve, and preloading again keeps the new template
     // even though the reserve slot is taken; objects back from play go to the reserve or the cache; unused templates
     // are freed after their live time (with effect debug logs on), MainUI ones and those with cached objects are kept.
@@ -182,7 +182,7 @@ public class EffectTests
         Assert.Empty(Exceptions);
     }
 
-    // J47: an effect attached to a model's bone is parented there with its offset (the placeholder first, then the
+    // An effect attached to a model's bone is parented there with its offset (the placeholder first, then the
     // loaded object in its place) and follows the model; a play-once effect is dropped when it times out, and one
     // whose success callback removes it goes at once.
     [Fact]
@@ -218,7 +218,7 @@ public class EffectTests
         Assert.Empty(Exceptions);
     }
 
-    // J48: the screen effects are added to, switched on and off on, and cleared from the main camera; the gray flash
+    // The screen effects are added to, switched on and off on, and cleared from the main camera; the gray flash
     // switches itself off after its two pulses; the blurred screenshot is a blurred UITexture under the UI root.
     [Fact]
     public void ScreenEffectsOnTheMainCameraAndBlurredScreenshot()
@@ -252,7 +252,7 @@ public class EffectTests
         Assert.Empty(Exceptions);
     }
 
-    // J51: the checker loads every effect bundle under StreamingAssets (relative to the working folder) one a frame
+    // The effect checker loads every effect bundle under StreamingAssets (relative to the working folder) one a frame
     // and logs the ones with a missing material and the ones with an inactive part.
     [Fact]
     public void EffectCheckerLogsMissingMaterialsAndInactiveParts()

@@ -8,8 +8,8 @@ using LuaInterface;
 using UnityEngine;
 using Xunit;
 
-// J12 (LuaHelper, LuaCollector), J15 (SyncResLoader, AsyncResLoader) with J20 (PoolManager), J17 (LevelZipManager),
-// J21 (FileHelperEx, MonoHelper): Lua chunks through the real bindings in the started program (GameStart).
+// LuaHelper and LuaCollector, SyncResLoader and AsyncResLoader with PoolManager, LevelZipManager, FileHelperEx and
+// MonoHelper: Lua chunks through the real bindings in the started program (GameStart).
 public class LuaJobTests
 {
     // Runs chunk as a function of args; its results.
@@ -55,7 +55,7 @@ public class LuaJobTests
         Assert.NotNull(ModelDataManager.GetInstance().GetModelData(Convert.ToInt32(g.Lua("return kept:GetId()"))));
     }
 
-    // J15 with J20: synchronous loads (a prefab, a bundle, /misc textures cached by name), shared textures for Lua
+    // Synchronous loads (a prefab, a bundle, /misc textures cached by name), shared textures for Lua
     // (one from the cache, one loaded in a batch, given in request order), and PoolManager clearing that cache.
     [Fact]
     public void SyncAndAsyncLoadsShareTheTextureCacheThatPoolManagerClears()
@@ -91,7 +91,7 @@ public class LuaJobTests
         Assert.NotSame(bg, g.Lua("return SyncResLoader.LoadTextureFromBundle('tex/bg.unity3d')"));
     }
 
-    // J21: MonoHelper calls the Lua functions registered on it on start, every update, on a trigger and when it is
+    // MonoHelper calls the Lua functions registered on it on start, every update, on a trigger and when it is
     // destroyed; the level pack test below runs FileHelperEx's writes and reads.
     [Fact]
     public void MonoHelperCallsItsLuaFunctions()
@@ -120,7 +120,7 @@ public class LuaJobTests
         Assert.Same(other, g.Lua("return entered"));
     }
 
-    // J17: the level list from the server (cached after the first answer), a level zip downloaded with its MD5
+    // The level list from the server (cached after the first answer), a level zip downloaded with its MD5
     // checked (a wrong MD5 writes nothing), then extracted into the writable folder.
     [Fact]
     public void LevelPacksAreListedDownloadedCheckedAndExtracted()

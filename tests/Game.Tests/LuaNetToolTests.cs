@@ -6,7 +6,7 @@ using CookieManagerSpace;
 using UnityEngine;
 using Xunit;
 
-// J52-J55 (game server, heartbeat, HTTP, cookie store) and J57-J58 (profiler, stats, Lua error upload, UITestMain),
+// The game server, heartbeat, HTTP and cookie store, and the dev tools (profiler, stats, Lua error upload, UITestMain),
 // from Lua through the bindings LuaBinder registered in the started program.
 public class LuaNetToolTests
 {
@@ -21,7 +21,7 @@ public class LuaNetToolTests
 
     static void Until(GameStart g, string luaCondition, int frames = 300) => g.RunUntil(() => g.Lua("return " + luaCondition) is true, luaCondition, frames);
 
-    // J52, J53: connect to the echo game server (a separate process), send a message built with Protocal, read the
+    // Connect to the echo game server (a separate process), send a message built with Protocal, read the
     // echo in OnNetRecv, the heartbeat's 4-byte message echoed too, then disconnect; NetManager's callbacks fire in
     // the frame where Lua calls NetManager.Update.
     [Fact]
@@ -61,7 +61,7 @@ public class LuaNetToolTests
         }
     }
 
-    // J54, J55: HttpManager from Lua saves a GET reply to a file, posts a form, reports a 404, uploads a file;
+    // HttpManager from Lua saves a GET reply to a file, posts a form, reports a 404, uploads a file;
     // UploadFile uploads an image and saves a downloaded one as JPG; the callbacks come on the main thread from the
     // program's HttpAccessor; the cookie store keeps its records in one file.
     [Fact]
@@ -110,7 +110,7 @@ public class LuaNetToolTests
         Assert.Equal(("cloud_a", "local_a", null), (cookies["model_a"].value_cloud, cookies["model_a"].value_local, cookies["model_a"].value));
     }
 
-    // J57: the profiler's Lua marks and object-leak check write through QLog's performance log when the config turns
+    // The profiler's Lua marks and object-leak check write through QLog's performance log when the config turns
     // frame statistics on; StatHelper's timers log their time; a Lua error is uploaded once to the config's error_url.
     [Fact]
     public void ProfilerMarksTimersAndLuaErrorUpload()

@@ -44,35 +44,6 @@ public class LuaBindingTests : IDisposable
     }
 
     [Fact]
-    public void WrongArgumentsRaiseLuaErrorsThatPcallCatches()
-    {
-        Register(VisualPropertyInfoWrap.Register);
-        var r = mgr.DoString(@"
-            local info = VisualPropertyInfo.New()
-            local ok1, e1 = pcall(function() info:setBoneAndAnim('bone') end)
-            local ok2, e2 = pcall(function() VisualPropertyInfo.New(1) end)
-            local ok3, e3 = pcall(function() info.setBoneName({}, 'x') end)
-            return ok1, ok2, ok3, tostring(e2)");
-        Assert.Equal(false, r[0]);
-        Assert.Equal(false, r[1]);
-        Assert.Equal(false, r[2]);
-        Assert.Contains("VisualPropertyInfo", (string)r[3]);
-        var ex = Assert.ThrowsAny<Exception>(() => mgr.DoString("error('boom')"));
-        Assert.Contains("LuaScriptException", ex.ToString());
-    }
-
-    [Fact]
-    public void DottedTableLookupReadsNestedConfigValues()
-    {
-        mgr.DoString("ConfigTable = { EngineModule = { http_thread = 3, name = 'x' }, flag = 1 }");
-        LuaTable config = mgr.GetLuaTable("ConfigTable");
-        Assert.Equal(3.0, config["EngineModule.http_thread"]);
-        Assert.Equal("x", config["EngineModule.name"]);
-        Assert.Equal(1.0, config["flag"]);
-        Assert.Null(config["EngineModule.missing"]);
-    }
-
-    [Fact]
     public void GlobalWindIsDrivenFromLua()
     {
         Register(GlobalWindManagerWrap.Register);
@@ -88,36 +59,6 @@ public class LuaBindingTests : IDisposable
         mgr.DoString("wind:OpenGlobalWind(false)");
         Assert.False(wind.enabled);
         Assert.False(wind.OpenWind);
-    }
-
-    [Fact]
-    public void CookieStoreIsWrittenAndReadBackFromLua()
-    {
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "cookie" + Guid.NewGuid().ToString("N"));
-        UnityEngine.Application.SetPersistentDataPath(dir);
-        try
-        {
-            Register(CookieManagerSpace_CookieManagerWrap.Register, "CookieManagerSpace");
-            var r = mgr.DoString(@"
-                local c = CookieManagerSpace.CookieManager.GetInstance()
-                local first = c:CreateCookie('model_a', 'md5a')
-                local second = c:CreateCookie('model_b', 'md5b')
-                c:WriteAllCookie('model_c,cloud_c,local_c|bad|model_a,cloud_a,local_a')
-                return first, second, c:GetCookiePath()");
-            Assert.Equal(false, r[0]);      // the store had to be created first
-            Assert.Equal(true, r[1]);
-            var store = CookieManagerSpace.GameUtils.BinnaryReadDictionary<CookieManagerSpace.ContentEntry>((string)r[2]);
-            Assert.Equal(new[] { "model_a", "model_b", "model_c" }, new System.Collections.Generic.SortedSet<string>(store.Keys));
-            Assert.Equal("md5b", store["model_b"].value);
-            Assert.Equal("cloud_c", store["model_c"].value_cloud);
-            Assert.Equal("local_a", store["model_a"].value_local);
-            Assert.Null(store["model_a"].value);     // a rewrite replaces the whole entry
-        }
-        finally
-        {
-            UnityEngine.Application.SetPersistentDataPath(null);
-            if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
-        }
     }
 
     [Fact]

@@ -8,7 +8,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J36-J45 (G6): models made from Lua through the real bindings after the program has started, on model bundles
+// Models made from Lua through the real bindings after the program has started, on model bundles
 // written into the StreamingAssets copy (stand-in format) before the start.
 public class ModelTests
 {
@@ -107,7 +107,7 @@ public class ModelTests
 
     static object[] LuaAll(string chunk) => LuaScriptMgr.Instance.DoString(chunk);
 
-    // J36, J37 (+ J44's SkinQualityConfig read at start): a player of two parts merged onto its bone's renderer, two
+    // SkinQualityConfig read at the start; a player of two parts merged onto its bone's renderer, two
     // monsters sharing one template, an item prefab, a model whose bundles are still on the server shown as the dummy
     // until they are downloaded; success callbacks run in LateUpdate, not inside CreateModelData.
     [Fact]
@@ -151,7 +151,7 @@ public class ModelTests
         Assert.True(g.Lua("return done[6]") is true);
     }
 
-    // J38: a part swapped on a player; a change into a role's default look (all parts cached, so it completes at
+    // A part swapped on a player; a change into a role's default look (all parts cached, so it completes at
     // once) takes the role template: the model keeps a live object, and destroying it leaves the template's mesh,
     // shared with the other players of that look, alone.
     [Fact]
@@ -180,7 +180,7 @@ public class ModelTests
         Assert.True(shared != null);
     }
 
-    // J39: SetAnimation plays and cross-fades; a callback registered at half of a looping 1 s clip fires at 0.5 s,
+    // SetAnimation plays and cross-fades; a callback registered at half of a looping 1 s clip fires at 0.5 s,
     // once in AnimCBOnce mode and on every loop in AnimCBLoop mode.
     [Fact]
     public void AnimationsPlayCrossFadeAndCallBackAtTheirTime()
@@ -211,7 +211,7 @@ public class ModelTests
         Assert.Equal(0f, anim["run"].speed);
     }
 
-    // J40: SetPosition(x, y, z) stores (z, y, x); SmoothDir turns 20 degrees a frame the short way round; a rider bound
+    // SetPosition(x, y, z) stores (z, y, x); SmoothDir turns 20 degrees a frame the short way round; a rider bound
     // to a mount's Ride bone slides its z offset in by 0.03 a frame, its position and turns then go to the mount.
     [Fact]
     public void PositionTurnAndMount()
@@ -249,7 +249,7 @@ public class ModelTests
         Assert.True((hero.eulerAngles - new Vector3(0, 10, 0)).magnitude < 1e-3, "yaw only");
     }
 
-    // J41: flash lerps the model's own material colour between two colours and puts it back; blink raises
+    // Flash lerps the model's own material colour between two colours and puts it back; blink raises
     // _intensity for its duration; fade-out takes the alpha to 0 over its duration in seconds and then destroys the
     // model; shatter swaps the box collider for a convex mesh collider, then the model is destroyed.
     [Fact]
@@ -293,7 +293,7 @@ public class ModelTests
         Assert.Null(ModelDataManager.GetInstance().GetModelDataByObject(box));
     }
 
-    // J41: the weapon trail runs 1.2 along the weapon bone; the highlighter goes constant, flashing, off and on; the
+    // The weapon trail runs 1.2 along the weapon bone; the highlighter goes constant, flashing, off and on; the
     // motion ghost is the main camera's MotionBlur; the head light a projector 3 up; the circle shadow follows the
     // model; dissolve in/out (added by name) drive _Amount then leave; the material setters write the model's copies.
     [Fact]
@@ -346,7 +346,7 @@ public class ModelTests
         Assert.Equal((tex, new Color(0, 0, 1, 0.5f), 3f), (m.mainTexture, m.color, m.GetFloat("_intensity")));
     }
 
-    // J42: a ray from the main camera through a screen point hits the models' colliders; the scene keys of the models
+    // A ray from the main camera through a screen point hits the models' colliders; the scene keys of the models
     // hit come back, less those on the excluded layers; a model is found again from its object.
     [Fact]
     public void ScreenPickingFindsTheModelsOnTheRay()
@@ -371,7 +371,7 @@ public class ModelTests
         Assert.Same(Get<ModelData>(g, "wolf"), ModelDataManager.GetInstance().GetModelDataByObject(Get<GameObject>(g, "wolf:GetInstanceObj()")));
     }
 
-    // J43: a destroyed monster's object goes to the instance pool and the next monster of that look takes it back, at
+    // A destroyed monster's object goes to the instance pool and the next monster of that look takes it back, at
     // the origin again; a destroyed player's object is destroyed; both models leave the manager.
     [Fact]
     public void DestroyReturnsTheMonsterToThePool()
@@ -391,7 +391,7 @@ public class ModelTests
         Assert.Equal(("ModelInstanceRoot", true, Vector3.zero), (wolf.transform.parent.name, wolf.activeInHierarchy, wolf.transform.position));
     }
 
-    // J45: a portrait of a clone of the model, rendered by its own camera into the sprite's one-sprite atlas and
+    // A portrait of a clone of the model, rendered by its own camera into the sprite's one-sprite atlas and
     // turned by dragging the sprite, the model itself left where it was; the projected shadow's camera and projector
     // follow their target at the offset.
     [Fact]

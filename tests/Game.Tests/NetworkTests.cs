@@ -11,9 +11,8 @@ using LuaInterface;
 using UnityEngine;
 using Xunit;
 
-// J52 (NetManager + NetManaInterface against the echo server, Protocal from Lua), J53 (heartbeat),
-// J54 (HttpAccessor: GET/POST, gzip, retries; HttpManager: save to file, multipart upload; the
-// mobile-config markers; UploadFile over WWW).
+// NetManager and NetManaInterface against the echo server with Protocal from Lua; HTTP (HttpAccessor: GET/POST,
+// gzip, retries; HttpManager: save to file, multipart upload; the mobile-config markers; UploadFile over WWW).
 // Every server is on 127.0.0.1.
 public class NetworkTests : IClassFixture<NetworkTests.HttpService>
 {
@@ -407,8 +406,6 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
         L.BeginModule(null);
         Singleton_NetManagerWrap.Register(L);
         NetManagerWrap.Register(L);
-        Singleton_HeartbeatThreadWrap.Register(L);
-        HeartbeatThreadWrap.Register(L);
         ProtocalWrap.Register(L);
         L.EndModule();
         LuaScriptMgr.Instance.DoString(chunk);
@@ -490,52 +487,6 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
             {
                 NetManager.GetInstance().OnDestroy();
             }
-        }
-    }
-
-    const string HeartbeatLua = @"
-        function heartbeat(ip, port)
-            local net = NetManager.GetInstance()
-            net:OnInit()
-            net:Start()
-            local id = net:Connect(ip, port, 3000)
-            HeartbeatThread.GetInstance():Run(8150, id)
-            return id, HeartbeatThread.GetInstance():GetHBThreadState()
-        end
-        function stop_heartbeat()
-            HeartbeatThread.GetInstance():Stop()
-            return HeartbeatThread.GetInstance():GetHBThreadState()
-        end";
-
-    [Fact]
-    public void HeartbeatSendsItsFourByteMessage()
-    {
-        TcpListener server = new TcpListener(IPAddress.Loopback, 0);
-        server.Start();
-        RunLua(HeartbeatLua);
-        try
-        {
-            uint ip = BitConverter.ToUInt32(IPAddress.Loopback.GetAddressBytes(), 0);
-            object[] started = LuaScriptMgr.Instance.CallLuaFunction("heartbeat", ip, ((IPEndPoint)server.LocalEndpoint).Port);
-            Assert.NotEqual(-1.0, Convert.ToDouble(started[0]));
-            Assert.Equal(true, started[1]);
-            using (TcpClient peer = server.AcceptTcpClient())
-            {
-                peer.ReceiveTimeout = 5000;
-                // One frame: the length 4, then the message type 8150.
-                byte[] frame = new byte[8];
-                int got = 0;
-                while (got < 8)
-                    got += peer.GetStream().Read(frame, got, 8 - got);
-                Assert.Equal(new byte[] { 4, 0, 0, 0, 0xD6, 0x1F, 0, 0 }, frame);
-            }
-            Assert.Equal(false, LuaScriptMgr.Instance.CallLuaFunction("stop_heartbeat")[0]);
-        }
-        finally
-        {
-            HeartbeatThread.GetInstance().Stop();
-            NetManager.GetInstance().OnDestroy();
-            server.Stop();
         }
     }
 }

@@ -10,8 +10,8 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// J13 (ResService: manifests and the SQLite version DB; the threaded download queue), ZipLoader's
-// extraction, J20 (pools), J21 (FileHelperEx's writable-copy-first reads). Data is made in a temp folder.
+// ResService (manifests and the SQLite version DB; the threaded download queue), ZipLoader's extraction, the
+// pools, FileHelperEx's writable-copy-first reads. Data is made in a temp folder.
 public class ResourceTests
 {
     // StreamingAssets and the writable folder in a temp folder, and the CommonProxy hooks that

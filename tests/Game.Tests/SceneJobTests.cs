@@ -7,7 +7,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// Scene jobs J29-J35 (G5): the program started (GameStart) with small scene bundles, generated here in the stand-in format,
+// Scene jobs: the program started (GameStart) with small scene bundles, generated here in the stand-in format,
 // in its StreamingAssets copy; each job driven by a Lua chunk through the real bindings.
 public class SceneJobTests
 {
@@ -141,7 +141,7 @@ public class SceneJobTests
 
     static object[] Lua(string chunk) => LuaScriptMgr.Instance.DoString(chunk);
 
-    // J29: ChangeScene of a small scene (its model-build stages reach Lua's NotifyProgressStage, which SceneModelLoadManager
+    // ChangeScene of a small scene (its model-build stages reach Lua's NotifyProgressStage, which SceneModelLoadManager
     // took once at the start), then a watcher walks up to its prop and effect and away.
     [Fact]
     public void ChangeScene_BuildsTheSceneLoadsItsMapAndSpawnsPropsAndEffectsAsAWatcherNears()
@@ -187,7 +187,7 @@ public class SceneJobTests
         Until(g, "#calls == 4");
     }
 
-    // J30: path finding from Lua on a map Lua gives: around a wall through its gap, a block on the gap, a stop short of the goal.
+    // Path finding from Lua on a map Lua gives: around a wall through its gap, a block on the gap, a stop short of the goal.
     [Fact]
     public void FindWay_FromLua_GoesThroughTheGap_UntilItIsBlocked()
     {
@@ -212,7 +212,7 @@ public class SceneJobTests
         Assert.Equal(new object[] { around, "10:5 10:7 6:11 5:10 5:5 2:2", "none", around, false }, r);
     }
 
-    // J31: the started program ticks the area of interest; Lua's watcher walks past an NPC marker (Lua callbacks) and a
+    // The started program ticks the area of interest; Lua's watcher walks past an NPC marker (Lua callbacks) and a
     // model that SceneModelAoiManagerr spawns while it is near.
     [Fact]
     public void Aoi_LuaWatcherWalking_CallsLuaBackAndSpawnsAoiModels()
@@ -240,7 +240,7 @@ public class SceneJobTests
         Assert.Equal(new object[] { "enter 2 7", "leave 2 7" }, Lua("return table.unpack(events)"));
     }
 
-    // J32: a snapshot of the current scene at once, of another one once SceneLoadForCut has put it up (+200 x/z) and taken it down.
+    // A snapshot of the current scene at once, of another one once SceneLoadForCut has put it up (+200 x/z) and taken it down.
     [Fact]
     public void ShowShotCut_ReturnsTheTextureThroughTheLuaCallback()
     {
@@ -258,7 +258,7 @@ public class SceneJobTests
         Assert.Null(GameObject.Find("cave"));                    // the cut scene's root, with the prefab under it
     }
 
-    // J33: a tread gear made from Lua calls its start function when the main role's collider steps on it and its end
+    // A tread gear made from Lua calls its start function when the main role's collider steps on it and its end
     // function when it steps off; without repetition it starts once.
     [Fact]
     public void TreadAboveGear_CallsLuaWhenTheMainRoleStepsOnAndOff()
@@ -286,7 +286,7 @@ public class SceneJobTests
         Assert.Equal("start,end,end", Lua("return table.concat(treads, ',')")[0]);
     }
 
-    // J34: the one wind object pushes the shader wind each frame from its arguments; switched off, values set directly stay.
+    // The one wind object pushes the shader wind each frame from its arguments; switched off, values set directly stay.
     [Fact]
     public void GlobalWind_FromLua_AnimatesTheShaderWindUntilSwitchedOff()
     {
@@ -309,7 +309,7 @@ public class SceneJobTests
         Assert.True(g.Lua("return GlobalWindManager.CreateGlobalWindManager() == wind") is true);
     }
 
-    // J35: the UI backdrop; each material of a component is made (a material made in the bundle ended the list).
+    // The UI backdrop; each material of a component is made (a material made in the bundle ended the list).
     [Fact]
     public void LoadUIScene_BuildsTheBackdropWithEveryMaterialOnItsLightmapIndex()
     {

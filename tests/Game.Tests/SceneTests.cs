@@ -115,7 +115,7 @@ public class SceneTests
         return map.getPath();
     }
 
-    // J29 (map file) + J30: a file loaded into MapInstance, a path around the wall, a dynamic block.
+    // The map file loaded into MapInstance, a path around the wall, a dynamic block.
     [Fact]
     public void MapFile_LoadedIntoMapInstance_PathGoesAroundWall_AndSetBlockReroutesIt()
     {
@@ -263,7 +263,7 @@ public class SceneTests
         return aoi;
     }
 
-    // J31: default radii enter 39, leave 45.
+    // Area of interest: default radii enter 39, leave 45.
     [Fact]
     public void Aoi_WatcherMovingPastTwoMarkers_FiresEnterThenLeave_InOrder()
     {

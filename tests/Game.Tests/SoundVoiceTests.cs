@@ -8,7 +8,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// J49 (sound) and J50 (voice, push, location on the SDK and device stand-ins), from Lua through the real bindings
+// Sound, and voice, push and location (on the SDK and device stand-ins), from Lua through the real bindings
 // after the program has started.
 public class SoundVoiceTests
 {
@@ -42,7 +42,7 @@ public class SoundVoiceTests
         return g;
     }
 
-    // J49: BGM from its bundle on the looping source; two UI sources asking for the same clip before it has loaded
+    // BGM from its bundle on the looping source; two UI sources asking for the same clip before it has loaded
     // both play it; a cached clip plays at once on the first idle source; an object sound on an AudioSource added
     // to the object, at the sound volume; the cache sweep every 60 s drops unused clips.
     [Fact]
@@ -79,7 +79,7 @@ public class SoundVoiceTests
         }
     }
 
-    // J50: GVoice through GCloudVoiceHelper and SoundRecorder answers the SDK's "no microphone" to Lua; record files
+    // GVoice through GCloudVoiceHelper and SoundRecorder answers the SDK's "no microphone" to Lua; record files
     // are moved and removed under persistentDataPath/record; the native result strings reach the Lua handlers;
     // WeChat results reach Lua; iFlytek, JPush and location calls reach the activity with their arguments.
     [Fact]

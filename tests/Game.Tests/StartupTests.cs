@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J1-J11, J13, J14, J18, J19, J22, J28: the program's own start (xClientProxy on "GameMain" under the player loop)
+// The program's own start (xClientProxy on "GameMain" under the player loop)
 // against the update server stand-in on 127.0.0.1, through the update flow to main.lua.
 public class StartupTests
 {

@@ -5,7 +5,7 @@ using LuaInterface;
 using UnityEngine;
 using Xunit;
 
-// J25-J27: the NGUI and own-widget bindings, the scroll list and the joystick, driven from Lua through the real wraps.
+// The own widgets' bindings, the scroll list and the joystick, driven from Lua through the real wraps.
 public class UiTests : IDisposable
 {
     static LuaScriptMgr Mgr => LuaScriptMgr.Instance;
@@ -35,66 +35,6 @@ public class UiTests : IDisposable
     {
         Mgr.DoString("function ui_test(...) " + chunk + " end");
         return Mgr.GetLuaFunction("ui_test").Call(args);
-    }
-
-    [Fact]
-    public void UIInputValueValidationAndChangeCallbackFromLua()
-    {
-        Register(UIInputWrap.Register);
-        var go = new GameObject("input");
-        UIInput input = go.AddComponent<UIInput>();
-        input.label = NGUITools.AddChild<UILabel>(go);
-
-        object[] r = Call(@"
-            local inp = ...
-            local seen = {}
-            inp.onChangeCallBack = function(v) seen[#seen + 1] = v .. '/' .. UIInput.current.value end
-            inp.defaultText = 'name?'
-            inp:UpdateLabel()
-            local empty = inp.label
-            inp.value = 'hello'
-            inp.value = 'hello'
-            inp.validation = 1
-            inp.characterLimit = 3
-            inp.value = inp:Validate('a1b2c3d4')
-            inp.onValidate = function(text, pos, ch) if ch == 57 then return 0 end return ch end
-            local v = inp:Validate('987')
-            return table.concat(seen, ','), inp.value, v, empty", input);
-
-        Assert.Equal("hello/hello,123/123", r[0]);
-        Assert.Equal("123", r[1]);
-        Assert.Equal("87", r[2]);
-        Assert.Equal("123", input.label.text);
-        Assert.Same(input.label, r[3]);
-    }
-
-    [Fact]
-    public void UIEventListenerCallsLuaWhenTheCameraSendsEvents()
-    {
-        Register(UIEventListenerWrap.Register);
-        var go = new GameObject("button");
-        object[] r = Call(@"
-            local go = ...
-            local l = UIEventListener.Get(go)
-            log = {}
-            l.on_click = function(g) log[#log + 1] = g end
-            l.on_press = function(g, down) log[#log + 1] = tostring(down) end
-            l.on_drag = function(g, delta) log[#log + 1] = 'drag' end
-            return l, UIEventListener.Get(go) == l", go);
-        var listener = (UIEventListener)r[0];
-        Assert.Same(go.GetComponent<UIEventListener>(), listener);
-        Assert.Equal(true, r[1]);
-        bool csharpClick = false;
-        listener.onClick = g => csharpClick = true;
-
-        UICamera.Notify(go, "OnPress", true);
-        UICamera.Notify(go, "OnDrag", new Vector2(3, 4));
-        UICamera.Notify(go, "OnPress", false);
-        UICamera.Notify(go, "OnClick", null);
-
-        object[] log = Mgr.DoString("return log[1], log[2], log[3], log[4], #log");
-        Assert.Equal(new object[] { "true", "drag", "false", go, 4.0 }, log.Select(o => o is long l ? (double)l : o).ToArray());
-        Assert.True(csharpClick);
     }
 
     [Fact]

@@ -6,7 +6,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// J23-J26: windows opened and closed from Lua (GameUIManager.ShowWindow), the atlas/icon/template cache, the
+// Windows opened and closed from Lua (GameUIManager.ShowWindow), the atlas/icon/template cache, the
 // scroll list and fade overlay, scene touch input and the image picker, in the started program (GameStart).
 public class WindowTests
 {
@@ -117,7 +117,7 @@ public class WindowTests
         Assert.NotNull(GameObject.Find("icon").GetComponent<UIExFrameASprite>().atlas);
     }
 
-    // J24: a layout kept as a hidden template; the atlas released once its cache time has passed with no owner;
+    // A layout kept as a hidden template; the atlas released once its cache time has passed with no owner;
     // a sprite made outside a window gets its atlas lazily (the resource manager's per-frame batch).
     [Fact]
     public void AtlasIsReleasedAfterItsCacheTimeAndLoadedAgainForALazySprite()
@@ -147,7 +147,7 @@ public class WindowTests
         UIResourceManager.AtlasRemoveRepeatrate = 1f;
     }
 
-    // J25: a scroll list a window builds from Lua (cells filled through the Lua function, moved to a cell), and the
+    // A scroll list a window builds from Lua (cells filled through the Lua function, moved to a cell), and the
     // fade overlay (alpha up and down over its duration, then the Lua callback and the overlay gone).
     [Fact]
     public void ScrollListAndFadeOverlayRunFromLua()
@@ -195,7 +195,7 @@ public class WindowTests
         Assert.Null(GameUIManager.instance.uiRoot.transform.Find("FadeInOutPanel"));
     }
 
-    // J26: touches on the scene catcher reach InputEventManager's Lua functions, a screen point is picked on the
+    // Touches on the scene catcher reach InputEventManager's Lua functions, a screen point is picked on the
     // terrain collider, the joystick's events reach the Lua functions JoyStickController binds, and the image
     // picker resizes a JPEG in the temporary folder and reads it back as a texture.
     [Fact]
