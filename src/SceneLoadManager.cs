@@ -35,7 +35,6 @@ public class SceneLoadManager : Singleton<SceneLoadManager>
                     if (batch._isErrorLoaderExist)
                     {
                         QLog.LogWarning("[ChangeScene] scene bundle of {0} failed to load", sceneName);
-                        batch.eachLoaderCompleteEvent = null;
                         if (OnSceneLoadFail != null)
                         {
                             OnSceneLoadFail();

@@ -478,19 +478,17 @@ public class TerrainHelper : MonoBehaviour
     /// </summary>
     void LoadDataBundle(string sceneName, Action<AssetBundle> read, Action done)
     {
-        WWWLoaderBatch batch = null;
         bool finished = false;
         Action finish = () =>
         {
             if (!finished)
             {
                 finished = true;
-                // The batch object is pooled: a later batch that reuses it must not run this check.
-                batch.eachLoaderCompleteEvent = null;
                 done();
             }
         };
         string url = CommonProxy.GetAssetPath(GetSceneDataFileBundle(sceneName));
+        WWWLoaderBatch batch = null;
         batch = BatchManager.instance.CreateBatchLoader((b) =>
         {
             if (!WWWLoaderBatch.CheckBatchValid(b))

@@ -94,6 +94,7 @@ public class WWWLoaderBatch : IPooledObjSupporter
 
         mBatchCompleteEvent = null;
         mBatchNotFoundEvent = null;
+        eachLoaderCompleteEvent = null;
 
         mFlag_InsertElementToBatchEnd = false;
         mFlagBatchEventHasCalled = false;

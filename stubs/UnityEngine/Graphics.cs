@@ -23,25 +23,17 @@ namespace UnityEngine
     {
         public delegate void WindowFunction(int id);
 
-        public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static int depth { get; set; }
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static bool changed { get; set; }
 
         public static void Label(Rect position, string text) { }
         public static bool Button(Rect position, string text) => false;
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => clientRect;
     }
 
+    /// <summary>Nothing is drawn, so a quality level changes nothing here.</summary>
     public sealed class QualitySettings
     {
-        static readonly string[] s_Names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-        static int s_Level = 3;
-
-        public static string[] names => (string[])s_Names.Clone();
-        public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => s_Level = Mathf.Clamp(index, 0, s_Names.Length - 1);
+        public static void SetQualityLevel(int index) { }
     }
 
     public sealed class RenderSettings
