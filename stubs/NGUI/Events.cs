@@ -2,8 +2,8 @@
 using LuaInterface;
 using UnityEngine;
 
-/// <summary>Touch input is a device: the stand-in keeps the current touch, and Notify sends an event to an object
-/// as NGUI's camera does when a touch hits its collider.</summary>
+/// <summary>Touch input is a device: the host hands the finger to Press, Move and Release (screen pixels, origin bottom
+/// left), which send the events to the object under it as NGUI's camera does; Notify sends one event to an object.</summary>
 public class UICamera : MonoBehaviour
 {
     public class MouseOrTouch
@@ -11,9 +11,14 @@ public class UICamera : MonoBehaviour
         public Vector2 pos;
     }
 
+    /// <summary>Screen pixels a touch moves before it is a drag.</summary>
+    const float dragThreshold = 4f;
     public static MouseOrTouch currentTouch = new MouseOrTouch();
     public static BetterList<UICamera> list = new BetterList<UICamera>();
     public bool debug;
+    static GameObject mPressed;
+    static Vector2 mTotalDelta;
+    static bool mDragged;
 
     void OnEnable() { list.Add(this); }
     void OnDisable() { list.Remove(this); }
@@ -21,6 +26,64 @@ public class UICamera : MonoBehaviour
     public static void Notify(GameObject go, string funcName, object obj)
     {
         if (go != null) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+    }
+
+    /// <summary>A finger goes down at pos: OnPress(true) to the object under it.</summary>
+    public static void Press(Vector2 pos)
+    {
+        currentTouch.pos = pos;
+        mPressed = Raycast(pos);
+        mTotalDelta = Vector2.zero;
+        mDragged = false;
+        Notify(mPressed, "OnPress", true);
+    }
+
+    /// <summary>The finger moves to pos: past dragThreshold pixels OnDragStart once, then OnDrag(delta) on each move.</summary>
+    public static void Move(Vector2 pos)
+    {
+        Vector2 delta = pos - currentTouch.pos;
+        currentTouch.pos = pos;
+        mTotalDelta += delta;
+        if (!mDragged && mTotalDelta.magnitude > dragThreshold)
+        {
+            mDragged = true;
+            Notify(mPressed, "OnDragStart", null);
+        }
+        if (mDragged) Notify(mPressed, "OnDrag", delta);
+    }
+
+    /// <summary>The finger lifts: OnDragEnd if it was dragged, OnPress(false), and OnClick if it was not.</summary>
+    public static void Release()
+    {
+        GameObject pressed = mPressed;
+        mPressed = null;
+        if (mDragged) Notify(pressed, "OnDragEnd", null);
+        Notify(pressed, "OnPress", false);
+        if (!mDragged) Notify(pressed, "OnClick", null);
+    }
+
+    /// <summary>Of the colliders a ray through pos from each enabled UICamera's camera hits (within its clip range and
+    /// culling mask), the one whose widget has the highest depth; a camera of higher depth comes first.</summary>
+    static GameObject Raycast(Vector2 pos)
+    {
+        GameObject best = null;
+        float bestCamera = 0f;
+        int bestDepth = 0;
+        for (int i = 0; i < list.size; i++)
+        {
+            Camera cam = list[i] != null ? list[i].GetComponent<Camera>() : null;
+            if (cam == null || !cam.enabled) continue;
+            foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(pos), cam.farClipPlane - cam.nearClipPlane, cam.cullingMask))
+            {
+                UIWidget w = hit.collider.GetComponent<UIWidget>();
+                int depth = w != null ? w.depth : 0;
+                if (best != null && (cam.depth < bestCamera || (cam.depth == bestCamera && depth <= bestDepth))) continue;
+                best = hit.collider.gameObject;
+                bestCamera = cam.depth;
+                bestDepth = depth;
+            }
+        }
+        return best;
     }
 }
 

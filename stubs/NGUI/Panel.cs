@@ -51,6 +51,14 @@ public class UIRoot : MonoBehaviour
     public int manualWidth = 1280, manualHeight = 720;
     public bool fitWidth, fitHeight = true;
 
+    /// <summary>As NGUI's: the root's scale makes the screen's height in virtual pixels 2 units, what its orthographic
+    /// camera (size 1) sees.</summary>
+    void Update()
+    {
+        float s = 2f / (Screen.height * pixelSizeAdjustment);
+        transform.localScale = new Vector3(s, s, s);
+    }
+
     /// <summary>Virtual pixels per screen pixel under the chosen fit.</summary>
     public float pixelSizeAdjustment
     {

@@ -8,7 +8,8 @@ public static class NGUITools
     public static Vector2 screenSize => new Vector2(Screen.width, Screen.height);
 
     /// <summary>Makes "UI Root" (or "UI Root (3D)") with a UIRoot and a UIPanel, and its "Camera" child with the
-    /// Camera and UICamera, all on layer; answers the root's panel.</summary>
+    /// Camera and UICamera, all on layer; answers the root's panel. The 2D camera is orthographic of size 1, clipping
+    /// from -10 to 10 (the UIRoot scales its virtual pixels to that size).</summary>
     public static UIPanel CreateUI(bool advanced3D, int layer)
     {
         var root = new GameObject(advanced3D ? "UI Root (3D)" : "UI Root");
@@ -19,6 +20,13 @@ public static class NGUITools
         cam.name = "Camera";
         Camera c = cam.AddComponent<Camera>();
         c.cullingMask = 1 << layer;
+        if (!advanced3D)
+        {
+            c.orthographic = true;
+            c.orthographicSize = 1f;
+            c.nearClipPlane = -10f;
+            c.farClipPlane = 10f;
+        }
         cam.AddComponent<UICamera>();
         return panel;
     }
@@ -52,12 +60,16 @@ public static class NGUITools
         return go.AddComponent(typeName);
     }
 
-    /// <summary>A BoxCollider the size of the object's widget, so touches reach it.</summary>
+    /// <summary>A BoxCollider the size of the object's widget, and following it, so touches reach it.</summary>
     public static BoxCollider AddWidgetCollider(GameObject go)
     {
         BoxCollider box = go.GetComponent<BoxCollider>() ?? go.AddComponent<BoxCollider>();
         UIWidget w = go.GetComponent<UIWidget>();
-        if (w != null) box.size = new Vector3(w.width, w.height, 0f);
+        if (w != null)
+        {
+            box.size = new Vector3(w.width, w.height, 0f);
+            w.autoResizeBoxCollider = true;
+        }
         return box;
     }
 }

@@ -44,8 +44,11 @@ public class UIWidget : UIRect
     public UIPanel panel;
     bool mVisibleByPanel = true;
 
-    public int width { get { return mWidth; } set { mWidth = value; } }
-    public int height { get { return mHeight; } set { mHeight = value; } }
+    /// <summary>Set by NGUITools.AddWidgetCollider: the BoxCollider follows the widget's size.</summary>
+    public bool autoResizeBoxCollider;
+
+    public int width { get { return mWidth; } set { mWidth = value; ResizeCollider(); } }
+    public int height { get { return mHeight; } set { mHeight = value; ResizeCollider(); } }
     public override float alpha { get { return color.a; } set { color.a = value; } }
 
     public void SetVisibleByPanel(bool visible)
@@ -53,6 +56,12 @@ public class UIWidget : UIRect
         if (mVisibleByPanel == visible) return;
         mVisibleByPanel = visible;
         if (onVisibleChange != null) onVisibleChange(visible);
+    }
+
+    void ResizeCollider()
+    {
+        BoxCollider box = autoResizeBoxCollider ? GetComponent<BoxCollider>() : null;
+        if (box != null) box.size = new Vector3(mWidth, mHeight, box.size.z);
     }
 
     public UIPanel CreatePanel()

@@ -1,13 +1,16 @@
-// Part of the Unity engine stand-in: Input (no keyboard, mouse or motion sensor: nothing is pressed) and KeyCode.
+// Part of the Unity engine stand-in: Input (the host's finger and back key; no keyboard or motion sensor) and KeyCode.
 namespace UnityEngine
 {
-    /// <summary>The device has no keys or mouse buttons pressed and no acceleration.</summary>
+    /// <summary>The device: the host's finger going down (PlayerLoop.SendMouseButtonDown) is mouse button 0 down in the
+    /// next frame; its back key (PlayerLoop.SendBackKey) is Escape, up in the frame after the next. No acceleration.</summary>
     public sealed class Input
     {
+        internal static int s_MouseDownFrame = -1, s_EscapeUpFrame = -1;
+
         public static Vector3 acceleration => Vector3.zero;
 
-        public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetKeyUp(KeyCode key) => key == KeyCode.Escape && s_EscapeUpFrame == Time.frameCount;
+        public static bool GetMouseButtonDown(int button) => button == 0 && s_MouseDownFrame == Time.frameCount;
     }
 
     public enum KeyCode

@@ -113,6 +113,7 @@ namespace UnityEngine
             RenderTexture.active = null;
             Time.ResetState();
             Application.ResetState();
+            Input.s_MouseDownFrame = Input.s_EscapeUpFrame = -1;
             QuitRequested = false;
             FrameDeltaTime = 0f;
             s_LastFrameStart = -1;
@@ -125,6 +126,12 @@ namespace UnityEngine
 
         /// <summary>Sends OnApplicationFocus(focus) to every live behaviour.</summary>
         public static void SendApplicationFocus(bool focus) => SendToAll(t => t.OnApplicationFocus, focus);
+
+        /// <summary>A finger goes down: Input.GetMouseButtonDown(0) in the next frame.</summary>
+        public static void SendMouseButtonDown() => Input.s_MouseDownFrame = Time.frameCount + 1;
+
+        /// <summary>The back key is pressed in the next frame and released in the one after: Input.GetKeyUp(KeyCode.Escape) then.</summary>
+        public static void SendBackKey() => Input.s_EscapeUpFrame = Time.frameCount + 2;
 
         static void SendToAll(Func<MessageTable, System.Reflection.MethodInfo> pick, object arg)
         {

@@ -173,13 +173,23 @@ public class StartupTests
         foreach (bool afterLogin in new[] { false, true })
         {
             using var g = new GameStart();
-            string reply = File.ReadAllText(Path.Combine(g.ServerDir, "mobile_config.txt")).Replace("force_update = 0", "force_update = 2");
+            string reply = File.ReadAllText(Path.Combine(g.ServerDir, "mobile_config.txt")).Replace("force_update = 0", "force_update = 2")
+                .Replace("android_update_url = \"\"", "android_update_url = \"market://details?id=game\"");
             g.ServerFile("mobile_config.txt", afterLogin ? reply.Replace("update_after_login = 0", "update_after_login = 1") : reply);
             g.Launch();
             g.RunUntil(() => g.LuaStarted || UpdateControllerEx.Instance.IsUpdateError(), "the end of the update flow");
             Assert.Equal(afterLogin, g.LuaStarted);                 // after login: the update is skipped
             if (!afterLogin)
+            {
                 Assert.EndsWith("error code(21)", GameStart.PanelText("_tipsLabel"));
+                continue;
+            }
+            // After login Lua opens the loading screen's force-update dialog: a tap on its button (160 virtual pixels
+            // wide, 80 below the middle; screen pixels are 9/8 of them), near its right end, opens the reply's update URL.
+            g.Lua("UILoadPanel.Instance:ShowForceUpdateButton(true, true)");
+            UICamera.Press(new Vector2(718, 270));
+            UICamera.Release();
+            Assert.Contains("Application.OpenURL: market://details?id=game", g.Log);
         }
     }
 

@@ -195,13 +195,15 @@ public class WindowTests
         Assert.Null(GameUIManager.instance.uiRoot.transform.Find("FadeInOutPanel"));
     }
 
-    // Touches on the scene catcher reach InputEventManager's Lua functions, a screen point is picked on the
-    // terrain collider, the joystick's events reach the Lua functions JoyStickController binds, and the image
-    // picker resizes a JPEG in the temporary folder and reads it back as a texture.
+    // Touches on the scene catcher reach InputEventManager's Lua functions and a tap on a window's button its
+    // on_click, a screen point is picked on the terrain collider, the joystick's events reach the Lua functions
+    // JoyStickController binds, the image picker resizes a JPEG in the temporary folder and reads it back as a
+    // texture, and the back key and a finger going down reach InputEventManager and MouseShatter.
     [Fact]
     public void SceneTouchTerrainPickJoystickAndImagePickerFromLua()
     {
         using var g = new GameStart();
+        Bundle(g, "gui/UI/win_btn", ("win_btn.prefab", "win_btn: UIPanel\nok: UISprite(width=120, height=40, depth=5), BoxCollider(size=120,40,0), Transform(localPosition=200,-100,0)"));
         g.StartGame();
         var cam = new GameObject("Main Camera") { tag = "MainCamera" };
         cam.AddComponent<Camera>();
@@ -215,10 +217,9 @@ public class WindowTests
         g.Lua(@"
             touch = {}
             local im = InputEventManager.GetInstance()
-            im.onClick = function(pos) touch[#touch + 1] = 'click ' .. pos.x .. ' ' .. pos.y end
-            im.onPress = function(pos) touch[#touch + 1] = 'press' end
-            im.onRelease = function(pos) touch[#touch + 1] = 'release' end
-            im.onDrag = function(pos, delta) touch[#touch + 1] = 'drag ' .. delta.x end
+            local function at(what) return function(pos) touch[#touch + 1] = string.format('%s %.1f %.1f', what, pos.x, pos.y) end end
+            im.onClick, im.onPress, im.onRelease = at('click'), at('press'), at('release')
+            im.onDrag = function(pos, delta) touch[#touch + 1] = string.format('drag %.1f %.1f', pos.x, delta.x) end
             local hit = im:GetHitTerrianPos({x = 640, y = 360, z = 0})        -- the middle of the 1280x720 screen
             pick = string.format('%.1f %.1f %.1f %s', hit.x, hit.y, hit.z, tostring(im:IsCanReach()))
             local miss = im:GetHitTerrianPos({x = -20000, y = 360, z = 0})
@@ -238,16 +239,45 @@ public class WindowTests
         Assert.Equal((4, 3), (small.width, small.height));
         Assert.Null(g.Lua("return nofile"));
 
-        GameObject catcher = GameUIManager.instance.uiRoot.transform.Find("SceneEventDispatcher").gameObject;
-        UICamera.currentTouch.pos = new Vector2(12, 34);
-        UICamera.Notify(catcher, "OnPress", true);
-        UICamera.Notify(catcher, "OnDrag", new Vector2(3, 0));
-        UICamera.Notify(catcher, "OnPress", false);
-        UICamera.Notify(catcher, "OnClick", null);
+        // The touches as the player delivers them: a drag on the scene (3 pixels are no drag yet), a tap, then a tap on a
+        // window's button over the scene catcher (virtual pixel (200, -100): screen pixels are 9/8 of them at 1280x720).
+        UICamera.Press(new Vector2(12, 34));
+        UICamera.Move(new Vector2(15, 34));
+        UICamera.Move(new Vector2(25, 34));
+        UICamera.Release();
+        UICamera.Press(new Vector2(100, 200));
+        UICamera.Release();
+        g.Lua(WindowLib + @"
+            local w = window('win_btn', 4)
+            w.__OnDisplay = function()
+                local ok = ObjectCommon.GetChild(w.root, 'ok', true)
+                UIEventListener.Get(ok).on_click = function(go) touch[#touch + 1] = 'on_click ' .. tostring(go == ok) end
+            end
+            GameUIManager.instance:ShowWindow(w, true)");
+        g.RunUntil(() => Log(g).Contains("late"), "__LateCallback", 100);
+        UICamera.Press(new Vector2(865, 247));
+        UICamera.Release();
         var stick = new GameObject("stick").AddComponent<EasyJoystick>();
         stick.Touch(true, Vector2.zero);
         stick.Touch(true, new Vector2(0f, 2f));
         stick.Touch(true, Vector2.zero);
-        Assert.Equal("press,drag 3.0,release,click 12.0 34.0,stick,move 0.0 1.0,stop", g.Lua("return table.concat(touch, ',')"));
+        Assert.Equal("press 12.0 34.0,drag 25.0 10.0,release 25.0 34.0,press 100.0 200.0,release 100.0 200.0,click 100.0 200.0,"
+            + "on_click true,stick,move 0.0 1.0,stop", g.Lua("return table.concat(touch, ',')"));
+
+        // The finger going down is mouse button 0 down in the next frame (MouseShatter); the back key reaches the device.
+        var glass = new GameObject("glass");
+        glass.AddComponent<MouseShatter>();
+        var shattered = glass.AddComponent<ShatterProbe>();
+        PlayerLoop.SendMouseButtonDown();
+        PlayerLoop.SendBackKey();
+        g.RunFrames(3);
+        Assert.Equal(1, shattered.count);                   // in the frame it goes down only
+        Assert.Contains("UnityPlayerActivity.exitDialog", g.Log);
+    }
+
+    class ShatterProbe : MonoBehaviour
+    {
+        public int count;
+        void Shatter(Vector3 point) => count++;
     }
 }
