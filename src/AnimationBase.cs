@@ -91,9 +91,9 @@ public class AnimationBase
         }
         else
         {  
-            // The state is looked up again only when the name changes; a repeat of the same clip
-            // reuses it.
-            if (mCurPlayingAnimDataName.AnimationName != animName.AnimationName)
+            // The state is looked up again only when the name changes or no state is held; a repeat
+            // of the same clip reuses it.
+            if (mAnimStateEngine == null || mCurPlayingAnimDataName.AnimationName != animName.AnimationName)
             {
                 mAnimStateEngine = mAnimation[animName.AnimationName];
             }
