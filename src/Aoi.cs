@@ -273,13 +273,14 @@ public class Aoi : Singleton<Aoi>
             {
                 if (mWatcherInterestMap.ContainsKey(entity))
                 {
-                    mWatcherInterestMap.Remove(entity);
+                    ReleaseInterestList(entity);
                 }
                 for (int i = mHotEntityPair.Count - 1; i >= 0; --i)
                 {
                     EntityPair pair = mHotEntityPair[i];
                     if (pair.watcher.id == id)
                     {
+                        pair.marker.mode = (pair.marker.mode & (~Hot)) | Move;
                         mHotEntityPair.RemoveAt(i);
                     }
                 }
@@ -363,9 +364,44 @@ public class Aoi : Singleton<Aoi>
         {
             if (entity.isWatcher != isWatcher)
             {
+                if (entity.isWatcher)
+                {
+                    ReleaseInterestList(entity);
+                }
+                else
+                {
+                    ReleaseMarker(entity);
+                }
                 entity.isWatcher = isWatcher;
-                // The version bump invalidates hot pairs; current interest lists are not rebuilt.
+                // The version bump invalidates hot pairs; interest lists are released above.
                 entity.version += 1;
+                entity.mode |= Move;
+            }
+        }
+    }
+
+    void ReleaseInterestList(Entity watcher)
+    {
+        List<Entity> markerList;
+        if (mWatcherInterestMap.TryGetValue(watcher, out markerList))
+        {
+            mWatcherInterestMap.Remove(watcher);
+            for (int i = 0; i < markerList.Count; ++i)
+            {
+                DelFromInterestList(watcher, markerList[i]);
+                markerList[i].mode |= Move;
+            }
+        }
+    }
+
+    void ReleaseMarker(Entity marker)
+    {
+        foreach (KeyValuePair<Entity, List<Entity>> kvPair in mWatcherInterestMap)
+        {
+            if (kvPair.Value.Remove(marker))
+            {
+                DelFromInterestList(kvPair.Key, marker);
+                return;
             }
         }
     }
@@ -557,9 +593,8 @@ public class Aoi : Singleton<Aoi>
         foreach (KeyValuePair<Entity, List<Entity>> kvPair in mWatcherInterestMap)
         {
             Entity watcher = kvPair.Key;
-            // Leaves are checked only for watchers that moved this tick; a marker walking away
-            // from a still watcher stays listed.
-            if ((watcher.mode & Move) != 0)
+            // Leaves are checked for each pair where the watcher or the marker has moved.
+            if (kvPair.Value.Count > 0)
             {
                 List<Entity> markerList = kvPair.Value;
                 mTmpDelList2.Clear();
@@ -569,7 +604,7 @@ public class Aoi : Singleton<Aoi>
                     float dist = Dist(watcher, marker);
                     // The leave radius (45) is larger than the enter radius (39), so an entity
                     // near the edge does not flip in and out.
-                    if (dist > GetLeaveRadis2(marker.type))
+                    if (((watcher.mode & Move) != 0 || (marker.mode & Move) != 0) && dist > GetLeaveRadis2(marker.type))
                     {
                         DelFromInterestList(watcher, marker);
                         mTmpDelList2.Add(marker);
