@@ -243,7 +243,7 @@ public class BatchManager : MonoBehaviour
         for (int i = 0; i < waitListCount; i++)
         {
             var node = mWWWAssetLoaderQueue_WaitList[i];
-            if (node.assetPRIType < minPri)
+            if (leastPriAssetLoader == null || node.assetPRIType < minPri)
             {
                 minPri = node.assetPRIType;
                 leastPriAssetLoader = node;
