@@ -39,9 +39,9 @@ public class BlinkObject : MonoBehaviour
 
     public void Update()
     {
-        // The sine of elapsed seconds sets the mix, e.g. 0.3 s gives about 0.3, so intensity about
-        // 2.5 with the defaults 1 to 6.
-        float curVal = Mathf.Lerp(fromIntensity, toIntensity, Mathf.Sin(accuTime));
+        // Half a sine wave over the duration sets the mix, so intensity peaks at toIntensity
+        // midway and returns toward fromIntensity at the end.
+        float curVal = Mathf.Lerp(fromIntensity, toIntensity, Mathf.Sin(accuTime / duration * Mathf.PI));
         for (int i = 0; i < materials.Length; i++)
         {
             if (materials[i] != null)
