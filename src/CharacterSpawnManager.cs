@@ -253,9 +253,8 @@ public class CharacterSpawnManager :  Singleton< CharacterSpawnManager >
 
     public void AddItemObjectTemplate( string key, GameObject go )
     {
-        // Unlike the other adders there is no null check here; a null go with a new key throws
-        // when its name is set, after the null has already been added to the map.
-        if ( !mItemObjectTemplate.ContainsKey( key ) )
+        // Like the other adders, a null go is skipped and nothing is added to the map.
+        if ( !mItemObjectTemplate.ContainsKey( key ) && go != null )
         {
             // The caller's object becomes the template and is reparented and deactivated in place,
             // so it must not also be used as a live instance.
