@@ -145,7 +145,8 @@ public class AStarFindPath
 
 
         bool need_alloc = false;
-        if (m_map == null || m_map.Length == 0)
+        if (m_map == null || m_map.Length == 0 ||
+            m_map.GetLength(0) < m_mask_map_width || m_map.GetLength(1) < m_mask_map_height)
         {
             need_alloc = true;
         }
@@ -307,6 +308,8 @@ public class AStarFindPath
 
         bool find_way = false;
         AStarPoint cur_point = start_point;
+        AStarPoint closest_point = start_point;
+        int closest_h = CalH(start_point.x, start_point.y);
 
         //起始点放入初始化列表
         m_map[cur_point.x, cur_point.y].reset();
@@ -403,6 +406,12 @@ public class AStarFindPath
                 {
                     cur_point.x = open_item.x;
                     cur_point.y = open_item.y;
+                    int cur_h = CalH(cur_point.x, cur_point.y);
+                    if (cur_h < closest_h)
+                    {
+                        closest_h = cur_h;
+                        closest_point = cur_point;
+                    }
                     stop_find_way = false;
                     break;
                 }
@@ -416,7 +425,7 @@ public class AStarFindPath
             return true;
 
         // The closest point reached stands in as the end point for GenerateInflexPoint.
-        m_end_point = cur_point;
+        m_end_point = closest_point;
         return false;
     }
 
