@@ -7,20 +7,18 @@ public class CommandLineParser
     }
 
     /// <summary>
-    /// Static and shared by every caller; parsing twice with the same key throws from
-    /// Dictionary.Add.
+    /// Static and shared by every caller; parsing the same key again keeps the last value.
     /// </summary>
     public static Dictionary<string, string> m_command_map = new Dictionary<string, string>();
     public static string m_luaScript_path = string.Empty;
 
     /// <summary>
-    /// The finalizer clears static state, so collecting any instance leaves GetValue to throw on
-    /// the null map.
+    /// The finalizer clears static state, so collecting any instance empties the shared map.
     /// </summary>
     ~CommandLineParser()
     {
         m_command_map.Clear();
-        m_command_map = null;
+        m_command_map = new Dictionary<string, string>();
 
         m_luaScript_path = string.Empty;
     }
@@ -83,7 +81,7 @@ public class CommandLineParser
             string key = sub_line_str.Substring(0, token_pos);
             string value = sub_line_str.Substring(token_pos + 1);
 
-            m_command_map.Add(key, value);
+            m_command_map[key] = value;
         }
 
         return true;
