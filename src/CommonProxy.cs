@@ -372,7 +372,7 @@ public class CommonProxy
         {
             // Opens for reading with FileMode.Open, so a missing file fails here and is rethrown
             // below with the message prefixed.
-            FileStream fs = new System.IO.FileStream(file, System.IO.FileMode.Open);
+            FileStream fs = new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] retVal = md5.ComputeHash(fs);
             // If ComputeHash throws, this Close is skipped and the stream stays open until it is
