@@ -44,13 +44,13 @@ namespace CookieManagerSpace
 			string modelMd5Path = GameUtils.GetCookieDir() + "/0";
 			Dictionary<string, ContentEntry> modelMd5Cookie = GameUtils.BinnaryReadDictionary<ContentEntry>(modelMd5Path);
 			// A null read means no usable file, so an empty one is written and the call repeats;
-			// if that write cannot be read back, the recursion never ends.
+			// if that write cannot be read back, the call gives up without repeating.
 			if(modelMd5Cookie == null)
 			{
-				BinnaryWriteDictionaryFile<ContentEntry>(modelMd5Path,(ContentEntry entry)=>{
+				if(BinnaryWriteDictionaryFile<ContentEntry>(modelMd5Path,(ContentEntry entry)=>{
 					return entry.name;
-				},new List<ContentEntry>());
-				CreateCookie(cookie_name, md5_value);
+				},new List<ContentEntry>()) && GameUtils.BinnaryReadDictionary<ContentEntry>(modelMd5Path) != null)
+					CreateCookie(cookie_name, md5_value);
 				return false;
 			}
 			if (modelMd5Cookie != null) 
@@ -100,10 +100,10 @@ namespace CookieManagerSpace
 			Dictionary<string, ContentEntry> modelMd5Cookie = GameUtils.BinnaryReadDictionary<ContentEntry>(modelMd5Path);
 			if(modelMd5Cookie == null)
 			{
-				BinnaryWriteDictionaryFile<ContentEntry>(modelMd5Path,(ContentEntry entry)=>{
+				if(BinnaryWriteDictionaryFile<ContentEntry>(modelMd5Path,(ContentEntry entry)=>{
 					return entry.name;
-				},new List<ContentEntry>());
-				WriteSingleCookie(cookie_name, md5_value_cloud, md5_value_local);
+				},new List<ContentEntry>()) && GameUtils.BinnaryReadDictionary<ContentEntry>(modelMd5Path) != null)
+					WriteSingleCookie(cookie_name, md5_value_cloud, md5_value_local);
 				return;
 			}
 			if (modelMd5Cookie != null) 
