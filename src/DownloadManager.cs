@@ -328,6 +328,18 @@ public class DownloadManager : Singleton<DownloadManager>
         }
         _downloadList.file_type = fileType;
         _totalDownSize = (size>>13)/128f;
+
+        // 压缩文件则保存文件列表
+        if (fileType == FileType.ZipFile)
+        {
+            _zipList = _downloadList.list.Keys.ToArray<string>();
+        }
+
+        if (_needDownloadCount == 0)
+        {
+            _isDownloading = false;
+            _downloadAllCallback(DownloadResult.SUCCESS, null);
+        }
     }
 
     #endregion 
