@@ -23,8 +23,8 @@ public class HTTPParser
         }
         else
         {
-            // Without '&', the first seven characters are the status and the data is empty.
-            state_str = response.Substring(0, 7);
+            // Without '&', up to the first seven characters are the status and the data is empty.
+            state_str = response.Substring(0, Mathf.Min(7, response.Length));
             callback.Invoke(state_str, string.Empty);
             return;
         }
