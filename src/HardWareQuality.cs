@@ -187,28 +187,30 @@ public class HardWareQuality
             int monsterLayer = CommonConst.MonsterLayer;
             int npcLayer = CommonConst.NpcLayer;
             int rawObjLayer = CommonConst.ItemLayer;
+            float[] distances = mainCamera.layerCullDistances;
 
             // Negative layer values are skipped because they cannot index the distance array.
             if (terrainLayer >= 0)
             {
-                mainCamera.layerCullDistances[terrainLayer] = quality.mTerrainLayerCullDistance;
+                distances[terrainLayer] = quality.mTerrainLayerCullDistance;
             }
             if (effectLayer >= 0)
             {
-                mainCamera.layerCullDistances[effectLayer] = quality.mStaticEffectLayerCullDistance;
+                distances[effectLayer] = quality.mStaticEffectLayerCullDistance;
             }
             if (monsterLayer >= 0)
             {
-                mainCamera.layerCullDistances[monsterLayer] = quality.mMonsterLayerCullDistance;
+                distances[monsterLayer] = quality.mMonsterLayerCullDistance;
             }
             if (npcLayer >= 0)
             {
-                mainCamera.layerCullDistances[npcLayer] = quality.mNPCLayerCullDistance;
+                distances[npcLayer] = quality.mNPCLayerCullDistance;
             }
             if (rawObjLayer >= 0)
             {
-                mainCamera.layerCullDistances[rawObjLayer] = quality.mObjectLayerClipDistance;
+                distances[rawObjLayer] = quality.mObjectLayerClipDistance;
             }
+            mainCamera.layerCullDistances = distances;
         }
     }
 
