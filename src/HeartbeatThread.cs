@@ -34,7 +34,7 @@ public class HeartbeatThread : Singleton<HeartbeatThread>
 
             Array.Clear(write_msg, 0, cur_write_length);
 
-            Thread thread = new Thread(new ThreadStart(Heartbeat), threadStackSize);
+            thread = new Thread(new ThreadStart(Heartbeat), threadStackSize);
             thread.IsBackground = true;
             thread_start_flag = true;
             thread.Start();
@@ -48,7 +48,7 @@ public class HeartbeatThread : Singleton<HeartbeatThread>
     void Heartbeat()
     {
         //定时发送心跳包
-        while (thread_start_flag)
+        while (thread_start_flag && Thread.CurrentThread == thread)
         {
             cur_write_length = 0;
 
