@@ -241,7 +241,7 @@ public class HttpManager
         }
         else
         {
-            response_data = result.Error;
+            response_data = result.Error ?? String.Empty;
             QLog.Log("AsyncHttpResponse {0} error: {1}", url, response_data);
             if (this.call_back != null)
             {
@@ -287,9 +287,10 @@ public class HttpManager
         }
         else  if(this.call_back != null)
         {
-            // Error is null for a non-OK reply that came without an exception, so this call would
-            // throw in that case.
-            this.call_back.Call(-1, result.Error, result.Error.Length, false);
+            // Error is null for a non-OK reply that came without an exception, so an empty string
+            // is passed in that case.
+            var error_text = result.Error ?? String.Empty;
+            this.call_back.Call(-1, error_text, error_text.Length, false);
         }        
     }
 
