@@ -188,9 +188,9 @@ public class InputEventManager : Singleton<InputEventManager>
 
 			bool found=false;
 			while(!found){
-				// Gives up after about 200 steps and returns zero, which also ends the search once
-				// the walk has passed srcPos.
-				if(loop>200){
+				// Gives up and returns zero once the walk has reached srcPos without a free terrain
+				// hit.
+				if(loop>=Mathf.RoundToInt(1f/step)){
 					break;
 				}
 				Vector3 newpos=targetPos-step2;
