@@ -268,11 +268,11 @@ public class Instance : IDisposable , IPooledObjSupporter
 
 
     /// <summary>
-    /// Position is taken from row 1 and scale from the diagonal; this assumes mTransform is set.
+    /// Position is taken from the translation column and scale from the diagonal; this assumes mTransform is set.
     /// </summary>
     public void SetMatrix(Matrix4x4 matrix)
     {
-        mTempPos.Set(matrix.m11, matrix.m12, matrix.m13);
+        mTempPos.Set(matrix.m03, matrix.m13, matrix.m23);
         mTransform.position = mTempPos;
         mTempPos.Set(matrix.m00, matrix.m11, matrix.m22);
         mTransform.localScale = mTempPos;
