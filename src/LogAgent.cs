@@ -11,27 +11,34 @@ public class LogAgent
     /// from a fresh manager. Each agent adds one to the static count.
     /// </summary>
     public LogAgent(string log_path, string catagory) {
-        if (m_cnt == 0)
-            LogManagerInterface.LogManager_Destroy();
+        lock (m_cnt_lock)
+        {
+            if (m_cnt == 0)
+                LogManagerInterface.LogManager_Destroy();
 
-        m_log_agent = NewLogAgent();
-        // Agents created here always write synchronously and do not keep the old file.
-        SetCatagory(m_log_agent, catagory, log_path, true, false);
-        m_cnt++;
+            m_log_agent = NewLogAgent();
+            // Agents created here always write synchronously and do not keep the old file.
+            SetCatagory(m_log_agent, catagory, log_path, true, false);
+            m_cnt++;
+        }
     }
 
     static int m_cnt = 0;
+    static readonly object m_cnt_lock = new object();
     /// <summary>
     /// Runs only when the garbage collector finalizes the agent; the last one finalized destroys
     /// the shared native manager.
     /// </summary>
     ~LogAgent() {
-        LogManagerInterface.LogManager_Stop(m_log_agent);
-        m_log_agent = IntPtr.Zero;
-        m_cnt--;
-        if (m_cnt <= 0)
+        lock (m_cnt_lock)
         {
-            LogManagerInterface.LogManager_Destroy();
+            LogManagerInterface.LogManager_Stop(m_log_agent);
+            m_log_agent = IntPtr.Zero;
+            m_cnt--;
+            if (m_cnt <= 0)
+            {
+                LogManagerInterface.LogManager_Destroy();
+            }
         }
     }
 
