@@ -2791,7 +2791,8 @@ public class ModelData : IPooledObjSupporter
         {
             LazyAddHightLightComponent();
         }
-        mHighlightgo.ConstantOn(clr);
+        if (mHighlightgo != null)
+            mHighlightgo.ConstantOn(clr);
     }
 
     public void ConstantHighLightOff()
@@ -2808,7 +2809,8 @@ public class ModelData : IPooledObjSupporter
         {
             LazyAddHightLightComponent();
         }
-        mHighlightgo.FlashingOn(clr1, clr2, freq);
+        if (mHighlightgo != null)
+            mHighlightgo.FlashingOn(clr1, clr2, freq);
     }
 
     public void FlashHighLightOff()
@@ -2826,7 +2828,8 @@ public class ModelData : IPooledObjSupporter
             LazyAddHightLightComponent();
         }
 
-        mHighlightgo.On(clr);
+        if (mHighlightgo != null)
+            mHighlightgo.On(clr);
     }
     #endregion
 }
