@@ -12,7 +12,7 @@ public class ModelRotateHelp : MonoBehaviour
     {
         if (gameObject != null && mSwitch)
         {
-            gameObject.transform.Rotate(new Vector3(0, mRotateSpeed, 0), 1);
+            gameObject.transform.Rotate(new Vector3(0, mRotateSpeed, 0));
         }
     }
 

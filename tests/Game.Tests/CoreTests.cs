@@ -99,11 +99,11 @@ public class PlayerLoopJobTests : System.IDisposable
         var go = new UnityEngine.GameObject("model");
         var helper = go.AddComponent<ModelRotateHelp>();
         helper.SetRotateSpeed(10f);
-        UnityEngine.PlayerLoop.RunFrames(3);             // Rotate(axis, 1): one degree a frame about the speed axis
-        Assert.Equal(3f, go.transform.eulerAngles.y, 3);
+        UnityEngine.PlayerLoop.RunFrames(3);             // the speed in degrees a frame about y
+        Assert.Equal(30f, go.transform.eulerAngles.y, 3);
         helper.EnableRotate(false);
         UnityEngine.PlayerLoop.RunFrame();
-        Assert.Equal(3f, go.transform.eulerAngles.y, 3);
+        Assert.Equal(30f, go.transform.eulerAngles.y, 3);
     }
 
     [Fact]
