@@ -308,9 +308,9 @@ public class MotionBlur : MonoBehaviour
                     Graphics.Blit(blur, source, motionBlurMaterial, 0);
                 }
             }
-            // With an even count the last write lands in blur, so one plain copy brings the result
-            // back into source; with an odd count it is already in source.
-            if (this.extraBlurIterations % 2 == 0)
+            // With an odd count the last write lands in blur, so one plain copy brings the result
+            // back into source; with an even count it is already in source.
+            if (this.extraBlurIterations % 2 != 0)
             {
                 if (RenderTexture.active == source)
                 {
