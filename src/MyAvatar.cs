@@ -20,7 +20,7 @@ public class MyAvatar
     {
         this.mEntityId = entity.GetId();
         this.mLayer = CommonConst.AvatarLayer;
-        this.mCullingLayer = 0;
+        this.mCullingLayer = CommonConst.AvatarLayer;
         this.mObjPos = pos;
         this.mWidth = width;
         this.mHeight = height;
@@ -357,7 +357,7 @@ public class MyAvatar
             {
                 mEntity.SetRotateByEuler(mCurRotate);
             }
-            else
+            else if (null != this.mGameObj)
             {
                 this.mGameObj.transform.eulerAngles = mCurRotate;
             }
@@ -380,15 +380,16 @@ public class MyAvatar
         return this.FullAvatarMat;
     }
     /// <summary>
-    /// Square aspect matches the square default size, and orthographic projection keeps the
+    /// Aspect matches the render texture size, and orthographic projection keeps the
     /// portrait scale independent of distance.
     /// </summary>
     private void InitializeCamera(ref Camera camera, Color color, int layer, float orthographicSize)
     {
         camera.clearFlags = CameraClearFlags.SolidColor;
         camera.backgroundColor = color;
+        camera.cullingMask = 1 << layer;
         camera.orthographic = true;
-        camera.aspect = 1f;
+        camera.aspect = (float)this.mWidth / this.mHeight;
         camera.orthographicSize = orthographicSize;
         camera.nearClipPlane = 0f;
     }
