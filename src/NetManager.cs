@@ -119,9 +119,20 @@ public class NetManager : Singleton<NetManager>
         IPAddress tmp_addr;
         if (!IPAddress.TryParse(tmp_ip, out tmp_addr))
         {
-            // Only the first resolved address is used. An empty result throws here instead of
-            // returning -1.
-            IPAddress[] tmpadd_array = System.Net.Dns.GetHostAddresses(tmp_ip);
+            // Only the first resolved address is used. A failed or empty lookup returns -1.
+            IPAddress[] tmpadd_array;
+            try
+            {
+                tmpadd_array = System.Net.Dns.GetHostAddresses(tmp_ip);
+            }
+            catch (System.Exception)
+            {
+                return -1;
+            }
+            if (tmpadd_array.Length == 0)
+            {
+                return -1;
+            }
             tmp_ip = tmpadd_array[0].ToString();
             if (tmpadd_array[0].AddressFamily == AddressFamily.InterNetworkV6)
             {
