@@ -260,6 +260,7 @@ public class ResService : Singleton<ResService>
                 if (data.priority < 5)
                 {
                     m_unhandle_back_res_request_list.Remove(old_key);
+                    m_unhandle_res_key_list.Remove(data.Path);
                     old_key = CombineLoadPriority(data.priority);
                     m_unhandle_res_request_list.Add(old_key, data);
                 }
