@@ -103,7 +103,14 @@ public class SceneEffectLoadManager: Singleton<SceneEffectLoadManager>
             CommonConst.StringBuffer.Length = 0;
             CommonConst.StringBuffer.AppendFormat("SceneEffect/{0}", proto.name);
             effect.Create(CommonConst.StringBuffer.ToString(), mPosition, SceneFx.SceneFxType.PlayLoop, FxWeight.DestroyOnLoad, SceneEffectCreateSuccessCallBack);
-            Transform transform = effect.GetGameobject().transform;
+            GameObject go = effect.GetGameobject();
+            if (go == null)
+            {
+                effect.Destroy();
+                SceneEffectCount--;
+                return;
+            }
+            Transform transform = go.transform;
             transform.localRotation = mRotation;
             transform.localScale = mScale;
             // Rotation and scale are set before reparenting. Assigning parent keeps the world
