@@ -398,6 +398,7 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
                                 }
                                 else
                                 {
+                                    shader_name = string.Empty;
                                     shader = ShaderManager.Instance.SceneTexShader;
                                 }
                                 cMat.shader = shader;
