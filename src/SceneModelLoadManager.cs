@@ -673,7 +673,7 @@ public class SceneModelLoadManager : Singleton<SceneModelLoadManager>
         }
         else
         {
-            if (!shaderName.Contains("Alpha"))
+            if (string.IsNullOrEmpty(shaderName) || !shaderName.Contains("Alpha"))
             {
                 mat.shader = defaultSceneShader;
             }
