@@ -14,6 +14,7 @@ public class ScenePrefabLoadManager : Singleton<ScenePrefabLoadManager>
     public List<ScenePrefabInfo> mCurrentScenePreadbInfoList;
 
     private Dictionary<int, GameObject> ScenePrefabMap = new Dictionary<int, GameObject>();
+    private HashSet<int> mPendingPrefabKeys = new HashSet<int>();
     public Aoi.aoiDelegate ScenePrefabEnterAoi;
     public Aoi.aoiDelegate ScenePrefabLeaveAoi;
 
@@ -43,6 +44,7 @@ public class ScenePrefabLoadManager : Singleton<ScenePrefabLoadManager>
                 ScenePrefabInfo iniInfo = iniInfoList[i];
                 if(iniInfo.prefabType.Equals("gear"))
                 {
+                    mPendingPrefabKeys.Add(iniInfo.hashkey);
                     LoadScenePrefab(iniInfo.prefabName, iniInfo.prefabType);
                 }
                 else
@@ -69,6 +71,7 @@ public class ScenePrefabLoadManager : Singleton<ScenePrefabLoadManager>
             }
         }
         ScenePrefabMap.Clear();
+        mPendingPrefabKeys.Clear();
     }
 
     public void SetCurrentScenePreabInfo(string sceneKey)
@@ -87,18 +90,23 @@ public class ScenePrefabLoadManager : Singleton<ScenePrefabLoadManager>
 
         if (type == AoiType.ScenePrefab)
         {
-            // Already placed props are skipped, so repeated enter events never load a second copy.
-            if (ScenePrefabMap.ContainsKey(type_id))
+            // Already placed or still loading props are skipped, so repeated enter events never load a second copy.
+            if (ScenePrefabMap.ContainsKey(type_id) || mPendingPrefabKeys.Contains(type_id))
             {
                 return;
             }
             ScenePrefabInfo info = mCurrentScenePreadbInfoList.Find(conditon);
+            mPendingPrefabKeys.Add(type_id);
             LoadScenePrefab(info.prefabName, info.prefabType);
         }
     }
 
     void onScenePrefabLeave(AoiType type, int type_id)
     {
+        if (type == AoiType.ScenePrefab)
+        {
+            mPendingPrefabKeys.Remove(type_id);
+        }
         if (type == AoiType.ScenePrefab && ScenePrefabMap.ContainsKey(type_id))
         {
             GameObject modelObj;
@@ -180,15 +188,29 @@ public class ScenePrefabLoadManager : Singleton<ScenePrefabLoadManager>
     {
         GameObject obj_tmp = mainAssetLoader.Instantiate() as GameObject;
         ScenePrefabInfo tinfo = new ScenePrefabInfo();
-        // Match on name ignores case, and the last match wins. With no match, tinfo keeps its
-        // default values and hashkey.
+        // Match on name ignores case, and the first match still waiting for its load wins. With no
+        // name match, tinfo keeps its default values and hashkey.
+        bool nameMatched = false;
+        bool keyMatched = false;
         for (int i = 0; i < ScenePrefabInfoDic[nowSceneKey].Count; i++ )
         {
             if (obj_tmp.name.ToLower() == ScenePrefabInfoDic[nowSceneKey][i].prefabName.ToLower())
             {
-                tinfo = ScenePrefabInfoDic[nowSceneKey][i];               
+                nameMatched = true;
+                if (!keyMatched && mPendingPrefabKeys.Contains(ScenePrefabInfoDic[nowSceneKey][i].hashkey))
+                {
+                    tinfo = ScenePrefabInfoDic[nowSceneKey][i];
+                    keyMatched = true;
+                }
             }
         }
+        if (nameMatched && !keyMatched)
+        {
+            // The prop left the area of interest before its load finished.
+            GameObject.DestroyImmediate(obj_tmp);
+            return;
+        }
+        mPendingPrefabKeys.Remove(tinfo.hashkey);
 
         // Dictionary.Add throws if this hashkey is already mapped.
         ScenePrefabMap.Add(tinfo.hashkey, obj_tmp);
