@@ -304,6 +304,10 @@ public class StatHelper : MonoBehaviour
         m_current_time = Time.realtimeSinceStartup;
 
         i_Frames++;
+        if (start_count)
+        {
+            count_Fps++;
+        }
 
         // This fires only when count_Fps exactly equals count_frame while start_count is set. It
         // then logs and zeroes both the local counter and LuaScriptMgr's counter.
