@@ -1141,11 +1141,9 @@ namespace StatManager
                     GameObject _go = go as GameObject;
                     if (_go != null && !_go.Equals(null))
                     {
-                        // GetComponentsInChildren runs for every GameObject, and that list already
-                        // includes children, so a component is counted once for its own object and
-                        // once per ancestor. For example, a Transform on an active object two
-                        // levels below a root is counted three times.
-                        UnityEngine.Object[] comps = _go.GetComponentsInChildren(typeof(Component));
+                        // GetComponents runs for every GameObject and lists only its own
+                        // components, so each component is counted once, here.
+                        UnityEngine.Object[] comps = _go.GetComponents(typeof(Component));
 
                         if (comps != null && !comps.Equals(null))
                         {
@@ -1172,9 +1170,9 @@ namespace StatManager
 
 
                     }
-                    // Every object also adds its own type name, so components are counted again
-                    // here under the same key.
-                    string bname = go.GetType().ToString();
+                    // Every object that is not a component also adds its own type name;
+                    // components were counted above through their GameObject.
+                    string bname = go is Component ? null : go.GetType().ToString();
                     if (!string.IsNullOrEmpty(bname) && countlist.ContainsKey(bname))
                     {
                         countlist[bname]++;
@@ -1226,8 +1224,8 @@ namespace StatManager
         }
 
         /// <summary>
-        /// As in ListMonobehaviour, each GameObject searches its children, so meshes below a root
-        /// are counted once per ancestor in objs.
+        /// Only root GameObjects search their children, so each mesh below a root is counted
+        /// once.
         /// </summary>
         private void HandleVerticesInfo(UnityEngine.Object[] objs, ref int vertices, ref int meshTriangles, ref int skinnedMeshTriangles, ref int meshCount)
         {
@@ -1238,6 +1236,8 @@ namespace StatManager
             // objs must hold only GameObjects, because the foreach casts each element.
             foreach (GameObject com in objs)
             {
+                if (com.transform.parent != null)
+                    continue;
                 //Mesh Filter
                 HandleMeshFilterInfo(com, ref vertices, ref meshTriangles, ref meshCount);
                 //Mesh Skin
@@ -1292,6 +1292,8 @@ namespace StatManager
             {
                 m_frame_time[time_flag].in_for_record = true;
                 m_frame_time[time_flag].cur_for_record_time = 0;
+                if (fame_static_flag)
+                    m_frame_time[time_flag].start_count -= 1;
             }
         }
 
