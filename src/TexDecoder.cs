@@ -62,6 +62,7 @@ public class TexDecoder : Singleton<TexDecoder>
 
     public Queue<TexDecoderResult> ResponseQueue = new Queue<TexDecoderResult>();
     private readonly object _texDecodeResponseLocker = new object();
+    private readonly object _decoderMapLocker = new object();
 
     public Dictionary<string, List<TextureDecoderRequestInfo>> DecoderMap = new Dictionary<string, List<TextureDecoderRequestInfo>>();
     public int _requestId = 1;
@@ -132,14 +133,17 @@ public class TexDecoder : Singleton<TexDecoder>
     /// </summary>
     public void AddDecodeRequestInfo(string keyName ,TextureDecoderRequestInfo requestInfo)
     {
-        if (!DecoderMap.ContainsKey(keyName))
+        lock (_decoderMapLocker)
         {
-            List<TextureDecoderRequestInfo> tempList = new List<TextureDecoderRequestInfo>();
-            tempList.Add(requestInfo);
-            DecoderMap.Add(keyName, tempList);
+            if (!DecoderMap.ContainsKey(keyName))
+            {
+                List<TextureDecoderRequestInfo> tempList = new List<TextureDecoderRequestInfo>();
+                tempList.Add(requestInfo);
+                DecoderMap.Add(keyName, tempList);
+            }
+            else
+                DecoderMap[keyName].Add(requestInfo);
         }
-        else
-            DecoderMap[keyName].Add(requestInfo);
     }
 
     public void StartDecodeRequest(string _keyName, TexDecodeType _type, TexDecodePriority _priority)
@@ -178,8 +182,11 @@ public class TexDecoder : Singleton<TexDecoder>
 
     public void RemoveDecodeRequest(string keyName)
     {
-        if(DecoderMap.ContainsKey(keyName))
-            DecoderMap.Remove(keyName);
+        lock (_decoderMapLocker)
+        {
+            if(DecoderMap.ContainsKey(keyName))
+                DecoderMap.Remove(keyName);
+        }
     }
 
     /// <summary>
@@ -201,10 +208,12 @@ public class TexDecoder : Singleton<TexDecoder>
             {
                 bool decodeComplete = true;
                 List<TextureDecoderResponseInfo> _list = null;
+                lock (_decoderMapLocker)
+                {
                 if (DecoderMap.ContainsKey(requestData.KeyName))
                 {
                     List<TextureDecoderRequestInfo> tempList = DecoderMap[requestData.KeyName];
-                    if (requestData.DecodeType == TexDecodeType.PNG)
+                    if (requestData.DecodeType == TexDecodeType.JPG2PNG)
                         _list = RGBConvert.GeneratePngFrom2JpgByThread(tempList, out decodeComplete);
                     else if (requestData.DecodeType == TexDecodeType.RGB565)
                         _list = RGBConvert.ConvertToRGBByThread(tempList, out decodeComplete);
@@ -230,6 +239,7 @@ public class TexDecoder : Singleton<TexDecoder>
                         AllDecodeComplete = decodeComplete
                     };
                     AddToFinishQueue(result);
+                }
                 }
                 return decodeComplete;
             }
@@ -283,6 +293,9 @@ public class TexDecoder : Singleton<TexDecoder>
     {
         _threadStartFlag = false;
         DecodeEvent.Set();
-        DecoderMap.Clear();
+        lock (_decoderMapLocker)
+        {
+            DecoderMap.Clear();
+        }
     }
 }
