@@ -397,6 +397,7 @@ public class UIScrollViewContent : MonoBehaviour
     {
         var p = cell.prev;
         var n = cell.next;
+        if (p == cell) { p = null; n = null; }
         cell.prev = null;
         cell.next = null;
         if (p != null)
@@ -481,6 +482,8 @@ public class UIScrollViewContent : MonoBehaviour
             return;
         }
         RemoveCell(cell);
+        mVisibleCellList.Remove(cell);
+        isUpdateCell = true;
         ReCalCellList();
         ResetCellList();
         ResetAllFlag();
@@ -515,6 +518,7 @@ public class UIScrollViewContent : MonoBehaviour
         // Clearing the visible set makes the next wrap rebuild visibility starting from the first
         // and last cells.
         mVisibleCellList.Clear();
+        isUpdateCell = true;
         ReCalCellList();
         ResetCellList();
         ResetAllFlag();
