@@ -411,6 +411,11 @@ public class GCloudVoiceHelper : MonoBehaviour
                 m_fileid = fileid;
                 int converok = m_voiceengine.SpeechToText(m_fileid, 0, 6000);
             }
+            else if (mSoundTime.Count > 0)
+            {
+                OnVoiceFinish(mSoundTime[0], fileid, false, string.Empty);
+                mSoundTime.RemoveAt(0);
+            }
         };
 
         //回调语音下载
