@@ -68,7 +68,7 @@ public class WWWDownloader
             state.request = request;
 
             IAsyncResult result = request.BeginGetResponse(RespCallback, state);
-            ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle, TimeoutCallback, request, MAX_TIME_OUT, true);         
+            ThreadPool.RegisterWaitForSingleObject(result.AsyncWaitHandle, TimeoutCallback, state, MAX_TIME_OUT, true);         
         }
         catch (System.Net.WebException e)
         {
@@ -99,12 +99,14 @@ public class WWWDownloader
             state.streamResponse = responseStream;
 
             IAsyncResult asynchronousInputRead = responseStream.BeginRead(state.BufferRead, 0, BUFFER_SIZE, ReadCallBack, state);
+            ThreadPool.RegisterWaitForSingleObject(asynchronousInputRead.AsyncWaitHandle, TimeoutCallback, state, MAX_TIME_OUT, true);
             return;
         }
         catch (System.Net.WebException e)
         {
             QLog.Log("[KeyPath]Http Response WebException: {0}, status code: {1}, file: {2}", e.Message, e.Status, url);
-            GetStreamComplete(null, DownloadResult.FAILED);
+            if (state == null || Interlocked.Exchange(ref state.completed, 1) == 0)
+                GetStreamComplete(null, DownloadResult.FAILED);
             return;
         }
     }
@@ -121,7 +123,8 @@ public class WWWDownloader
                 var curuTime = DateTime.Now;
                 if ((curuTime - _downloadTime).TotalSeconds > mMaxTimeoutSecond)
                 {
-                    GetStreamComplete(null, DownloadResult.TIME_OUT);
+                    if (Interlocked.Exchange(ref requestState.completed, 1) == 0)
+                        GetStreamComplete(null, DownloadResult.TIME_OUT);
                     if (requestState.request != null)
                     {
                         requestState.request.Abort();
@@ -136,11 +139,14 @@ public class WWWDownloader
                 {
                     bytesDownloaded += read;
                     mStream.Write(requestState.BufferRead, 0, read);
-                    responseStream.BeginRead(requestState.BufferRead, 0, BUFFER_SIZE, ReadCallBack, requestState);
+                    IAsyncResult nextRead = responseStream.BeginRead(requestState.BufferRead, 0, BUFFER_SIZE, ReadCallBack, requestState);
+                    ThreadPool.RegisterWaitForSingleObject(nextRead.AsyncWaitHandle, TimeoutCallback, requestState, MAX_TIME_OUT, true);
                 }
             }
             else
             {
+                if (Interlocked.Exchange(ref requestState.completed, 1) != 0)
+                    return;
                 var dataBuffer = mStream.ToArray();
                 if (Singleton<ResService>.GetInstance().BCheckMd5)
                 {
@@ -171,7 +177,14 @@ public class WWWDownloader
         catch (System.Net.WebException e)
         {
             QLog.Log("[KeyPath] ReadCallBack WebException: {0}, status code: {1}, file: {2}", e.Message, e.Status, url);
-            GetStreamComplete(null, DownloadResult.FAILED);
+            if (Interlocked.Exchange(ref ((RequestState)asyncResult.AsyncState).completed, 1) == 0)
+                GetStreamComplete(null, DownloadResult.FAILED);
+        }
+        catch (System.Exception e)
+        {
+            QLog.Log("[KeyPath] ReadCallBack Exception: {0}, file: {1}", e.Message, url);
+            if (Interlocked.Exchange(ref ((RequestState)asyncResult.AsyncState).completed, 1) == 0)
+                GetStreamComplete(null, DownloadResult.FAILED);
         }
     }
 
@@ -179,8 +192,13 @@ public class WWWDownloader
     {
         if (timedOut)
         {
+            var requestState = state as RequestState;
+            if (requestState == null || Interlocked.Exchange(ref requestState.completed, 1) != 0)
+            {
+                return;
+            }
             GetStreamComplete(null, DownloadResult.TIME_OUT);
-            var request = state as HttpWebRequest;
+            var request = requestState.request;
             if (request != null)
             {
                 request.Abort();
@@ -226,6 +244,7 @@ public class WWWDownloader
         public HttpWebRequest request;
         public HttpWebResponse response;
         public Stream streamResponse;
+        public int completed;
         public RequestState()
         {
             BufferRead = new byte[BUFFER_SIZE];
