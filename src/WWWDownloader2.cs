@@ -38,24 +38,24 @@ public class WWWDownloader2
             _threads = new List<Thread>();
         }
 
-        // Buffers are created only on the first call, so a later Start with a larger threadNum
-        // would index past the end of this list.
+        // Buffers are added until the list holds one per thread, so a later Start with a larger
+        // threadNum gets buffers for its new workers.
         if (_bufferList == null)
         {
             _bufferList = new List<byte[]>();
+        }
 
-            for (int i = 0; i < threadNum; ++i)
-            {
-                byte[] buffer = new byte[4096];
-                _bufferList.Add(buffer);
-            }
+        for (int i = _bufferList.Count; i < threadNum; ++i)
+        {
+            byte[] buffer = new byte[4096];
+            _bufferList.Add(buffer);
         }
 
         // Threads that are still alive are kept; only dead slots are replaced, so calling Start
         // again after a stop restarts the workers without doubling them.
         for (int i = 0; i < threadNum; ++i)
         {
-            if(_threads.Count < threadNum)
+            if(i >= _threads.Count)
             {
                 Thread thread = new Thread(HandleHttpRequest, threadStackSize) { IsBackground = true };
                 thread.Start(i);
