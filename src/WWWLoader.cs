@@ -382,7 +382,9 @@ public class WWWLoader : MonoBehaviour
         {
             UnLoad(false);
             mCurWWW = null;
+            mAssetBundle = null;
         }
+        mIsDone = false;
         string path = string.Empty;
         bool NeedSave = false;
         // The url is normalised to start with "/" before any path is built, and the property is
@@ -701,6 +703,7 @@ public class WWWLoader : MonoBehaviour
         assetBundle.Unload(unloadAllLoadedObjects);
         mUnLoaded = true;
         mLoaded = false;
+        mAssetBundle = null;
         if (null != mCurWWW)
         {
             mCurWWW.Dispose();
