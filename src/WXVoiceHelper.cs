@@ -80,7 +80,7 @@ jo.Call("VoiceCancel");
 	{
 		if (m_voice_finish_handler != null)
 		{
-			if (string.IsNullOrEmpty(resultMsg))
+			if (!isSuc || string.IsNullOrEmpty(resultMsg))
 			{
 				m_voice_finish_handler.Call(false, resultMsg);
 			}
