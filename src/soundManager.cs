@@ -33,6 +33,8 @@ public class soundManager : Singleton<soundManager> {
     private Dictionary<string, int> SoundUsedCount = new Dictionary<string, int>();
 
     private Dictionary<int, AudioSource> UISourceList = new Dictionary<int, AudioSource>();
+    private HashSet<int> PausedUISources = new HashSet<int>();
+    private bool BackGroundPaused;
     
     private float BGvolume = 1.0f;
     private float BGpitch = 1.0f;
@@ -121,27 +123,34 @@ public class soundManager : Singleton<soundManager> {
             if (UISourceList[i].isPlaying)
             {
                 UISourceList[i].Pause();
+                PausedUISources.Add(i);
             }
         }
-        BackGroundSource.Pause();
+        if (BackGroundSource.isPlaying)
+        {
+            BackGroundSource.Pause();
+            BackGroundPaused = true;
+        }
     }
 
     public void ResumeAllSound()
     {
         for (int i = 0; i < UISourceNum; ++i)
         {
-            // Only sources that still hold a clip are restarted; stopped sources had their clip
-            // cleared, so they stay silent.
-            if (UISourceList[i].clip != null)
+            // Only paused sources that still hold a clip are restarted; stopped or finished
+            // sources stay silent.
+            if (UISourceList[i].clip != null && PausedUISources.Contains(i))
             {
                 UISourceList[i].Play();
             }
         }
+        PausedUISources.Clear();
 
-        if (BackGroundSource.clip != null)
+        if (BackGroundSource.clip != null && BackGroundPaused)
         {
             BackGroundSource.Play();
         }
+        BackGroundPaused = false;
     }
 
     /// <summary>
@@ -216,6 +225,7 @@ public class soundManager : Singleton<soundManager> {
             if (source.isPlaying)
             {
                 source.Pause();
+                PausedUISources.Add(sourceIndex);
             }
         }
     }
@@ -253,6 +263,7 @@ public class soundManager : Singleton<soundManager> {
     public void PauseBGMusic() {
         if (BackGroundSource.isPlaying) {
             BackGroundSource.Pause();
+            BackGroundPaused = true;
         }
     }
 
