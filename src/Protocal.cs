@@ -832,7 +832,7 @@ public class Protocal
             local_path += file_name;
             FileInfo info = new FileInfo(local_path);
             int file_size = (int)info.Length;
-            FileStream file = new FileStream(local_path, FileMode.Open);
+            FileStream file = new FileStream(local_path, FileMode.Open, FileAccess.Read);
             byte[] file_bytes = new byte[file_size];
             file.Read(file_bytes, 0, file_size);
             file.Close();
@@ -954,7 +954,7 @@ public class Protocal
             {
                 FileInfo info = new FileInfo(local_path);
                 int file_size = (int)info.Length;
-                FileStream file = new FileStream(local_path, FileMode.Open);
+                FileStream file = new FileStream(local_path, FileMode.Open, FileAccess.Read);
                 byte[] file_bytes = new byte[file_size];
                 file.Read(file_bytes, 0, file_size);
                 file.Close();
