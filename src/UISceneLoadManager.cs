@@ -324,6 +324,10 @@ public class UISceneLoadManager : Singleton<UISceneLoadManager>
                     {
                         mtlShader = Singleton<ShaderManager>.Instance.FindShader(shaderName);
                     }
+                    else
+                    {
+                        shaderName = string.Empty;
+                    }
                     mat = new Material(mtlShader);
                     CommonConst.StringBuffer.Length = 0;
                     CommonConst.StringBuffer.AppendFormat("scene_{0}", eachMatName);
