@@ -80,7 +80,8 @@ public class SceneJobTests
     /// <summary>
     /// The bundles (paths under assetbundle/android/) of scene "town": a terrain box in the Unity scene, a 20x20 zone map
     /// with a wall, the model tree group1/rock01, the component "rock" (material with a texture, mesh), the lightmap, a prop
-    /// "tree01", a gear "door01" with a script and an effect "fire"; the other scene "cave" (scene model info and prefab);
+    /// "tree01" placed twice, a gear "door01" with a script and an effect "fire"; the other scene "cave" (scene model info and
+    /// prefab);
     /// the UI backdrop "uiscene2" (component "hall": a material made in the bundle and one with a texture; lightmap index 2).
     /// </summary>
     static Dictionary<string, byte[]> SceneBundles()
@@ -89,7 +90,8 @@ public class SceneJobTests
         for (int y = 0; y < 19; y++) zone[10, y] = SceneConfig.ZONE_TYPE_BLOCK;
         string prefabInfo = "[{\"prefabName\":\"tree01\",\"prefabType\":\"tree\",\"hashkey\":101,\"prefabPosition_x\":10,\"prefabPosition_z\":30}," +
             "{\"prefabName\":\"door01\",\"prefabType\":\"gear\",\"hashkey\":102,\"prefabPosition_x\":-50,\"attachedScript\":{\"0\":{\"GameObjectPathName\":" +
-            "\"door01/plate\",\"scriptName\":\"MobilePlatformDoor\",\"vector3Prop\":{\"beginGo\":{\"x\":1,\"y\":2,\"z\":3}}}}}]";
+            "\"door01/plate\",\"scriptName\":\"MobilePlatformDoor\",\"vector3Prop\":{\"beginGo\":{\"x\":1,\"y\":2,\"z\":3}}}}}," +
+            "{\"prefabName\":\"tree01\",\"prefabType\":\"tree\",\"hashkey\":103,\"prefabPosition_x\":10,\"prefabPosition_z\":34}]";
         var effects = new List<PrefabTransformInfoProto> { new PrefabTransformInfoProto { name = "fire", hashkey = 201, px = 20, pz = 40, rw = 1, sx = 1, sy = 1, sz = 1 } };
         byte[] lightmap = Zip(("LightmapFar-0.png", Image(4, 4, false)));
         return new Dictionary<string, byte[]>
@@ -169,14 +171,27 @@ public class SceneJobTests
         // A watcher (map cells: x = world z * 2, y = world x * 2) walks to the prop and away again.
         Lua("aoi = Aoi.GetInstance() aoi:SetEnable(true) me = aoi:AddEntity(true, 1, 1, { x = -300, y = -300 })");
         Transform fx = TerrainHelper.GetInstance().SceneEffectRootTransform;
+        var errors = new List<string>();
+        Application.RegisterLogCallback((text, trace, type) => { if (type == LogType.Exception) errors.Add(text); });
         foreach (var (x, y, near) in new[] { (-300, -300, false), (60, 20, true), (-300, -300, false) })
         {
             Lua($"aoi:EntityUpdate(me, {{ x = {x}, y = {y} }})");
             g.RunFrames(10);
             Assert.Equal(near, root.Find("tree01") != null);
             Assert.Equal(near, fx.childCount > 0);
-            if (near) Assert.Equal((new Vector3(10, 0, 30), new Vector3(20, 0, 40)), (root.Find("tree01").position, fx.GetChild(0).position));
+            if (!near) continue;
+            Assert.Equal((new Vector3(10, 0, 30), new Vector3(20, 0, 40)), (root.Find("tree01").position, fx.GetChild(0).position));
+            Assert.Equal(new[] { new Vector3(10, 0, 30), new Vector3(10, 0, 34) }, root.Cast<Transform>().Where(t => t.name == "tree01").Select(t => t.position));
         }
+
+        // With scene effects hidden by the player the prop still comes and the effect does not (nor an exception).
+        Lua("StatHelper.Instance():SetHideSceneEffect(true) aoi:EntityUpdate(me, { x = 60, y = 20 })");
+        g.RunFrames(10);
+        Lua("StatHelper.Instance():SetHideSceneEffect(false)");
+        Assert.Equal((true, 0), (root.Find("tree01") != null, fx.childCount));
+        Assert.Empty(errors);
+        Lua("aoi:EntityUpdate(me, { x = -300, y = -300 })");
+        g.RunFrames(10);
 
         // A scene with no bundles: no data, so no map (the old walls go with the old map: every cell blocks), and a Unity
         // scene that fails to load, which ends the change; the next change runs.

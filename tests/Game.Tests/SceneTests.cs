@@ -313,6 +313,33 @@ public class SceneTests
     }
 
     [Fact]
+    public void Aoi_MarkerWalkingAwayFromStillWatcher_Leaves()
+    {
+        List<string> events = new List<string>();
+        Aoi aoi = NewAoi(events);
+        aoi.AddEntity(true, AoiType.MainRole, 1, new Vector2(0, 0));
+        int marker = aoi.AddEntity(false, AoiType.ScenePrefab, 7, new Vector2(20, 0));
+        aoi.OnUpdate();
+        aoi.EntityUpdate(marker, new Vector2(100, 0));    // the marker walks out of the leave radius
+        aoi.OnUpdate();
+        Assert.Equal(new[] { "enter ScenePrefab 7", "leave ScenePrefab 7" }, events);
+    }
+
+    [Fact]
+    public void Aoi_WatcherDeleted_MarkerEntersNewWatcherAtSameSpot()
+    {
+        List<string> events = new List<string>();
+        Aoi aoi = NewAoi(events);
+        aoi.AddEntity(true, AoiType.MainRole, 1, new Vector2(0, 0));
+        aoi.AddEntity(false, AoiType.ScenePrefab, 7, new Vector2(20, 0));
+        aoi.OnUpdate();
+        aoi.DelEntity(AoiType.MainRole, 1);               // its markers leave with it
+        aoi.AddEntity(true, AoiType.MainRole, 1, new Vector2(0, 0));
+        aoi.OnUpdate();
+        Assert.Equal(new[] { "enter ScenePrefab 7", "leave ScenePrefab 7", "enter ScenePrefab 7" }, events);
+    }
+
+    [Fact]
     public void Aoi_Disabled_FiresNothing()
     {
         List<string> events = new List<string>();
