@@ -302,6 +302,9 @@ public class ModelTests
         using GameStart g = Start();
         var cam = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
         g.Lua("hero, wolf = make(1, 0, look(table.unpack(HERO))), make(2, 3, look(table.unpack(WOLF)))");
+        // Highlighting a model still loading does nothing, without an error.
+        Assert.Equal(new object[] { true, true, true }, LuaAll(@"local c = { r = 1, g = 0, b = 0, a = 1 }
+            return pcall(hero.ConstantHighLightOn, hero, c), pcall(hero.FlashHighLightOn, hero, c, c, 2), pcall(hero.OnceHighLight, hero, c)"));
         Until(g, "done[1] and done[2]");
         GameObject hero = Get<GameObject>(g, "hero:GetInstanceObj()");
         g.Lua(@"
@@ -412,6 +415,8 @@ public class ModelTests
         Assert.Equal((new Vector3(2, 0, 1), LayerMask.NameToLayer("User")), (hero.transform.position, hero.layer));
         Assert.Equal((new Vector3(0, -2020, 0), LayerMask.NameToLayer("Avatar")), (clone.transform.position, clone.layer));
         Assert.Equal(new Vector3(0, -2019, 10), GameObject.Find("FullAvatarCam").transform.position);
+        var avCam = GameObject.Find("FullAvatarCam").GetComponent<Camera>();       // the 128x64 portrait's camera sees only the Avatar layer
+        Assert.Equal((2f, 1 << LayerMask.NameToLayer("Avatar")), (avCam.aspect, avCam.cullingMask));
         Assert.Equal(("playerAvatar", 128, 64), (sprite.spriteName, sprite.width, sprite.height));
         var rt = (RenderTexture)sprite.atlas.spriteMaterial.GetTexture("_MainTex");
         Assert.Equal((128, 64), (rt.width, rt.height));

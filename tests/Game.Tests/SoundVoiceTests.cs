@@ -77,6 +77,11 @@ public class SoundVoiceTests
             g.RunFrames(1);
             Assert.Equal(left, cache.Keys.OrderBy(k => k));
         }
+
+        // A click that has played out stays silent over a pause and resume of all sounds.
+        g.RunUntil(() => !ui[0].isPlaying, "the first click's end", 60);
+        g.Lua("sm:PauseAllSound() sm:ResumeAllSound()");
+        Assert.False(ui[0].isPlaying);
     }
 
     // GVoice through GCloudVoiceHelper and SoundRecorder answers the SDK's "no microphone" to Lua; record files
@@ -114,6 +119,8 @@ public class SoundVoiceTests
             return voice[1], voice[2], voice[3], voice[4], jp:GetJpushRegistationID(), p.x, p.y, loc:calcGPSDistance(p, { x = 1, y = 2 })");
         Assert.Equal(new object[] { false, false, true, false, "", 0.0, 0.0, 0.0 }, r);          // the device's "no data"
         Assert.Equal("true file-1 3|false error 0|7 nil nil|true hello nil|false  nil|5 nil nil|0.0 0.0 nil", g.Lua("return table.concat(got, '|')"));
+        // A failed WeChat recognition with an error text reaches Lua as a failure.
+        Assert.Equal("false err nil", g.Lua("got = {} WXVoiceHelper.GetInstance():OnVoiceFinish('err', false) return table.concat(got, '|')"));
         Assert.Equal("voice", File.ReadAllText(Path.Combine(record, "chat/b.amr")));
         Assert.False(File.Exists(Path.Combine(record, "a.amr")) || File.Exists(Path.Combine(record, "old.amr")));
         foreach (string call in new[] { "VoiceSetPath(\"" + g.Persistent + "\")", "VoiceStart()", "VoiceStop()", "VoiceCancel()", "Jpush_Init()",

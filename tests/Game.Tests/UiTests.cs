@@ -224,6 +224,19 @@ public class UiTests : IDisposable
         Assert.Equal(new[] { "15", "16", "17", "18", "19" }, Cells(list).Select(c => c.name).OrderBy(n => int.Parse(n)));
         Assert.Equal(new[] { 15, 16, 17, 18, 19 }, Fills().Skip(before).Select(f => f.index).OrderBy(i => i));
         Assert.Equal(1.0, Convert.ToDouble(Mgr.DoString("return stops")[0]));
+
+        // From Lua: cell 0 comes into view and is deleted; dragging on shows each remaining cell once.
+        Register(UIScrollViewContentWrap.Register);
+        Drag(-50); Drag(-50);
+        Call("local l = ... l:DeleteCell(0)", list);
+        for (int i = 0; i < 3; i++) Drag(-50);
+        var names = Cells(list).Select(c => c.name).ToList();
+        Assert.Equal(names.Distinct(), names);
+        // Emptied and refilled with three cells: three views, no ghost fourth.
+        Call("local l = ... l:ResetCellNum(0) l:ResetCellNum(3) l:MoveToMin(true)", list);
+        PlayerLoop.RunFrame(0.02f);
+        PlayerLoop.RunFrame(0.02f);
+        Assert.Equal(new[] { "0", "1", "2" }, Cells(list).Select(c => c.name).OrderBy(n => n));
     }
 
     static IEnumerable<GameObject> Cells(UIScrollViewContent list) =>
