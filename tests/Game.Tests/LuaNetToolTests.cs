@@ -50,6 +50,7 @@ public class LuaNetToolTests
                 handle = net:ConnectAsyn('127.0.0.1', " + line.Substring(line.LastIndexOf(':') + 1) + ", 5000)");
             ProtocalAnalyze.RegisterRecvCallback();                     // as StartLua does, for the new OnNetRecv
             Assert.NotEqual(-1.0, Convert.ToDouble(g.Lua("return handle")));
+            Assert.Equal(-1.0, Convert.ToDouble(g.Lua("return net:ConnectAsyn('no-such-host.invalid', 8000, 5000)")));   // a name that doesn't resolve
             g.RunUntil(() => g.Lua("net:Update() return phase") is "closed", "connect, echo, heartbeat, disconnect", 300);
             Assert.Equal(new[] { "1001 42 hero 1.5", "8150" }, ((string)g.Lua("table.sort(got) return table.concat(got, '|')")).Split('|'));
             Assert.Equal(false, g.Lua("local hb = HeartbeatThread.GetInstance() hb:Stop() net:OnDestroy() return hb:GetHBThreadState()"));
@@ -108,6 +109,11 @@ public class LuaNetToolTests
         var cookies = GameUtils.BinnaryReadDictionary<ContentEntry>(path);
         Assert.Equal(new[] { "model_a", "model_b" }, cookies.Keys.OrderBy(k => k));
         Assert.Equal(("cloud_a", "local_a", null), (cookies["model_a"].value_cloud, cookies["model_a"].value_local, cookies["model_a"].value));
+
+        // A folder in the record file's place: the file can't be written, so CreateCookie gives up with false.
+        File.Delete(path);
+        Directory.CreateDirectory(path);
+        Assert.Equal(false, g.Lua("return CookieManagerSpace.CookieManager.GetInstance():CreateCookie('model_c', 'md5c')"));
     }
 
     // The profiler's Lua marks and object-leak check write through QLog's performance log when the config turns

@@ -236,6 +236,7 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
         {
             using (LocalHttp server = new LocalHttp((ctx, b) =>
             {
+                if (ctx.Request.RawUrl == "/nothing") { ctx.Response.StatusCode = 204; return; }
                 contentType = ctx.Request.ContentType;
                 body = b;
                 Reply(ctx, "uploaded", false);
@@ -265,6 +266,12 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
                 string boundary = "--" + contentType.Substring(contentType.IndexOf('=') + 1);
                 Assert.Contains(boundary + "\r\nContent-Disposition: form-data; name=\"uid\"\r\n\r\n1001\r\n", body);
                 Assert.Contains(boundary + "\r\nContent-Disposition: form-data; name=\"myFile\"; filename=\"" + file + "\"\r\nContent-Type: image/jpg\r\n\r\nJPEG-BYTES\r\n" + boundary + "--\r\n", body);
+
+                // A download answered 204 (not OK, yet no exception): the callback gets -1 and an empty error.
+                LuaScriptMgr.Instance.DoString("nothing = nil local m = HttpManager.New() m:SetUrl('" + server.Url + "nothing') m:SetConnectTimeOut(5) " +
+                    "m:SetWriteFileMode(true) m:SetCallBackFunc(function(code, text) nothing = { code, text } end) m:AsyncHttpRequest()");
+                object[] nothing = PumpLua("nothing");
+                Assert.Equal((-1.0, ""), (Convert.ToDouble(nothing[0]), (string)nothing[1]));
             }
         }
         finally
