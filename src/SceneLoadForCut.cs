@@ -227,17 +227,15 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
     private void LoadSceneModelInfo(string sceneID)
     {
 
-        // The TryGetValue call below overwrites this value, and leaves null when the key is
-        // missing.
-        TextAsset qan = new TextAsset();
+        TextAsset mapInfoAsset;
         //add a check for adding model
-        if (!SceneConfigFile[sceneID].map_config_dic.TryGetValue("map_info", out qan))
+        if (!SceneConfigFile[sceneID].map_config_dic.TryGetValue("map_info", out mapInfoAsset))
         {
             QLog.LogWarning("no scene map_info data!!  sceneID: {0}", sceneID);
             return;
         }
 
-        System.IO.MemoryStream stream = new System.IO.MemoryStream(qan.bytes);
+        System.IO.MemoryStream stream = new System.IO.MemoryStream(mapInfoAsset.bytes);
         SceneModelInfo info = ProtoBuf.Serializer.Deserialize<SceneModelInfo>(stream);
         // Caps the cache: once more than five scenes are held, everything is dropped before adding
         // this one.
@@ -246,11 +244,11 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
             SceneInfoList.Clear();
         }
         SceneInfoList[sceneID] = info;
-        TextAsset qan2;
+        TextAsset fbxMatInfoAsset;
         //add a check for adding model
-        if (SceneConfigFile[sceneID].map_config_dic.TryGetValue("map_fbx_mat_info", out qan2))
+        if (SceneConfigFile[sceneID].map_config_dic.TryGetValue("map_fbx_mat_info", out fbxMatInfoAsset))
         {
-            System.IO.MemoryStream stream2 = new System.IO.MemoryStream(qan2.bytes);
+            System.IO.MemoryStream stream2 = new System.IO.MemoryStream(fbxMatInfoAsset.bytes);
             Dictionary<string, Dictionary<string, List<string>>> info2 = ProtoBuf.Serializer.Deserialize<Dictionary<string, Dictionary<string, List<string>>>>(stream2);
             if (mSceneFbxMatInfoDic.Count > 5)//限定最大场景场景数量
             {
@@ -422,7 +420,7 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
                                     }
                                     else
                                     {
-                                        Texture2D t = new Texture2D(1, 1);
+                                        Texture2D t;
                                         if (!mDictTex.TryGetValue(texName, out t))
                                         {
                                             t = new Texture2D(1, 1);
@@ -450,7 +448,7 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
                                             // "_a" texture.
                                             if (shader_name.Contains("Alpha"))
                                             {
-                                                Texture2D ta = new Texture2D(1, 1);
+                                                Texture2D ta;
                                                 if (mDictTex.TryGetValue(alphaTexName, out ta))
                                                 {
                                                     cMat.SetTexture("_AlphaTex", ta);
