@@ -201,7 +201,7 @@ public static class LuaHelper
 
     public static int GetEngineVersion()
     {
-        return 46850;
+        return Version.ENGINE_VERSION;
     }
 
     public static float GetMemoryVail()

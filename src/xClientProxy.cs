@@ -46,7 +46,7 @@ public class xClientProxy : MonoBehaviour
     private void FirstInit()
     {
         QLog.OpenLog(5);
-        QLog.Log("[keypath] CS Engine Version: {0}", 46850);
+        QLog.Log("[keypath] CS Engine Version: {0}", Version.ENGINE_VERSION);
         Singleton<LuaCollector>.GetInstance().Init();
         // Keeps this object alive across scene loads, and with it every coroutine started through
         // StartCoroutineFunc.
