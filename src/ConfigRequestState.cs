@@ -177,7 +177,7 @@ public class ConfigRequestState : GameStatePredependency.IGameStateListner
     {
         QLog.Log("key-path>> MobileConfigCallBack nCode: {0}", result.Status);
         QLog.Log("key-path>> MobileConfigCallBack error: {0}", result.Error);
-        if ((int)result.Status == 200)
+        if (result.Status == System.Net.HttpStatusCode.OK)
         {
             string content = result.Content;
             if (string.IsNullOrEmpty(content))

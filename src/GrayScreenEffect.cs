@@ -75,7 +75,7 @@ public class GrayScreenEffect : ImageEffectBase
             {                
                 // mSpeed is 1 / mDeltaTime, so the argument runs from 0 to PI. The gray rises from
                 // 0 to 1 at mid-pulse and falls back to 0.
-                float percent = (float)Mathf.Sin(mSpeed * mPastTime * Mathf.PI);
+                float percent = Mathf.Sin(mSpeed * mPastTime * Mathf.PI);
                 material.SetFloat("_GrayPercent", percent);
             }
             material.SetFloat("_intensity", mIntensity);

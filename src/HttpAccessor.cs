@@ -386,7 +386,7 @@ public class HttpAccessor : Singleton<HttpAccessor>
             response = (HttpWebResponse) request.GetResponse();
             // Only a 200 response queues a result. Failures and other statuses are logged, and the
             // callback is never invoked.
-            if ((int) response.StatusCode == 200 && callback != null)
+            if (response.StatusCode == HttpStatusCode.OK && callback != null)
             {
                 string responseText;
                 using (var reader = new System.IO.StreamReader(response.GetResponseStream(), Encoding.UTF8))

@@ -122,7 +122,7 @@ public class TerrainLoader
 
         uint grid_size = 16;
         // Skips the grid records at 16 bytes each; 100 grids skip 1600 bytes.
-        mem_file.Seek((uint)grid_size * scene_base.grid_count);
+        mem_file.Seek(grid_size * scene_base.grid_count);
 
         if (scene_base.tile_sprite_count > 0)
         {

@@ -60,7 +60,7 @@ public class soundManager : Singleton<soundManager> {
         UnityEngine.Object.DontDestroyOnLoad(obj_sound);
 
         GameObject obj_bg = new GameObject("BackGroundMusic");
-        BackGroundSource = (AudioSource)obj_bg.AddComponent<AudioSource>();
+        BackGroundSource = obj_bg.AddComponent<AudioSource>();
 
         BackGroundSource.volume = BGvolume;
         BackGroundSource.pitch = BGpitch;
@@ -72,7 +72,7 @@ public class soundManager : Singleton<soundManager> {
         // UISourceNum after Init would break those lookups.
         for (int i = 0; i < UISourceNum; i++)
         {
-            AudioSource tmp = (AudioSource)obj_ui.AddComponent<AudioSource>();
+            AudioSource tmp = obj_ui.AddComponent<AudioSource>();
             tmp.volume = volume;
             tmp.pitch = pitch;
             tmp.loop = false;
