@@ -71,7 +71,7 @@ public class UIScrollViewContent : MonoBehaviour
         Down = 4,
     }
     private MoveDirect moveDirect = MoveDirect.None;
-    private List<kvPaire> Dic = new List<kvPaire>();
+    private List<kvPaire> childComponentPairs = new List<kvPaire>();
     /// <summary>
     /// Layout record for one logical item. position is the centre in panel space, and bounds is
     /// derived from it by CalCellBoundingBox.
@@ -129,8 +129,8 @@ public class UIScrollViewContent : MonoBehaviour
         public UIScrollViewContent parent;
         public int createIndex;
         /// <summary>
-        /// Components collected through Dic, in Dic order. They are appended to every item
-        /// callback's arguments.
+        /// Components collected through childComponentPairs, in its order. They are appended to
+        /// every item callback's arguments.
         /// </summary>
         public List<object> table = new List<object>();
         public List<UIWidget> widgets = new List<UIWidget>();
@@ -320,7 +320,7 @@ public class UIScrollViewContent : MonoBehaviour
                     kvPaire kvP = new kvPaire();
                     kvP.key = key_value[0];
                     kvP.value = key_value[1];
-                    so_content.Dic.Add(kvP);
+                    so_content.childComponentPairs.Add(kvP);
                 }
             }
         }
@@ -679,11 +679,11 @@ public class UIScrollViewContent : MonoBehaviour
         showNode.obj = go;
         showNode.parent = this;
         showNode.widget = go.GetComponent<UIWidget>();
-        if (Dic.Count > 0)
+        if (childComponentPairs.Count > 0)
         {
-            for (int i = 0, imax = Dic.Count; i < imax; ++i)
+            for (int i = 0, imax = childComponentPairs.Count; i < imax; ++i)
             {
-                kvPaire kvP = Dic[i];
+                kvPaire kvP = childComponentPairs[i];
                 GameObject go_temp = ObjectCommon.GetChild(go, kvP.key);
                 if (go_temp != null)
                 {
