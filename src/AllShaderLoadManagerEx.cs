@@ -28,10 +28,7 @@ public class AllShaderLoadManagerEx : Singleton<AllShaderLoadManagerEx>
     {
         // The batch calls this back once every queued loader finishes; the handler then lowers
         // BatchRefCount.
-        WWWLoaderBatch.BatchComplete allShaderLoadComplete = null;
-        allShaderLoadComplete += LoadAllShaderComplete;
-
-        WWWLoaderBatch batch = BatchManager.instance.CreateBatchLoader(allShaderLoadComplete);
+        WWWLoaderBatch batch = BatchManager.instance.CreateBatchLoader(LoadAllShaderComplete);
         //批处理的名字：
         batch.SetBatchName("AllShaderLoad");
 

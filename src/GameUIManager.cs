@@ -142,8 +142,7 @@ public class GameUIManager : MonoBehaviour
 				{
 					t = 1440f;
 				}
-				float res1 = t/(Screen.width/(Screen.height*1.0f));
-				return res1;	
+				return t/(Screen.width/(Screen.height*1.0f));
 			}
 			
 		}

@@ -42,9 +42,7 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
     public void LoadScene(string sceneName)
     {
         sceneKey = sceneName;
-        WWWLoaderBatch.BatchComplete batchComplete = null;
-        batchComplete += LoadSceneComplete;
-        WWWLoaderBatch batch = BatchManager.instance.CreateBatchLoader(batchComplete);
+        WWWLoaderBatch batch = BatchManager.instance.CreateBatchLoader(LoadSceneComplete);
         batch.SetBatchName("SceneLoad");
         // Nothing is queued when sceneName is null. An empty batch is cleared rather than
         // inserted, so its callback never fires.
@@ -272,9 +270,7 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
         // Set before the batch starts. The completion callback uses it to tell the scene prefab
         // loader apart from the component loaders.
         LoadingSceneName = scenekey;
-        WWWLoaderBatch.BatchComplete batchComplete = null;
-        batchComplete += LoadSceneModelComplete;
-        WWWLoaderBatch batch = BatchManager.instance.CreateBatchLoader(batchComplete);
+        WWWLoaderBatch batch = BatchManager.instance.CreateBatchLoader(LoadSceneModelComplete);
         batch.SetBatchName(scenekey);
         if (createSceneModelAsset(scenekey, ref batch))
         {

@@ -30,8 +30,7 @@ namespace CookieManagerSpace
 
 		static public CookieManager sharedCookieManager()
 		{
-			CookieManager sInstance = CookieManager.Instance;
-			return sInstance;
+			return CookieManager.Instance;
 		}
 
 		/// <summary>

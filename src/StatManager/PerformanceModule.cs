@@ -471,8 +471,7 @@ namespace StatManager
                 if (fame_static_flag)
                 {
                     QLog.PerformanceLog("**********frame_monitor**************" + Time.frameCount);
-                    string sbul = string.Empty;
-                    sbul = string.Format("{0, 42} {1, 5}KB  ", "total_time_per_frame", TIME_PER_FRAME.ToString("f0"));
+                    string sbul = string.Format("{0, 42} {1, 5}KB  ", "total_time_per_frame", TIME_PER_FRAME.ToString("f0"));
 
                     QLog.PerformanceLog(sbul);
 
