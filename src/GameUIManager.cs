@@ -195,7 +195,7 @@ public class GameUIManager : MonoBehaviour
 			return;
 		}
 
-		var uipanel= NGUITools.CreateUI(false, LayerMask.NameToLayer("UI"));
+		var uipanel= NGUITools.CreateUI(false, CommonConst.UILayer);
 		
 		uipanel.transform.parent = rot.transform;
 		uipanel.transform.localPosition = new Vector3(0, 0, 0);
@@ -213,7 +213,7 @@ public class GameUIManager : MonoBehaviour
             guiroot = new GameObject("GUI");
         }
 
-        var uipanel = NGUITools.CreateUI(true, LayerMask.NameToLayer("UI_3D"));
+        var uipanel = NGUITools.CreateUI(true, CommonConst.UI3DLayer);
         uipanel.transform.parent = guiroot.transform;
         uipanel.transform.position = new Vector3(1000, 1000, 0);
         uipanel.depth = 1;
@@ -235,7 +235,7 @@ public class GameUIManager : MonoBehaviour
 
                 Camera uicamera3D = uiCamera3D.GetComponent<Camera>();
                 uicamera3D.clearFlags = CameraClearFlags.Depth;
-                uicamera3D.cullingMask = (1 << LayerMask.NameToLayer("UI_3D"));
+                uicamera3D.cullingMask = (1 << CommonConst.UI3DLayer);
                 uicamera3D.farClipPlane = 100f;
                 uicamera3D.depth = 90f;
 

@@ -30,7 +30,7 @@ public class UIFadeInOutPanel : MonoBehaviour {
 		mTexture = NGUITools.AddChild<UITexture>(mPanelRoot.gameObject);
 		// The collider blocks input to the interface beneath while the overlay is up.
 		NGUITools.AddWidgetCollider(mTexture.gameObject);
-		mTexture.gameObject.layer = LayerMask.NameToLayer("UI_UP");
+		mTexture.gameObject.layer = CommonConst.UIUpLayer;
 		Texture2D t = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 		t.SetPixel(0, 0, mColor);
 		t.Apply(false, true);
