@@ -1,11 +1,5 @@
-using System;
-using System.Collections.Generic;
-using LuaInterface;
 using UnityEngine;
 using StateMachine;
-using UnityEngine.UI;
-using System.Linq;
-using ProtoBuf;
 
 /// <summary>
 /// Update state that unpacks extractList once and then waits for ZipLoader to report success or

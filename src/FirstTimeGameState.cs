@@ -1,11 +1,6 @@
 using System;
-using System.Collections.Generic;
-using LuaInterface;
 using UnityEngine;
 using StateMachine;
-using UnityEngine.UI;
-using System.Linq;
-using ProtoBuf;
 
 /// <summary>
 /// Decides whether stored version data must be reset from the versions packaged in StreamingAssets,

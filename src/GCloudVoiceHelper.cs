@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using LuaInterface;
 using UnityEngine;
-using StateMachine;
-using UnityEngine.UI;
-using System.Linq;
-using ProtoBuf;
 
 /// <summary>
 /// Single persistent voice object that records, uploads and transcribes voice messages and reports
