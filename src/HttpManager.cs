@@ -14,7 +14,7 @@ public class HttpManager
     /// </summary>
     public HttpManager()
     {
-        connect_time_out = 0;
+        connect_time_out = 15000;
         url = String.Empty;
         m_is_post = false;
         m_load_priority = 0;
@@ -34,7 +34,7 @@ public class HttpManager
     public void SetConnectTimeOut(int connect_time_out)
     {
         // Scripts pass seconds, and HttpAccessor expects milliseconds. For example, 15 becomes
-        // 15000. The default of 0 reaches HttpWebRequest.Timeout as 0 ms.
+        // 15000. Without a call the timeout is 15000 ms, HttpAccessor's own default.
         this.connect_time_out = (connect_time_out*1000);
     }
 

@@ -62,7 +62,7 @@ public class LuaNetToolTests
         }
     }
 
-    // HttpManager from Lua saves a GET reply to a file, posts a form, reports a 404, uploads a file;
+    // HttpManager from Lua (with its default connect timeout) saves a GET reply to a file, posts a form, reports a 404, uploads a file;
     // UploadFile uploads an image and saves a downloaded one as JPG; the callbacks come on the main thread from the
     // program's HttpAccessor; the cookie store keeps its records in one file.
     [Fact]
@@ -82,7 +82,7 @@ public class LuaNetToolTests
             url, replies = 'http://127.0.0.1:" + g.Port + @"/', {}
             local function keep(what) return function(a, b) replies[what] = tostring(a) .. ' ' .. tostring(b) end end
             local function http(path, post, setup)
-                local m = HttpManager.New() m:SetUrl(url .. path) m:SetIsPost(post) m:SetConnectTimeOut(5)
+                local m = HttpManager.New() m:SetUrl(url .. path) m:SetIsPost(post)
                 m:SetCallBackFunc(keep(path)) setup(m) return m
             end
             http('pack/level_9.zip', false, function(m) m:SetParams('ver', '9') m:SetWriteFileMode(true) m:SetDownloadPath('levels') end):AsyncHttpRequest()
