@@ -504,7 +504,7 @@ public class UIResourceManager : MonoBehaviour
             var jd = preloadData[enumerator.Current];
             var resourceData = new UIResourceData();
             resourceData.Path = jd["mPanelData"]["mPath"].ToString();
-            var depend = jd["mDependence"];
+            var depend = jd.Keys.Contains("mDependence") ? jd["mDependence"] : null;
             // Panels without an mDependence array are not added to PanelInfos.
             if (depend != null)
             {

@@ -32,7 +32,8 @@ public class WindowTests
             + json.Substring(brace + 1));
     }
 
-    // The atlas "common" (a PNG atlas), the icon bundle "item" (icon "box") and two window layouts.
+    // The atlas "common" (a PNG atlas), the icon bundle "item" (icon "box") and the window layouts; PanelSetting lists win_a's
+    // atlas and win_b without a dependence list.
     static void UiBundles(GameStart g)
     {
         Bundle(g, "gui/Atlas/common", ("common.prefab", "common: UIAtlas(spriteMaterial=common_mat, beWithPng=true, CacheTime=0.3)"),
@@ -42,7 +43,8 @@ public class WindowTests
         Bundle(g, "gui/UI/win_b", ("win_b.prefab", "win_b: UIPanel\npic: UITexture(TexturePath=item, TextureName=box)"));
         Bundle(g, "gui/UI/win_list", ("win_list.prefab", "win_list: UIPanel\nitem: UIWidget\nitem/title: UILabel"));
         File.WriteAllText(Path.Combine(g.Streaming, "misc/android/PanelSetting.txt"),
-            "{\"mPreloadDatas\": {\"win_a\": {\"mPanelData\": {\"mPath\": \"gui/UI/win_a\"}, \"mDependence\": [{\"name\": \"common\", \"type\": 0}]}}}");
+            "{\"mPreloadDatas\": {\"win_a\": {\"mPanelData\": {\"mPath\": \"gui/UI/win_a\"}, \"mDependence\": [{\"name\": \"common\", \"type\": 0}]}," +
+            "\"win_b\": {\"mPanelData\": {\"mPath\": \"gui/UI/win_b\"}}}}");
     }
 
     const string WindowLib = @"
