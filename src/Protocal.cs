@@ -46,6 +46,8 @@ public class Protocal
     public static int g_gs_id = 0;
     public static string g_cur_savefile_path = string.Empty;
     public static string g_cur_savefile_format = "tmp";
+    // Counts the saved files, so two file fields read in one frame get their own names.
+    private static int g_savefile_count = 0;
 
     public static string m_align_string_fmt = string.Empty;
     public static bool m_is_check_protocol_align = false;
@@ -356,7 +358,7 @@ public class Protocal
     public static string ReadFileHelp()
     {
         CommonConst.StringBuffer.Length = 0;
-        CommonConst.StringBuffer.AppendFormat("file_{0}.{1}", ((long)(Time.time * 1000 * 1000)).ToString(), g_cur_savefile_format);
+        CommonConst.StringBuffer.AppendFormat("file_{0}_{1}.{2}", ((long)(Time.time * 1000 * 1000)).ToString(), ++g_savefile_count, g_cur_savefile_format);
         string file_name = CommonConst.StringBuffer.ToString();
 
         string local_path = Path.Combine(g_cur_savefile_path, file_name);
@@ -479,7 +481,7 @@ public class Protocal
     public static int ReadFileHelp(IntPtr L)
     {
         CommonConst.StringBuffer.Length = 0;
-        CommonConst.StringBuffer.AppendFormat("file_{0}.{1}", ((long)(Time.time * 1000 * 1000)).ToString(), g_cur_savefile_format);
+        CommonConst.StringBuffer.AppendFormat("file_{0}_{1}.{2}", ((long)(Time.time * 1000 * 1000)).ToString(), ++g_savefile_count, g_cur_savefile_format);
         string file_name = CommonConst.StringBuffer.ToString();
  
         string local_path = Path.Combine(g_cur_savefile_path, file_name);

@@ -448,6 +448,7 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
             Protocal.WriteBegin(1001)
             Protocal.WriteFMT('cChHiIlLfds16i', table.unpack(sent))
             Protocal.WriteInt(77) Protocal.WriteString('end', 4)  -- single writes: the value in slot 1
+            Protocal.WriteFMT('FF', 'echo_a.txt', 'echo_b.txt')
             Protocal.Send(id)
         end
         function OnNetRecv(msg_type, id)
@@ -456,6 +457,8 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
             Protocal.g_read_msg_length = 4 -- back to the first field (a setter: value in slot 2)
             local got = { Protocal.ReadFMT('cChHiIlLfds16i') }
             local tail_i, tail_s = Protocal.ReadFMT('is4')
+            Protocal.SetFileSavePath('echo_recv')
+            files = { Protocal.ReadFMT('FF') }
             if first ~= sent[1] or #got ~= #sent then phase = 'read ' .. #got .. ' fields' return end
             if tail_i ~= 77 or tail_s ~= 'end' then phase = 'single writes read back as ' .. tostring(tail_i) .. ' ' .. tostring(tail_s) return end
             for k = 1, #sent do
@@ -480,6 +483,8 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
         {
             RunLua(NetLua);
             ProtocalAnalyze.RegisterRecvCallback();
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "echo_a.txt"), "first");
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, "echo_b.txt"), "second");
             try
             {
                 Assert.NotEqual(-1.0, Convert.ToDouble(LuaScriptMgr.Instance.CallLuaFunction("connect", server.Port)[0]));
@@ -489,6 +494,9 @@ public class NetworkTests : IClassFixture<NetworkTests.HttpService>
                 Assert.NotNull(state[1]);
                 Assert.Equal(Convert.ToUInt32(state[1]), Convert.ToUInt32(state[2]));
                 Assert.False(NetManager.GetInstance().Send(Convert.ToUInt32(state[1]), new byte[4], 4));
+                // Two file fields of one message are saved under their own names.
+                object[] files = LuaScriptMgr.Instance.DoString("return files[1], files[2]");
+                Assert.Equal(new[] { "first", "second" }, Array.ConvertAll(files, f => File.ReadAllText(Path.Combine(Application.persistentDataPath, "echo_recv", (string)f))));
             }
             finally
             {
