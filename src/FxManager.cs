@@ -619,6 +619,16 @@ public class FxManager : Singleton<FxManager>
                 }
             }  
         } 
+        // A failed load raises no batch event. Its waiters are dropped, so the next create of this
+        // effect starts a new batch.
+        loadBatch.eachLoaderCompleteEvent = () =>
+        {
+            if (loadBatch._isErrorLoaderExist)
+            {
+                loadBatch.eachLoaderCompleteEvent = null;
+                LoadSuccessDic.Remove(name);
+            }
+        };
         loadBatch.CmpInsertElementToBatch();
     }
 
@@ -687,6 +697,7 @@ public class FxManager : Singleton<FxManager>
             if (info == null || !info.IsCompleted() || info._ContainLoadFail || info.GetMainAssetLoader()==null)
             {
                 LoaderBatch.BatchRefCount--;
+                LoadSuccessDic.Remove(keyname);
                 return;
             }
 
@@ -770,6 +781,7 @@ public class FxManager : Singleton<FxManager>
             if (MatdependInfo.m_ResourcesInfo.TryGetValue(matname, out mat_info) == false || mat_info == null || mat_info.Count == 0)
             {
                 QLog.LogWarning("Error: Not exist this mat => {0}",matname);
+                LoadSuccessDic.Remove(keyname);
                 return;
             }
 
@@ -927,6 +939,7 @@ public class FxManager : Singleton<FxManager>
         {
             QLog.LogWarning("Error: Effect Prefab Gameobject is null!!: {0}",keyname);
             LoaderBatch.BatchRefCount--;
+            LoadSuccessDic.Remove(keyname);
             return;
         }
         MultiDecodeGo.name = keyname;

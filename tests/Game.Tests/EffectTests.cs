@@ -112,6 +112,14 @@ public class EffectTests
         Assert.Same(go, Go(g, "again:GetGameobject()"));
         Assert.Empty(Exceptions);
 
+        // An effect whose bundle fails to load is loaded again on its next create.
+        int Lost() => System.Text.RegularExpressions.Regex.Matches(g.Log, "fx_lost.prefab.unity3d failed").Count;
+        g.Lua("SceneFx.New():Create('fx_lost', {}, 0, 1)");
+        g.RunUntil(() => Lost() == 1, "first load failed", 300);
+        g.RunFrames(5);
+        g.Lua("SceneFx.New():Create('fx_lost', {}, 0, 1)");
+        g.RunUntil(() => Lost() == 2, "loaded again", 300);
+
         // Past the effect budget (one here, taken by "again") a new effect gets a placeholder that never loads and
         // ends at once; UI effects are not counted.
         HardWareQuality.QualityInfo q = HardWareQuality.GetQualityInfo();
