@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using LitJson;
 using UnityEngine;
@@ -798,17 +799,18 @@ public class FxManager : Singleton<FxManager>
                 mat_info.TryGetValue("_TintColor_a", out _TintColor_a);
 
                 // A missing key leaves the value null, so each value falls back to 1 (tint, speeds
-                // and scales) or 0 (offsets). float.Parse uses the current culture.
+                // and scales) or 0 (offsets). The values are read with a decimal point whatever the
+                // device's language.
                 _TintColor_r = _TintColor_r == null ? "1" : _TintColor_r;
                 _TintColor_g = _TintColor_g == null ? "1" : _TintColor_g;
                 _TintColor_b = _TintColor_b == null ? "1" : _TintColor_b;
                 _TintColor_a = _TintColor_a == null ? "1" : _TintColor_a;
 
                 defaultMat.SetColor("_TintColor", new Color(
-                    float.Parse(_TintColor_r),
-                    float.Parse(_TintColor_g),
-                    float.Parse(_TintColor_b),
-                    float.Parse(_TintColor_a)));
+                    float.Parse(_TintColor_r, CultureInfo.InvariantCulture),
+                    float.Parse(_TintColor_g, CultureInfo.InvariantCulture),
+                    float.Parse(_TintColor_b, CultureInfo.InvariantCulture),
+                    float.Parse(_TintColor_a, CultureInfo.InvariantCulture)));
             }
 
            
@@ -818,8 +820,8 @@ public class FxManager : Singleton<FxManager>
                 mat_info.TryGetValue("_VSpeed", out _VSpeed);
                 _USpeed = _USpeed == null ? "1" : _USpeed;
                 _VSpeed = _VSpeed == null ? "1" : _VSpeed;
-                defaultMat.SetFloat("_USpeed", float.Parse(_USpeed));
-                defaultMat.SetFloat("_VSpeed", float.Parse(_VSpeed));
+                defaultMat.SetFloat("_USpeed", float.Parse(_USpeed, CultureInfo.InvariantCulture));
+                defaultMat.SetFloat("_VSpeed", float.Parse(_VSpeed, CultureInfo.InvariantCulture));
             }
 
             if (defaultMat.HasProperty("_UMainTexSpeed") && defaultMat.HasProperty("_VMainTexSpeed"))
@@ -828,8 +830,8 @@ public class FxManager : Singleton<FxManager>
                 mat_info.TryGetValue("_VMainTexSpeed", out _VMainTexSpeed);
                 _UMainTexSpeed = _UMainTexSpeed == null ? "1" : _UMainTexSpeed;
                 _VMainTexSpeed = _VMainTexSpeed == null ? "1" : _VMainTexSpeed;
-                defaultMat.SetFloat("_UMainTexSpeed", float.Parse(_UMainTexSpeed));
-                defaultMat.SetFloat("_VMainTexSpeed", float.Parse(_VMainTexSpeed));
+                defaultMat.SetFloat("_UMainTexSpeed", float.Parse(_UMainTexSpeed, CultureInfo.InvariantCulture));
+                defaultMat.SetFloat("_VMainTexSpeed", float.Parse(_VMainTexSpeed, CultureInfo.InvariantCulture));
             }
 
             if (defaultMat.HasProperty("_UMaskTexSpeed") && defaultMat.HasProperty("_VMaskTexSpeed"))
@@ -838,8 +840,8 @@ public class FxManager : Singleton<FxManager>
                 mat_info.TryGetValue("_VMaskTexSpeed", out _VMaskTexSpeed);
                 _UMaskTexSpeed = _UMaskTexSpeed == null ? "1" : _UMaskTexSpeed;
                 _VMaskTexSpeed = _VMaskTexSpeed == null ? "1" : _VMaskTexSpeed;
-                defaultMat.SetFloat("_UMaskTexSpeed", float.Parse(_UMaskTexSpeed));
-                defaultMat.SetFloat("_VMaskTexSpeed", float.Parse(_VMaskTexSpeed));
+                defaultMat.SetFloat("_UMaskTexSpeed", float.Parse(_UMaskTexSpeed, CultureInfo.InvariantCulture));
+                defaultMat.SetFloat("_VMaskTexSpeed", float.Parse(_VMaskTexSpeed, CultureInfo.InvariantCulture));
             }
 
             if (defaultMat.shader != null)
@@ -854,8 +856,8 @@ public class FxManager : Singleton<FxManager>
                 MainTextureScale_x = MainTextureScale_x == null ? "1" : MainTextureScale_x;
                 MainTextureScale_y = MainTextureScale_y == null ? "1" : MainTextureScale_y;
 
-                mainTextureOffset.Set(float.Parse(MainTextureOffset_x), float.Parse(MainTextureOffset_y));
-                mainTextureScale.Set(float.Parse(MainTextureScale_x), float.Parse(MainTextureScale_y));
+                mainTextureOffset.Set(float.Parse(MainTextureOffset_x, CultureInfo.InvariantCulture), float.Parse(MainTextureOffset_y, CultureInfo.InvariantCulture));
+                mainTextureScale.Set(float.Parse(MainTextureScale_x, CultureInfo.InvariantCulture), float.Parse(MainTextureScale_y, CultureInfo.InvariantCulture));
 
                 defaultMat.mainTextureOffset = mainTextureOffset;
                 defaultMat.mainTextureScale = mainTextureScale;
@@ -873,8 +875,8 @@ public class FxManager : Singleton<FxManager>
                     MaskTextureScale_x = MaskTextureScale_x == null ? "1" : MaskTextureScale_x;
                     MaskTextureScale_y = MaskTextureScale_y == null ? "1" : MaskTextureScale_y;
 
-                    maskTextureOffset.Set(float.Parse(MaskTextureOffset_x), float.Parse(MaskTextureOffset_y));
-                    maskTextureScale.Set(float.Parse(MaskTextureScale_x), float.Parse(MaskTextureScale_y));
+                    maskTextureOffset.Set(float.Parse(MaskTextureOffset_x, CultureInfo.InvariantCulture), float.Parse(MaskTextureOffset_y, CultureInfo.InvariantCulture));
+                    maskTextureScale.Set(float.Parse(MaskTextureScale_x, CultureInfo.InvariantCulture), float.Parse(MaskTextureScale_y, CultureInfo.InvariantCulture));
 
                     defaultMat.SetTextureOffset("_MaskTex", maskTextureOffset);
                     defaultMat.SetTextureScale("_MaskTex", maskTextureScale);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -83,14 +84,18 @@ public class EffectTests
     public void SceneEffectWaitsForItsTemplatePlaysTimesOutAndIsPooled()
     {
         using GameStart g = Start();
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");     // a device whose numbers have decimal commas
         g.Lua("fx = SceneFx.New() fx:Create('fx_hit', { x = 1, y = 2, z = 3 }, 0, 1, note('ok'), note('gone'))");
         Assert.Equal("_tempFxObj", Go(g, "fx:GetGameobject()").name);
         Until(g, "log[1] == 'ok'");
+        CultureInfo.CurrentCulture = culture;
         GameObject go = Go(g, "fx:GetGameobject()");
         Assert.Equal("fx_hit", go.name);
         Assert.Equal(new Vector3(1, 2, 3), go.transform.position);
         Texture2D tex = RGBConvert.shareTexEffectTexDic["fx_hit_tex"];
         Assert.Equal((8, 4, TextureFormat.RGBA32), (tex.width, tex.height, tex.format));
+        Assert.Equal(0.5f, Resources.FindObjectsOfTypeAll<Material>().First(m => m.mainTexture == tex).GetColor("_TintColor").r);
         float played = Time.time;
 
         // Chain lightning: a line from the effect to the target, redrawn each frame.
