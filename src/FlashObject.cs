@@ -8,7 +8,7 @@ public class FlashObject : MonoBehaviour
     [SerializeField] private Color dstColor = Color.red;
     [SerializeField] private Color srcColor = Color.white;
 
-    private Color rawColor = Color.white;
+    private Color[] rawColors;
     private Material[] materials;
 
     public void Start()
@@ -25,7 +25,11 @@ public class FlashObject : MonoBehaviour
 
             if (materials != null && materials.Length > 0 && materials[0].HasProperty("_Color"))
             {
-                rawColor = materials[0].color;
+                rawColors = new Color[materials.Length];
+                for (int i = 0; i < materials.Length; i++)
+                {
+                    rawColors[i] = materials[i].color;
+                }
             } 
             else
             {
@@ -51,7 +55,7 @@ public class FlashObject : MonoBehaviour
     }
 
     /// <summary>
-    /// Turning it off restores the colour recorded in Start to every material.
+    /// Turning it off restores to each material the colour recorded for it in Start.
     /// </summary>
     public void SetEnable(bool flag)
     {
@@ -76,7 +80,7 @@ public class FlashObject : MonoBehaviour
             {
                 for (int i = 0; i < materials.Length; i++)
                 {
-                    materials[i].color = rawColor;
+                    materials[i].color = rawColors[i];
                 }
             }
         }

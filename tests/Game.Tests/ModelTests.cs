@@ -249,7 +249,7 @@ public class ModelTests
         Assert.True((hero.eulerAngles - new Vector3(0, 10, 0)).magnitude < 1e-3, "yaw only");
     }
 
-    // Flash lerps the model's own material colour between two colours and puts it back; blink raises
+    // Flash lerps the model's own material colours between two colours and puts each back; blink raises
     // _intensity for its duration; fade-out takes the alpha to 0 over its duration in seconds and then destroys the
     // model; shatter swaps the box collider for a convex mesh collider, then the model is destroyed.
     [Fact]
@@ -263,12 +263,13 @@ public class ModelTests
             box = make(3, 5, iv)");
         Until(g, "done[1] and done[2] and done[3]");
         var skin = Get<GameObject>(g, "hero:GetInstanceObj()").GetComponent<SkinnedMeshRenderer>();
+        skin.materials = new[] { skin.materials[0], new Material(skin.materials[0]) { color = Color.gray } };
         g.Lua("hero:OpenFlashEffect({ r = 1, g = 0, b = 0, a = 1 }, { r = 0, g = 0, b = 1, a = 1 }, 2)");
         g.RunFrames(2);
         Color c = skin.materials[0].color;
         Assert.True(c.g == 0 && Math.Abs(c.r + c.b - 1) < 1e-4, c.ToString());
         g.Lua("hero:CloseFlashEffect()");
-        Assert.Equal(Color.white, skin.materials[0].color);
+        Assert.Equal(new[] { Color.white, Color.gray }, skin.materials.Select(m => m.color));
 
         g.Lua("hero:SetBlinkEffect(0.3, 6)");
         g.RunFrames(3);
