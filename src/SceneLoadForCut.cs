@@ -485,8 +485,11 @@ public class SceneLoadForCut : Singleton<SceneLoadForCut>
                                                 bool convertAlpha = true;
                                                 byte[] rgbBytes = rawTexture.bytes;
                                                 RGBConvert.ConvertToRGBByScene(rgbBytes, rgbBytes.Length, aBytes, aBytes.Length, convertAlpha, cMat, ref mDictTex, texName, alphaTexName);
+                                                continue;
                                             }
                                         }
+                                        // Without an alpha map, or with an empty one, the colour texture is converted alone.
+                                        RGBConvert.ConvertToRGBByScene(rawTexture.bytes, rawTexture.bytes.Length, null, 0, false, cMat, ref mDictTex, texName, alphaTexName);
                                     }
                                 }
                             }

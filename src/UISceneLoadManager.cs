@@ -389,14 +389,16 @@ public class UISceneLoadManager : Singleton<UISceneLoadManager>
             if (alphaTextureAsset != null)
             {
                 byte[] alphaTextureContent = alphaTextureAsset.bytes;
-                // An empty alpha asset leaves the material without any texture on this path.
                 if (alphaTextureContent.Length > 0)
                 {
                     bool hasAlpha = true;
                     byte[] textureContent = textureAsset.bytes;
                     RGBConvert.ConvertToRGBByScene(textureContent, textureContent.Length, alphaTextureContent, alphaTextureContent.Length, hasAlpha, mat, ref loadedDic, textureName, alphaTextureName);
+                    return;
                 }
             }
+            // Without an alpha map, or with an empty one, the colour texture is converted alone.
+            RGBConvert.ConvertToRGBByScene(textureAsset.bytes, textureAsset.bytes.Length, null, 0, false, mat, ref loadedDic, textureName, alphaTextureName);
         }
     }
 

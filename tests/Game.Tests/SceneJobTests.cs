@@ -75,14 +75,16 @@ public class SceneJobTests
         .Prepend(("m.mesh", "v 0 0 0\nv 1 0 0\nv 0 0 1\nf 0 1 2")).ToArray());
 
     const string SceneMatInfo = "{\"components_mats\":{\"rockmat\":{\"shader\":\"T1/Scene/Texture\",\"texture\":\"rocktex\"}," +
-        "\"hallbundle\":{\"allinbundle\":\"true\"},\"hallmat\":{\"shader\":\"T1/Scene/Unlit/Texture\",\"texture\":\"halltex\"}}}";
+        "\"hallbundle\":{\"allinbundle\":\"true\"},\"hallmat\":{\"shader\":\"T1/Scene/Unlit/Texture\",\"texture\":\"halltex\"}," +
+        "\"hallplain\":{\"texture\":\"halltex\"}}}";
 
     /// <summary>
     /// The bundles (paths under assetbundle/android/) of scene "town": a terrain box in the Unity scene, a 20x20 zone map
     /// with a wall, the model tree group1/rock01, the component "rock" (material with a texture, mesh), the lightmap, a prop
     /// "tree01" placed twice, a gear "door01" with a script and an effect "fire"; the other scene "cave" (scene model info and
     /// prefab);
-    /// the UI backdrop "uiscene2" (component "hall": a material made in the bundle and one with a texture; lightmap index 2).
+    /// the UI backdrop "uiscene2" (component "hall": a material made in the bundle, one with a texture and one with a texture
+    /// but no shader entry; lightmap index 2).
     /// </summary>
     static Dictionary<string, byte[]> SceneBundles()
     {
@@ -106,8 +108,8 @@ public class SceneJobTests
             ["map/model/gear/door01.unity3d"] = Zip(("door01.prefab", "door01/plate: BoxCollider")),
             ["map/model/tree/tree01.unity3d"] = Zip(("tree01.prefab", "tree01: BoxCollider\ntree01/leaves: MeshRenderer")),
             ["effect/SceneEffect/fire.prefab.unity3d"] = Zip(("fire.prefab", "fire: ParticleSystem")),
-            ["map/data/uiscene2Data.unity3d"] = Zip(("uiscene2_fbx_mat_info.bytes", FbxMat("hall", "hallbundle,hallmat", "hall01,hall02")),
-                ("uiscene2_model_info.bytes", Proto(new List<SceneModelInfoProto> { Node("hall01", "Model", "hallbundle", 1, 2), Node("hall02", "Model", "hallmat", 3, 4) }))),
+            ["map/data/uiscene2Data.unity3d"] = Zip(("uiscene2_fbx_mat_info.bytes", FbxMat("hall", "hallbundle,hallmat,hallplain", "hall01,hall02,hall03")),
+                ("uiscene2_model_info.bytes", Proto(new List<SceneModelInfoProto> { Node("hall01", "Model", "hallbundle", 1, 2), Node("hall02", "Model", "hallmat", 3, 4), Node("hall03", "Model", "hallplain", 5, 6) }))),
             ["map/lightmap/uiscene2.unity3d"] = lightmap,
             ["map/lightmap/uiscene3.unity3d"] = lightmap,
             ["scene/cave.unity3d"] = Zip(("cave.unity", "Sun: Light")),
@@ -115,7 +117,7 @@ public class SceneJobTests
                 ("cave_info.bytes", Proto(new SceneModelInfo { modelDependType = { "rock" }, modelPosition_x = 5, modelRotation_w = 1, modelScale_x = 1, modelScale_y = 1, modelScale_z = 1 }))),
             ["map/prefab/cave_prefab.unity3d"] = Zip(("cave_prefab.prefab", "cave_prefab/ground: BoxCollider\ncave_prefab/zudang01: BoxCollider")),
             ["components/hall_mats.unity3d"] = Zip(("hallbundle.mat", "T1/Default"), ("halltex.bytes", Image(2, 2, true))),
-            ["components/hall_mesh.unity3d"] = Meshes("hall01", "hall02"),
+            ["components/hall_mesh.unity3d"] = Meshes("hall01", "hall02", "hall03"),
         };
     }
 
@@ -336,6 +338,7 @@ public class SceneJobTests
         Assert.Equal("hallbundle", inBundle.sharedMaterial.name);
         Assert.Equal("scene_hallmat", made.sharedMaterial?.name);
         Assert.Equal(2, made.sharedMaterial.mainTexture.width);
+        Assert.Equal(2, root.Find("hall03").GetComponent<MeshRenderer>().sharedMaterial.mainTexture?.width);   // no alpha map
         Assert.Equal(2, made.lightmapIndex);
         Assert.Equal(3, LightmapSettings.lightmaps.Length);
 
