@@ -85,8 +85,8 @@ public class ChainLightingFx : MonoBehaviour {
 		// For example, a distance of 2.2 with segmentFactor 5 rounds to 11 points.
 		int tmpLen = (int)Mathf.Round(distance * segmentFactor);
 
-		// dir and sectionLen are refreshed only when the rounded count changes. A target that
-		// moves without changing the count keeps the old direction for the inner points.
+		// The vertex count is refreshed only when the rounded count changes. dir and sectionLen
+		// follow the target on every update.
 		if (length != tmpLen)
 		{
 			length = tmpLen;
@@ -97,9 +97,9 @@ public class ChainLightingFx : MonoBehaviour {
 
 
 			lineRenderer.SetVertexCount(length);
-			sectionLen = distance / (length - 1);
-			dir = Vector3.Normalize(targetPos - cachedTransform.position);
 		}
+		sectionLen = distance / (length - 1);
+		dir = Vector3.Normalize(targetPos - cachedTransform.position);
 	}
 	/// <summary>
 	/// When targetTra is set, its position plus offset replaces targetP on every update.

@@ -105,6 +105,11 @@ public class EffectTests
         Assert.Equal(15, line.positionCount);
         Assert.Equal(new Vector3(1, 2, 3), line.GetPosition(0));
         Assert.Equal(new Vector3(1, 2, 7), line.GetPosition(14));
+        g.Lua("fx:SetLightningEffect({ x = 1, y = 2, z = 5 })");     // 10 points, then sideways as far away: they follow
+        g.RunFrames(1);
+        g.Lua("fx:SetLightningEffect({ x = 3, y = 2, z = 3 })");
+        g.RunFrames(1);
+        Assert.InRange(Vector3.Distance(new Vector3(1 + 2f / 3, 2, 3), line.GetPosition(3)), 0f, 0.3f);
 
         // Both setters swap x and z (design x = program z).
         Assert.Equal(new Vector3(6, 5, 4), V(LuaScriptMgr.Instance.DoString("fx:SetPosition({ x = 4, y = 5, z = 6 }) local p = fx:GetPosition() return p.x, p.y, p.z")));
