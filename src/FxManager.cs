@@ -620,11 +620,12 @@ public class FxManager : Singleton<FxManager>
                 }
             }  
         } 
-        // A failed load raises no batch event. Its waiters are dropped, so the next create of this
-        // effect starts a new batch.
+        // A failed load raises no batch event. Once every loader is done, its waiters are dropped, so
+        // the next create of this effect starts a new batch (a loader not yet started also counts
+        // as failed).
         loadBatch.eachLoaderCompleteEvent = () =>
         {
-            if (loadBatch._isErrorLoaderExist)
+            if (loadBatch._isErrorLoaderExist && loadBatch.dependentLoaderQueue.TrueForAll(loader => loader.IsCompleted()))
             {
                 loadBatch.eachLoaderCompleteEvent = null;
                 LoadSuccessDic.Remove(name);
