@@ -29,10 +29,11 @@ public class SceneLoadManager : Singleton<SceneLoadManager>
             }
             else
             {
-                // A failed load raises no batch event; it is seen when its loader completes.
+                // A failed load raises no batch event; it is seen when its loader completes (a
+                // loader not yet started also reports an error).
                 batch.eachLoaderCompleteEvent = () =>
                 {
-                    if (batch._isErrorLoaderExist)
+                    if (batch._isErrorLoaderExist && batch.dependentLoaderQueue.TrueForAll(loader => loader.IsCompleted()))
                     {
                         QLog.LogWarning("[ChangeScene] scene bundle of {0} failed to load", sceneName);
                         if (OnSceneLoadFail != null)

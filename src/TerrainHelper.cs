@@ -520,10 +520,11 @@ public class TerrainHelper : MonoBehaviour
             finish();
             return;
         }
-        // A failed load raises no batch event; it is seen when its loader completes.
+        // A failed load raises no batch event; it is seen when its loader completes (a loader not
+        // yet started also reports an error).
         batch.eachLoaderCompleteEvent = () =>
         {
-            if (batch._isErrorLoaderExist)
+            if (batch._isErrorLoaderExist && batch.dependentLoaderQueue.TrueForAll(loader => loader.IsCompleted()))
             {
                 QLog.LogWarning("[ChangeScene] scene data bundle {0} failed to load", url);
                 finish();

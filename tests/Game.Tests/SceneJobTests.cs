@@ -196,11 +196,13 @@ public class SceneJobTests
         g.RunFrames(10);
 
         // A scene with no bundles: no data, so no map (the old walls go with the old map: every cell blocks), and a Unity
-        // scene that fails to load, which ends the change; the next change runs.
+        // scene that fails to load, which ends the change; the next change runs, its bundles waiting for download slots
+        // that other loads hold.
         Lua("calls = {} TerrainHelper.GetInstance():ChangeScene('ghost', false, cb('unload'), cb('data'), cb('scene'), cb('model'))");
         g.RunUntil(() => Lua("return TerrainHelper.GetInstance():IsLoadingScene()")[0] is false, "the end of the failed change");
         Assert.Equal(new object[] { "unload,data", true }, Lua("return table.concat(calls, ','), MapInstance.GetInstance():IsBlock(3, 3)"));
-        Lua("calls = {} TerrainHelper.GetInstance():ChangeScene('town', false, cb('unload'), cb('data'), cb('scene'), cb('model'))");
+        Lua("calls = {} for i = 1, 6 do AsyncResLoader.AsyncLoadCommTexFromLua({ 'icon/busy' .. i .. '.unity3d' }, function() end) end " +
+            "TerrainHelper.GetInstance():ChangeScene('town', false, cb('unload'), cb('data'), cb('scene'), cb('model'))");
         Until(g, "#calls == 4");
     }
 
