@@ -620,12 +620,11 @@ public class FxManager : Singleton<FxManager>
                 }
             }  
         } 
-        // A failed load raises no batch event. Once every loader is done, its waiters are dropped, so
-        // the next create of this effect starts a new batch (a loader not yet started also counts
-        // as failed).
+        // A failed load raises no batch event. Its waiters are dropped when the failed loader
+        // completes, so the next create of this effect starts a new batch.
         loadBatch.eachLoaderCompleteEvent = () =>
         {
-            if (loadBatch._isErrorLoaderExist && loadBatch.dependentLoaderQueue.TrueForAll(loader => loader.IsCompleted()))
+            if (loadBatch._isErrorLoaderExist)
             {
                 loadBatch.eachLoaderCompleteEvent = null;
                 LoadSuccessDic.Remove(name);

@@ -29,11 +29,10 @@ public class SceneLoadManager : Singleton<SceneLoadManager>
             }
             else
             {
-                // A failed load raises no batch event; it is seen when its loader completes (a
-                // loader not yet started also reports an error).
+                // A failed load raises no batch event; it is seen when its loader completes.
                 batch.eachLoaderCompleteEvent = () =>
                 {
-                    if (batch._isErrorLoaderExist && batch.dependentLoaderQueue.TrueForAll(loader => loader.IsCompleted()))
+                    if (batch._isErrorLoaderExist)
                     {
                         QLog.LogWarning("[ChangeScene] scene bundle of {0} failed to load", sceneName);
                         if (OnSceneLoadFail != null)

@@ -520,11 +520,10 @@ public class TerrainHelper : MonoBehaviour
             finish();
             return;
         }
-        // A failed load raises no batch event; it is seen when its loader completes (a loader not
-        // yet started also reports an error).
+        // A failed load raises no batch event; it is seen when its loader completes.
         batch.eachLoaderCompleteEvent = () =>
         {
-            if (batch._isErrorLoaderExist && batch.dependentLoaderQueue.TrueForAll(loader => loader.IsCompleted()))
+            if (batch._isErrorLoaderExist)
             {
                 QLog.LogWarning("[ChangeScene] scene data bundle {0} failed to load", url);
                 finish();

@@ -56,7 +56,8 @@ public class WWWLoaderBatch : IPooledObjSupporter
             int numuUncmpLoader = mDependentLoaderQueue.Count;
             for (int i = 0; i < numuUncmpLoader; ++i)
             {
-                if (mDependentLoaderQueue[i]._ContainLoadFail)
+                // A loader not yet started also reports an error, so only finished loaders count.
+                if (mDependentLoaderQueue[i]._ContainLoadFail && mDependentLoaderQueue[i].IsCompleted())
                 {
                     return true;
                 }
